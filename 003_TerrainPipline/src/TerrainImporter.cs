@@ -12,7 +12,7 @@ namespace TerrainPipline
     /// Reads a .trn file laid out as a subdivision count, then per vertex three doubles, two float
     /// UVs and four float weights, then an ID and a texture list.
     /// </summary>
-    [ContentImporter(".trn", DisplayName = "VALMELOR Terrain Importer", DefaultProcessor = "VALMELORTerrainProcessor")]
+    [ContentImporter(".trn", DisplayName = "VALMELOR Terrain Importer", DefaultProcessor = "TerrainProcessor")]
     public class TerrainImporter : ContentImporter<TerrainVertex>
     {
         private int NumSubdivisions;
@@ -69,7 +69,7 @@ namespace TerrainPipline
             }
 
             // split on ';'
-            string[] textureNames = textureString.Split(new char[] { ';' });
+            string[] textureNames = textureString.Replace('\\', '/').Split(new char[] { ';' });
 
             // Only the bare file name is kept, without directory or extension.
             vertexData.Tex_R = Path.GetFileNameWithoutExtension(textureNames[0]);

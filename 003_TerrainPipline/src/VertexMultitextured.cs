@@ -29,20 +29,21 @@ namespace TerrainPipline
         /// starts at (3+3+3+2+4)*4 = 60. The blend weights go through the Color usage slot.
         /// </summary>
         public static VertexElement[] VertexElements = new VertexElement[] {
-        new VertexElement(0, 0,                         VertexElementFormat.Vector3,    VertexElementMethod.Default, VertexElementUsage.Position,   0), // Position
-        new VertexElement(0, sizeof(float)*3,           VertexElementFormat.Vector3,    VertexElementMethod.Default, VertexElementUsage.Normal,     0), // Normal
+        new VertexElement(0,                         VertexElementFormat.Vector3,    VertexElementUsage.Position,   0), // Position
+        new VertexElement(sizeof(float)*3,           VertexElementFormat.Vector3,    VertexElementUsage.Normal,     0), // Normal
 
-        new VertexElement(0, sizeof(float)*3+sizeof(float)*3,     
-                                                        VertexElementFormat.Vector3,    VertexElementMethod.Default, VertexElementUsage.Tangent,     0), // Tangent
+        new VertexElement(sizeof(float)*3+sizeof(float)*3,     
+                                                        VertexElementFormat.Vector3,    VertexElementUsage.Tangent,     0), // Tangent
 
-        new VertexElement(0, sizeof(float)*3+sizeof(float)*3+sizeof(float)*3,                      
-                                                        VertexElementFormat.Vector2,    VertexElementMethod.Default, VertexElementUsage.TextureCoordinate,   0), // TexCoord
+        new VertexElement(sizeof(float)*3+sizeof(float)*3+sizeof(float)*3,                      
+                                                        VertexElementFormat.Vector2,    VertexElementUsage.TextureCoordinate,   0), // TexCoord
 
-        new VertexElement(0, sizeof(float)*3+sizeof(float)*3+sizeof(float)*3+ sizeof(float)*2,                      
-                                                        VertexElementFormat.Vector4,    VertexElementMethod.Default, VertexElementUsage.Color,   0), // TexWeights
+        new VertexElement(sizeof(float)*3+sizeof(float)*3+sizeof(float)*3+ sizeof(float)*2,                      
+                                                        VertexElementFormat.Vector4,    VertexElementUsage.Color,   0), // TexWeights
 
-        new VertexElement(0, sizeof(float)*3+sizeof(float)*3+sizeof(float)*3+ sizeof(float)*2+sizeof(float)*4,
-                                                        VertexElementFormat.Vector2,    VertexElementMethod.Default, VertexElementUsage.TextureCoordinate,   1), // vTexCoord
+        new VertexElement(sizeof(float)*3+sizeof(float)*3+sizeof(float)*3+ sizeof(float)*2+sizeof(float)*4,
+                                                        VertexElementFormat.Vector2,    VertexElementUsage.TextureCoordinate,   1), // vTexCoord
             };
+        public static readonly VertexDeclaration VertexDeclaration = new VertexDeclaration(VertexElements);
     }
 }
