@@ -111,7 +111,7 @@ namespace JaltaTro
                 measure.Y -= 5;
                 // The backdrop uses a quarter of the text's alpha, so it fades along with the
                 // text.
-                SB.Draw(TEXTBACK, new Rectangle((int)newAlertPos.X, (int)newAlertPos.Y, (int)measure.X, (int)measure.Y),new Color(255,255,255,(byte)(tempAlertColor.A/4)));
+                SB.Draw(TEXTBACK, new Rectangle((int)newAlertPos.X, (int)newAlertPos.Y, (int)measure.X, (int)measure.Y),new Color(255,255,255,tempAlertColor.A/4));
                 SB.DrawString(SF, alerts[i], newAlertPos, tempAlertColor);
                 newAlertPos.Y -= measure.Y;
             }

@@ -146,7 +146,7 @@ namespace JaltaTro
 
     public enum EnemyLookATType
     {
-        PlayerPosition,
+        Player,
         FinishBoxMinZ,
         FinishBoxMinX,
         FinishBoxMaxZ,

@@ -2,8 +2,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using System.Windows.Forms;
-using Microsoft.Xna.Framework.Storage;
 using System.Xml.Serialization;
 
 #endregion

@@ -4,30 +4,12 @@ using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 namespace JaltaTro
 {
-    /// <summary>
-    /// Animation kinds parsed from HUD scripts; NONE means the script supplies no distance or speed
-    /// lines for that element.
-    /// </summary>
-    enum ANIMATION2D
-    {
-        SCROLL_DOWN,
-        SCROLL_LEFT,
-        SCROLL_RIGHT,
-        SCROLL_UP,
-        POP_UP,
-        POP_DOWN,
-        POP_LEFT,
-        POP_RIGHT,
-        NONE
-    };
-
     /// <summary>
     /// SCROLLING crops the minimap around the player; POSITION_MAPPING stretches the whole map into
     /// the destination rectangle; NONE means no minimap script was found.
@@ -573,7 +555,7 @@ namespace JaltaTro
         {
             // The overlay gets its own batch so that the elements drawn in later batches appear on
             // top of it.
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             SB.Draw(overlayTexture, overlayDestination, Color.White);
 
@@ -586,7 +568,7 @@ namespace JaltaTro
         /// </summary>
         public void DrawPlayerHUD()
         {
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             if (pIcon != null)
             {
@@ -654,7 +636,7 @@ namespace JaltaTro
         /// </summary>
         public void drawMiniMap()
         {
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             if (miniMap != null)
             {
@@ -745,7 +727,7 @@ namespace JaltaTro
 
             int[] InventoryStatus = Player.getTrapInventoryAmmo();
             int br = Player.getCurrentTrap();
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             // Traps with zero ammo are skipped without leaving a gap, so the icons pack left to
             // right. The selection frame is drawn first so the trap icon sits on top of it.
             // Assumes the ammo array holds at least NumTraps entries.
@@ -769,7 +751,7 @@ namespace JaltaTro
         {
             Vector2 WepPosition = WeaponRootPosition;
 
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             #region Non-skinned props
             int[] InventoryStatus = Player.getWeaponInventoryAmmo();
@@ -820,7 +802,7 @@ namespace JaltaTro
         /// <param name="projection">The camera projection matrix</param>
         public void drawHealthBar(Matrix view, Matrix projection)
         {
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             IList<Vector3> visiblePositionArray = EnemyManager.getVisiblePositionArray();
             IList<float> vhealthArray = EnemyManager.getVisibleHealthArray();
@@ -860,7 +842,7 @@ namespace JaltaTro
         public void drawEnemyNames()
         {
             IList<string> nameArray = EnemyManager.getNames();
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             for (int i = 0; i < nameArray.Count; i++)
             {
@@ -879,7 +861,7 @@ namespace JaltaTro
         {
             IList<Vector3> PositionArray = EnemyManager.getPositionArray();
 
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             for (int i = 0; i < PositionArray.Count; i++)
             {
@@ -917,11 +899,11 @@ namespace JaltaTro
                 // falling below zero on later calls, but it is never drawn.
                 if (deadEnemyDrawAlpha > 0)
                 {
-                    SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+                    SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
                     // The screen positions of the enemy-killed notice are fixed here and not read
                     // from a script.
-                    SB.Draw(deadEnemyTexture, new Vector2(350, 160), new Color(255, 255, 255, (byte)deadEnemyDrawAlpha));
-                    SB.DrawString(SF, "You WRECKED :" + deadEnemyName, new Vector2(400, 450), new Color(242, 101, 34, (byte)deadEnemyDrawAlpha));
+                    SB.Draw(deadEnemyTexture, new Vector2(350, 160), new Color(255, 255, 255, (int)(byte)deadEnemyDrawAlpha));
+                    SB.DrawString(SF, "You WRECKED :" + deadEnemyName, new Vector2(400, 450), new Color(242, 101, 34, (int)(byte)deadEnemyDrawAlpha));
                     SB.End();
                 }
             }

@@ -143,15 +143,14 @@ namespace JaltaTro
 
             foreach (ModelMeshPart part in mesh.MeshParts)
             {
-                int stride = part.VertexStride;
+                int stride = part.VertexBuffer.VertexDeclaration.VertexStride;
                 int vertexCount = part.NumVertices;
 
-                VertexDeclaration vertexDeclaration = part.VertexDeclaration;
+                VertexDeclaration vertexDeclaration = part.VertexBuffer.VertexDeclaration;
                 byte[] vertexData = new byte[stride * vertexCount];
-                // Reads from the start of the shared mesh vertex buffer for every part and ignores
-                // each part's vertex offset. The array length, stride × vertexCount, limits how
-                // much is read.
-                mesh.VertexBuffer.GetData(vertexData);
+                // Reads from the start of the part's vertex buffer and ignores the part's vertex
+                // offset. The array length, stride × vertexCount, limits how much is read.
+                part.VertexBuffer.GetData(vertexData);
 
                 for (int i = 0; i < vertexData.Length; i += stride)
                 {

@@ -34,6 +34,8 @@ namespace JaltaTro
         private static float healthTimer = 0f;
 
         private static Characters player;
+        private static Weapons weapons;
+        private static Traps traps;
         public static Vector3 translate;
         public static float Y_offset;
 
@@ -67,6 +69,10 @@ namespace JaltaTro
             // Load resets health and score to 100, so a reload fully restores the player.
             health = 100f;
             score = 100f;
+
+            // The inventories start empty; pickups fill them.
+            weapons = new Weapons();
+            traps = new Traps();
 
             //grabbing the index of the collision particle
             for (int i = 0; i < Asset_Handler.numParticles; i++)
@@ -191,7 +197,7 @@ namespace JaltaTro
             // and both beat death, so touching the end box on the frame health hits 0 still counts
             // as finishing the level.
             if (SceneBoundingBoxes.levelEndBoxExists == true &&
-                SceneBoundingBoxes.CollisionLevelEndBox(player.getGlobalBox()) != SceneBoundingBoxes.CollisionPosition.None)
+                SceneBoundingBoxes.CollisionLevelEndBox(player.getGlobalBox()) != ContainmentType.Disjoint)
             {
                 return PlayerGameStatus.ReachedFinishedBox;
             }
@@ -527,6 +533,42 @@ namespace JaltaTro
         public static void setScore(float increment)
         {
             score += increment;
+        }
+
+        public static int[] getTrapInventoryAmmo()
+        {
+            return traps.getAmmo();
+        }
+
+        public static int getCurrentTrap()
+        {
+            return traps.getCurrentTrap();
+        }
+
+        /// <summary>
+        /// Static props first, then skinned props from index NumProps on.
+        /// </summary>
+        public static int[] getWeaponInventoryAmmo()
+        {
+            return weapons.inventoryAmmo;
+        }
+
+        public static int getCurrentWeapon()
+        {
+            return weapons.weaponID;
+        }
+
+        public static void setTrapAmmo(int increment, int trapIndex)
+        {
+            traps.AddAmmo(trapIndex, increment);
+        }
+
+        /// <summary>
+        /// isStaticProp true means weaponIndex is a static-prop index, false a skinned-prop index.
+        /// </summary>
+        public static void setWeaponAmmo(int increment, int weaponIndex, bool isStaticProp)
+        {
+            weapons.addAmmo(increment, weaponIndex, isStaticProp);
         }
 
         public static void drawBoundingBox()

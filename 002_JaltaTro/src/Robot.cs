@@ -4,23 +4,11 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using Microsoft.Xna.Framework.Storage;
-using quameVo_mdxModel;
-using skinnedModel;
-using JaltaTro.Utility;
-
 namespace JaltaTro
 {
-    public enum HEALTHBAR_TEXTURETYPE
-    {
-        Player,
-        Enemy,
-        Neutral
-    }
     public class Robot
     {
         #region Static Fields and Functions

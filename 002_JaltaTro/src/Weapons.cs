@@ -33,7 +33,7 @@ namespace JaltaTro
 
         public void AddBillboard(Vector3 Pos, Color Col, Vector3 Norm, Vector3 Up, float size)
         {
-            VertexQuad Sprite = new VertexQuad(Pos, Col, Norm, Up, size, size);
+            VertexQuad Sprite = new VertexQuad(Pos, Col, Norm, Up, size, size, DEVICE);
             spriteArray.Add(Sprite);
         }
         public void RemoveBillboard(int Index)
@@ -72,11 +72,9 @@ namespace JaltaTro
         /// </summary>
         public void Draw(Blend blendType)
         {            
-            DEVICE.RenderState.DepthBufferWriteEnable = false;
-            DEVICE.RenderState.AlphaBlendEnable = true;
-            DEVICE.RenderState.SourceBlend = Blend.SourceAlpha;
-            DEVICE.RenderState.DestinationBlend = blendType;
-            DEVICE.RenderState.CullMode = CullMode.None;
+            DEVICE.DepthStencilState = DepthStencilState.DepthRead;
+            DEVICE.BlendState = new BlendState { ColorSourceBlend = Blend.SourceAlpha, AlphaSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = blendType, AlphaDestinationBlend = blendType };
+            DEVICE.RasterizerState = RasterizerState.CullNone;
 
 
             bbParticleEffect.CurrentTechnique = bbParticleEffect.Techniques["QuadBillboard"];
@@ -85,25 +83,20 @@ namespace JaltaTro
             bbParticleEffect.Parameters["xProjection"].SetValue(PROJECTION);
             bbParticleEffect.Parameters["xBillboardTexture"].SetValue(BiilboardTexture);
 
-            
-            bbParticleEffect.Begin();
 
             // Each quad runs every pass of the technique separately, one draw per quad per pass.
             for (int i = 0; i < spriteArray.Count; i++)
             {
                 foreach (EffectPass pass in bbParticleEffect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
                     spriteArray[i].Draw();
-                    pass.End();
                 }
             }
-            bbParticleEffect.End();
 
-            DEVICE.RenderState.AlphaBlendEnable = false;
-            DEVICE.RenderState.AlphaTestEnable = false;
-            DEVICE.RenderState.DepthBufferWriteEnable = true;
-            DEVICE.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
+            DEVICE.BlendState = BlendState.Opaque;
+            DEVICE.DepthStencilState = DepthStencilState.Default;
+            DEVICE.RasterizerState = RasterizerState.CullCounterClockwise;
         }        
     }
 
@@ -278,9 +271,9 @@ namespace JaltaTro
                             TargetPosition = Player.translate + Player.getForwardVector() * 10;
 
                         if (weaponID < Asset_Handler.NumProps)
-                            projectile.Update(gameTime, Matrix.CreateTranslation(Asset_Handler.props[weaponID].offset) * world, TargetPosition, AddProjectile);
+                            projectile.Update((float)gameTime.ElapsedGameTime.TotalSeconds, Matrix.CreateTranslation(Asset_Handler.props[weaponID].offset) * world, TargetPosition, AddProjectile);
                         else
-                            projectile.Update(gameTime, Matrix.CreateTranslation(Asset_Handler.skinProps[weaponID - Asset_Handler.NumProps].offset) * world, TargetPosition, AddProjectile);
+                            projectile.Update((float)gameTime.ElapsedGameTime.TotalSeconds, Matrix.CreateTranslation(Asset_Handler.skinProps[weaponID - Asset_Handler.NumProps].offset) * world, TargetPosition, AddProjectile);
                     }
                     // AddProjectile stays true only for the first update after the delay, so each
                     // attack hands one new shot to the projectile system; resetFireDelay and each
@@ -840,8 +833,7 @@ namespace JaltaTro
         public void drawParticles(GameTime gameTime,Vector3 camPos)
         {            
             Vector3 translate = world.Translation;
-            // The camera distance is passed on so particles and projectiles can scale or fade with
-            // distance.
+            // The camera distance is passed on so particles can scale or fade with distance.
             float dist = Vector3.Distance(camPos, translate);
             if (particles != null)
             {
@@ -850,7 +842,7 @@ namespace JaltaTro
 
             if (projectile != null)
             {
-                projectile.draw(gameTime, VIEW, PROJECTION, dist);                
+                projectile.draw((float)gameTime.ElapsedGameTime.TotalSeconds);                
             }
             
 

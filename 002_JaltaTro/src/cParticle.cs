@@ -33,12 +33,12 @@ namespace JaltaTro
 
             public static VertexElement[] VertexElements = new VertexElement[]
         {
-            new VertexElement(0, 0, VertexElementFormat.Vector3, 
-                VertexElementMethod.Default, VertexElementUsage.Position, 0),
-            new VertexElement(0, 12, VertexElementFormat.Single, 
-                VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
-            new VertexElement(0, 16, VertexElementFormat.Color, 
-                VertexElementMethod.Default, VertexElementUsage.Color, 0)
+            new VertexElement(0, VertexElementFormat.Vector3, 
+                VertexElementUsage.Position, 0),
+            new VertexElement(12, VertexElementFormat.Single, 
+                VertexElementUsage.PointSize, 0),
+            new VertexElement(16, VertexElementFormat.Color, 
+                VertexElementUsage.Color, 0)
 
         };
         }
@@ -136,7 +136,7 @@ namespace JaltaTro
         public cParticle(int AssetHandlerArrayIndex,Matrix WorldTrans)
         {
             //Initialize vertex declaration
-            vertexPosColDecl = new VertexDeclaration(DEVICE, VertexPointSprite.VertexElements);
+            vertexPosColDecl = new VertexDeclaration(VertexPointSprite.VertexElements);
 
 
             //Create effect object
@@ -420,25 +420,22 @@ namespace JaltaTro
         public void Draw(float scale)
         {
 
-            DEVICE.RenderState.AlphaBlendOperation = BlendFunction.Add;
-
-            DEVICE.RenderState.PointSpriteEnable = true;
-            DEVICE.RenderState.AlphaBlendEnable = true;
-            DEVICE.RenderState.AlphaDestinationBlend = Blend.SourceAlpha;
-            DEVICE.RenderState.AlphaTestEnable = true;
-            DEVICE.RenderState.AlphaFunction = CompareFunction.Greater;
-            DEVICE.RenderState.ReferenceAlpha = 0;
-            DEVICE.RenderState.DestinationBlend = Asset_Handler.ParticleSettings[AHIndex].blendOption;
-            DEVICE.RenderState.DepthBufferWriteEnable = false;
+            // Point-sprite and alpha-test states are gone in XNA 4.0; the points are drawn as they are.
+            DEVICE.BlendState = new BlendState
+            {
+                AlphaBlendFunction = BlendFunction.Add,
+                ColorSourceBlend = Blend.SourceAlpha,
+                AlphaSourceBlend = Blend.SourceAlpha,
+                AlphaDestinationBlend = Blend.SourceAlpha,
+                ColorDestinationBlend = Asset_Handler.ParticleSettings[AHIndex].blendOption
+            };
+            DEVICE.DepthStencilState = DepthStencilState.DepthRead;
 
             
             // Draws the first numAlive slots. Dead slots in that range are still drawn and live
             // ones past it are skipped.
             if (numAlive > 0)
             {
-                //Set vertex declaration
-                DEVICE.VertexDeclaration = vertexPosColDecl;
-
                 //Set effect parameters
                 pointSpritesEffect.CurrentTechnique = pointSpritesEffect.Techniques[0];
                 pointSpritesEffect.Parameters["World"].SetValue(world);
@@ -450,39 +447,25 @@ namespace JaltaTro
                 pointSpritesEffect.Parameters["rotateAngle"].SetValue(Age[0] * Asset_Handler.ParticleSettings[AHIndex].roatationSpeed);
                 pointSpritesEffect.Parameters["ViewScale"].SetValue(scale / 100f);
 
-                //Manage passes...
-                pointSpritesEffect.Begin();
-
                 //Manage number of techniques
                 foreach (EffectPass pass in pointSpritesEffect.CurrentTechnique.Passes)
                 {
-                    //Begin pass
-                    pass.Begin();
+                    //Apply pass
+                    pass.Apply();
                     DEVICE.DrawUserPrimitives<VertexPointSprite>(
                     PrimitiveType.PointList, 
                     spriteArray , 
-                    0, numAlive); 
-
-                    //End pass
-                    pass.End();
+                    0, numAlive, vertexPosColDecl); 
                 }
-
-                //Stop effect
-                pointSpritesEffect.End();
             }
 
-            // Restores the usual alpha-blend and depth-write state for the draws that follow.
-            DEVICE.RenderState.PointSpriteEnable = false;
-            DEVICE.RenderState.DepthBufferWriteEnable = true;
-            DEVICE.RenderState.DepthBufferEnable = true;
-            DEVICE.RenderState.SourceBlend = Blend.SourceAlpha;
-            DEVICE.RenderState.AlphaBlendEnable = false;
-            DEVICE.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            // Restores depth writes and turns blending off for the draws that follow.
+            DEVICE.DepthStencilState = DepthStencilState.Default;
+            DEVICE.BlendState = BlendState.Opaque;
         }
         public void Draw2D(SpriteBatch SB, Vector2 EmitPosition)
         {
-            // SaveState keeps the device's 3D render state across this 2D sprite pass.
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate,SaveStateMode.SaveState);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             for (int i = 0; i < numAlive; i++)
             {
