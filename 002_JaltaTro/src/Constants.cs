@@ -127,7 +127,11 @@ namespace JaltaTro
         MOUSEOVER,
         POINTA,
         POINTB,
-        PATH
+        PATH,
+        // the names the game uses
+        UNKNOWN = NONE,
+        BEINGHOVEREDOVER = MOUSEOVER,
+        TARGETTILE = POINTB
     }
 
     /// <summary>
@@ -165,7 +169,10 @@ namespace JaltaTro
     {
         NONCOLLIDING,
         COLLIDING,
-        ENEMYCOLLIDING
+        ENEMYCOLLIDING,
+        // the names the game uses
+        BLOCKED = COLLIDING,
+        NOT_BLOCKED = NONCOLLIDING
     }
 
     #region AnimStates
