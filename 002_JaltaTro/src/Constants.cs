@@ -151,14 +151,16 @@ namespace JaltaTro
         FinishBoxMinX,
         FinishBoxMaxZ,
         FinishBoxMaxX,
-        NONE
+        NONE,
+        MOUSEOVERTARGET
     }
 
     public enum EnemyType
     {
         ROBOT,
         CHARACTER,
-        NONE
+        NONE,
+        TANK
     }
 
     public enum TileCollisionStatus
