@@ -172,13 +172,13 @@ namespace Armoured_And_Dangerous
 
 			// Loaded by relative path from the working directory, not through the content
 			// pipeline, so the files must exist beside the executable.
-			String texturePath = ".\\Content\\HUD\\TANKHUD";
+			String texturePath = "./Content/HUD/TANKHUD";
 
-			HUDFlagSmallIcon = Texture2D.FromFile(DEVICE, texturePath + "\\flagicon.png");
-			HUDHealthSmallIcon = Texture2D.FromFile(DEVICE, texturePath + "\\healthicon.png");
-			HUDTankSmallIcon = Texture2D.FromFile(DEVICE, texturePath + "\\tankicon.png");
-			HUDTankSmallDeathIcon = Texture2D.FromFile(DEVICE, texturePath + "\\tankdeath.png");
-			HUDCapTowerMinimap = Texture2D.FromFile(DEVICE, texturePath + "\\RED.png");
+			HUDFlagSmallIcon = Texture2D.FromFile(DEVICE, texturePath + "/flagicon.png");
+			HUDHealthSmallIcon = Texture2D.FromFile(DEVICE, texturePath + "/healthicon.png");
+			HUDTankSmallIcon = Texture2D.FromFile(DEVICE, texturePath + "/tankicon.png");
+			HUDTankSmallDeathIcon = Texture2D.FromFile(DEVICE, texturePath + "/tankdeath.png");
+			HUDCapTowerMinimap = Texture2D.FromFile(DEVICE, texturePath + "/RED.png");
 
 			// Minimap size in pixels. DrawHUD uses hudWidth to scale the vertical axis and
 			// hudHeight to scale the horizontal axis.

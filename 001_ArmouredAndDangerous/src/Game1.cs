@@ -174,7 +174,7 @@ namespace Armoured_And_Dangerous
             LoadGraphicsSetings();
 
             //set our shotCounter for the screen grabbing machinery.
-            string[] files = System.IO.Directory.GetFiles(".\\Content\\ScreenShots\\");
+            string[] files = System.IO.Directory.GetFiles("./Content/ScreenShots/");
             // New shots continue the numbering after the files already there: with 3 files the
             // next is ScreenShot3.jpg. The folder must exist, or GetFiles throws
             // DirectoryNotFoundException.
@@ -306,27 +306,27 @@ namespace Armoured_And_Dangerous
             AlertText.StaticInit(Content, spriteBatch);
 
             //Logo Screen Stuff
-            logoScreen = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\splash.png");
+            logoScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/splash.png");
 
             menu = new Menu_Manager("MAINMENU");
             levels = new Levels_Manager();
 
             //HUD Stuff, We need to initialize this static for optimized performance when updating
             //the tank menu
-            LRLD_Thumb = Texture2D.FromFile(GraphicsDevice, @".\Content\Menu\Textures\LRLD_small.png");
-            SRHD_Thumb = Texture2D.FromFile(GraphicsDevice, @".\Content\Menu\Textures\SRHD_small.png");
-            RADAR_Thumb = Texture2D.FromFile(GraphicsDevice, @".\Content\Menu\Textures\RADAR_small.png");
-            MEDIC_Thumb = Texture2D.FromFile(GraphicsDevice, @".\Content\Menu\Textures\MEDIC_small.png");
-            MINESWEEPER_Thumb = Texture2D.FromFile(GraphicsDevice, @".\Content\Menu\Textures\MINESWEEPER_small.png");
-            DICE_thumb = Texture2D.FromFile(GraphicsDevice, @".\Content\Menu\Textures\dice.png");
+            LRLD_Thumb = Texture2D.FromFile(GraphicsDevice, @"./Content/Menu/Textures/LRLD_small.png");
+            SRHD_Thumb = Texture2D.FromFile(GraphicsDevice, @"./Content/Menu/Textures/SRHD_small.png");
+            RADAR_Thumb = Texture2D.FromFile(GraphicsDevice, @"./Content/Menu/Textures/RADAR_small.png");
+            MEDIC_Thumb = Texture2D.FromFile(GraphicsDevice, @"./Content/Menu/Textures/MEDIC_small.png");
+            MINESWEEPER_Thumb = Texture2D.FromFile(GraphicsDevice, @"./Content/Menu/Textures/MINESWEEPER_small.png");
+            DICE_thumb = Texture2D.FromFile(GraphicsDevice, @"./Content/Menu/Textures/dice.png");
 
             //load the loading stuff
-            LoadingProgress = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\loading.png");
-            LoadingDone = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\loadingdone.png");
-            PressEnter = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\EnterProceed.png");
+            LoadingProgress = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/loading.png");
+            LoadingDone = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/loadingdone.png");
+            PressEnter = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/EnterProceed.png");
 
             //Mouse Stuff
-            Mcursor = Texture2D.FromFile(GraphicsDevice, @".\Content\Defaults\crosshair.png");
+            Mcursor = Texture2D.FromFile(GraphicsDevice, @"./Content/Defaults/crosshair.png");
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace Armoured_And_Dangerous
         {
             int Num_Eles_perRow = 2 + 4;
             int[][] array = new int[numberTeam + 1][];
-            StreamReader stream = new StreamReader(@".\Content\Grid\" + SpawnFileName);
+            StreamReader stream = new StreamReader(@"./Content/Grid/" + SpawnFileName);
             for (int i = 0; i < numberTeam + 1; i++)
             {
                 array[i] = new int[Num_Eles_perRow];
@@ -355,11 +355,11 @@ namespace Armoured_And_Dangerous
         /// </summary>
         private void LoadGameProgress()
         {
-            if (System.IO.Directory.Exists(@".\Content\Saves"))
+            if (System.IO.Directory.Exists(@"./Content/Saves"))
             {
-                if (System.IO.File.Exists(@".\Content\Saves\MP.txt"))
+                if (System.IO.File.Exists(@"./Content/Saves/MP.txt"))
                 {
-                    StreamReader stream = new StreamReader(@".\Content\Saves\MP.txt");
+                    StreamReader stream = new StreamReader(@"./Content/Saves/MP.txt");
 
                     NumberMapsPlayed = int.Parse(stream.ReadLine());
                     PlayedMapNames = new List<string>();
@@ -380,7 +380,7 @@ namespace Armoured_And_Dangerous
                 }
                 else
                 {
-                    System.IO.StreamWriter stream = System.IO.File.CreateText(@".\Content\Saves\MP.txt");
+                    System.IO.StreamWriter stream = System.IO.File.CreateText(@"./Content/Saves/MP.txt");
                     stream.WriteLine(0);
                     stream.Close();
                     stream.Dispose();
@@ -392,8 +392,8 @@ namespace Armoured_And_Dangerous
             }
             else
             {
-                System.IO.Directory.CreateDirectory(@".\Content\Saves");
-                System.IO.StreamWriter stream = System.IO.File.CreateText(@".\Content\Saves\MP.txt");
+                System.IO.Directory.CreateDirectory(@"./Content/Saves");
+                System.IO.StreamWriter stream = System.IO.File.CreateText(@"./Content/Saves/MP.txt");
                 stream.WriteLine(0);
                 stream.Close();
                 stream.Dispose();
@@ -445,7 +445,7 @@ namespace Armoured_And_Dangerous
             PlayerTank.staticInit(GraphicsDevice, gameType, globalTransformation2D_hud);
 
             //getScriptRootPath
-            string scriptPath = @".\content\Levels" + levels.getScriptRootPath();
+            string scriptPath = @"./Content/Levels" + levels.getScriptRootPath();
             levels.loadModels(graphics.GraphicsDevice, Content, Projection);
 
             //Get the object dimensions from our level script for the terrain
@@ -667,21 +667,21 @@ namespace Armoured_And_Dangerous
             levels.setLevelbyName(levelname);
 
             //set the tutorial overlems
-            TutMiniMapHover = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\minimaptutoverlay.png");
-            TutCompasHover = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\compasstutoverlay.png");
-            TutTanksHover = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\tutTanks.png");
-            TutGenNotificationHover = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\gennotificationtutoverlay.png");
-            TutSelectedTankTypeHover = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\seltanktypetutoverlay.png");
-            TutActionAreaHover = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\selactiontutoverlay.png");
-            TutGameObjective = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\gameobjectivestutoverlay.png");
+            TutMiniMapHover = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/minimaptutoverlay.png");
+            TutCompasHover = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/compasstutoverlay.png");
+            TutTanksHover = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/tutTanks.png");
+            TutGenNotificationHover = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/gennotificationtutoverlay.png");
+            TutSelectedTankTypeHover = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/seltanktypetutoverlay.png");
+            TutActionAreaHover = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/selactiontutoverlay.png");
+            TutGameObjective = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/gameobjectivestutoverlay.png");
 
             //tank info
-            TutTankMine = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\ti_minesweeper.png");
-            TutTankLrld = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\ti_lrld.png");
-            TutTankSrhd = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\ti_srhd.png");
-            TutTankRadar = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\ti_radar.png");
-            TutTankMedic = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\ti_repair.png");
-            TutPromotion = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\tutover\promotion.png");
+            TutTankMine = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/ti_minesweeper.png");
+            TutTankLrld = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/ti_lrld.png");
+            TutTankSrhd = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/ti_srhd.png");
+            TutTankRadar = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/ti_radar.png");
+            TutTankMedic = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/ti_repair.png");
+            TutPromotion = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/tutover/promotion.png");
 
             Team.staticInit(Content, GraphicsDevice, gameType);
             Mine.StaticInit(GraphicsDevice, Content, Projection);
@@ -689,7 +689,7 @@ namespace Armoured_And_Dangerous
             PlayerTank.staticInit(GraphicsDevice, gameType, globalTransformation2D_hud);
 
             //getScriptRootPath
-            string scriptPath = @".\content\Levels" + levels.getScriptRootPath();
+            string scriptPath = @"./Content/Levels" + levels.getScriptRootPath();
             levels.loadModels(graphics.GraphicsDevice, Content, Projection);
 
             //Get the object dimensions from our level script for the terrain
@@ -761,7 +761,7 @@ namespace Armoured_And_Dangerous
         {
             IList<string> billboardsTextures = new List<string>();
             billboards = new List<BillBoards>();
-            string fileName = @".\Content\Billboards\Scripts\" + FileName + ".txt";
+            string fileName = @"./Content/Billboards/Scripts/" + FileName + ".txt";
             StreamReader stream = new StreamReader(fileName);
             int number_BBs = int.Parse(stream.ReadLine());
             int index = -1;
@@ -1226,8 +1226,8 @@ namespace Armoured_And_Dangerous
                 PlayedMapButtonIndex.Add(Menu_Manager.getIntVar1currButtonIndex());
 
                 //Rebuild our save MP file
-                System.IO.File.Delete(@".\Content\saves\MP.txt");
-                StreamWriter stream = System.IO.File.CreateText(@".\Content\saves\MP.txt");
+                System.IO.File.Delete(@"./Content/Saves/MP.txt");
+                StreamWriter stream = System.IO.File.CreateText(@"./Content/Saves/MP.txt");
                 stream.WriteLine(NumberMapsPlayed);
                 for (int i = 0; i < NumberMapsPlayed; i++)
                 {
@@ -1697,17 +1697,17 @@ namespace Armoured_And_Dangerous
                         // from disk every time this case draws.
                         if (game2mode.Contains("Capturetheflag"))
                         {
-                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\Loading screen_CTF.png");
+                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_CTF.png");
                             gameType = GAMETYPE.CAPTURE_THE_FLAG;
                         }
                         else if (game2mode.Contains("Deathmatch"))
                         {
-                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\Loading screen_DM.png");
+                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_DM.png");
                             gameType = GAMETYPE.DEATH_MATCH;
                         }
                         else
                         {
-                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\Loading screen_SAD.png");
+                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_SAD.png");
                             gameType = GAMETYPE.SEARCH_AND_DESTROY;
                         }
                         GraphicsDevice.Clear(Color.Black);
@@ -1834,7 +1834,7 @@ namespace Armoured_And_Dangerous
                     {
                         //Logic for loading screen
 
-                        LoadingScreen = Texture2D.FromFile(GraphicsDevice, @".\Content\HUD\Loading screen_TUT.png");
+                        LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_TUT.png");
                         // The tutorial mode is recorded here, before TUTORIAL_LEVELLOAD's update
                         // runs LevelLoad_Tutorial.
                         gameType = GAMETYPE.TUTORIAL;

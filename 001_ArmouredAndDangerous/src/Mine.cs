@@ -38,10 +38,10 @@ namespace Armoured_And_Dangerous
             // The model is loaded through the content pipeline, while the textures are read
             // straight from files under the Content folder.
             MineModel = cont.Load<Model>(".\\Mine\\mine");
-            mineTexturePlayer = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d1.dds");
-            mineTextureT1 = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d2.dds");
-            mineTextureT2 = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d3.dds");
-            mineTextureT3 = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d4.dds");
+            mineTexturePlayer = Texture2D.FromFile(dev, "./Content/Mine/mine_d1.dds");
+            mineTextureT1 = Texture2D.FromFile(dev, "./Content/Mine/mine_d2.dds");
+            mineTextureT2 = Texture2D.FromFile(dev, "./Content/Mine/mine_d3.dds");
+            mineTextureT3 = Texture2D.FromFile(dev, "./Content/Mine/mine_d4.dds");
             mineParticle = new List<ParticleNode>();
             mineParticleTimer = new List<float>();
 

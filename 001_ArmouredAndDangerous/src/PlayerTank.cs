@@ -76,45 +76,45 @@ namespace Armoured_And_Dangerous
 
         public static void LoadHUDTextures(string TerrainName)
         {
-            string alternateFolder = @".\Content\HUD\TANKHUD";
-            HUDBG = Texture2D.FromFile(DEVICE, alternateFolder + @"\HUDBG.png");
-            HUDCompassDial = Texture2D.FromFile(DEVICE, alternateFolder + @"\dial.png");
-            HUDCameraDir = Texture2D.FromFile(DEVICE, alternateFolder + @"\cameradir.png");
-            HUDMiniMap = Texture2D.FromFile(DEVICE, alternateFolder + @"\TERRAINHUD\"+ TerrainName + ".png");
-            HUDMiniMapOver = Texture2D.FromFile(DEVICE, alternateFolder + @"\minimapoverlay.png");
-            HUDGreenDot = Texture2D.FromFile(DEVICE, alternateFolder + @"\GREEN.png");
-            HUDSrhdImage = Texture2D.FromFile(DEVICE, alternateFolder + @"\TANKHUD\SRHD_small.png");
-            HUDLrldImage = Texture2D.FromFile(DEVICE, alternateFolder + @"\TANKHUD\LRLD_small.png");
-            HUDRadarImage = Texture2D.FromFile(DEVICE, alternateFolder + @"\TANKHUD\RADAR_small.png");
-            HUDMedicImage = Texture2D.FromFile(DEVICE, alternateFolder + @"\TANKHUD\MEDIC_small.png");
-            HUDMineImage = Texture2D.FromFile(DEVICE, alternateFolder + @"\TANKHUD\MINESWEEPER_small.png");
-            HUDBarBack = Texture2D.FromFile(DEVICE, alternateFolder + @"\BARBG.png");
-            HUDArmourBar = Texture2D.FromFile(DEVICE, alternateFolder + @"\HEALTHBAR.png");
-            HUDFuelBar = Texture2D.FromFile(DEVICE, alternateFolder + @"\FUELBAR.png");
-            HUDTankDeathOverlay = Texture2D.FromFile(DEVICE, alternateFolder + @"\DEATH.png");
-            HUDDisableOverlay = Texture2D.FromFile(DEVICE, alternateFolder + @"\DISABLE.png");
+            string alternateFolder = @"./Content/HUD/TANKHUD";
+            HUDBG = Texture2D.FromFile(DEVICE, alternateFolder + @"/HUDBG.png");
+            HUDCompassDial = Texture2D.FromFile(DEVICE, alternateFolder + @"/dial.png");
+            HUDCameraDir = Texture2D.FromFile(DEVICE, alternateFolder + @"/cameradir.png");
+            HUDMiniMap = Texture2D.FromFile(DEVICE, alternateFolder + @"/TERRAINHUD/"+ TerrainName + ".png");
+            HUDMiniMapOver = Texture2D.FromFile(DEVICE, alternateFolder + @"/minimapoverlay.png");
+            HUDGreenDot = Texture2D.FromFile(DEVICE, alternateFolder + @"/GREEN.png");
+            HUDSrhdImage = Texture2D.FromFile(DEVICE, alternateFolder + @"/TANKHUD/SRHD_small.png");
+            HUDLrldImage = Texture2D.FromFile(DEVICE, alternateFolder + @"/TANKHUD/LRLD_small.png");
+            HUDRadarImage = Texture2D.FromFile(DEVICE, alternateFolder + @"/TANKHUD/RADAR_small.png");
+            HUDMedicImage = Texture2D.FromFile(DEVICE, alternateFolder + @"/TANKHUD/MEDIC_small.png");
+            HUDMineImage = Texture2D.FromFile(DEVICE, alternateFolder + @"/TANKHUD/MINESWEEPER_small.png");
+            HUDBarBack = Texture2D.FromFile(DEVICE, alternateFolder + @"/BARBG.png");
+            HUDArmourBar = Texture2D.FromFile(DEVICE, alternateFolder + @"/HEALTHBAR.png");
+            HUDFuelBar = Texture2D.FromFile(DEVICE, alternateFolder + @"/FUELBAR.png");
+            HUDTankDeathOverlay = Texture2D.FromFile(DEVICE, alternateFolder + @"/DEATH.png");
+            HUDDisableOverlay = Texture2D.FromFile(DEVICE, alternateFolder + @"/DISABLE.png");
 
-            HUDFlagSmallIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"\flagicon.png");
-            HUDHealthSmallIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"\healthicon.png");
-            HUDTankSmallIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"\tankicon.png");
-            HUDTankSmallDeathIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"\tankdeath.png");
+            HUDFlagSmallIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"/flagicon.png");
+            HUDHealthSmallIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"/healthicon.png");
+            HUDTankSmallIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"/tankicon.png");
+            HUDTankSmallDeathIcon = Texture2D.FromFile(DEVICE, alternateFolder + @"/tankdeath.png");
 
-            HUDbronzestar = Texture2D.FromFile(DEVICE, alternateFolder + @"\star_bronze.png");
-            HUDsilverstar = Texture2D.FromFile(DEVICE, alternateFolder + @"\star_silver.png");
-            HUDgoldstar = Texture2D.FromFile(DEVICE, alternateFolder + @"\star_gold.png");
+            HUDbronzestar = Texture2D.FromFile(DEVICE, alternateFolder + @"/star_bronze.png");
+            HUDsilverstar = Texture2D.FromFile(DEVICE, alternateFolder + @"/star_silver.png");
+            HUDgoldstar = Texture2D.FromFile(DEVICE, alternateFolder + @"/star_gold.png");
         }
 
         public static void LoadTutorialTextures()
         {
            tutorialTextures = new List<Texture2D>();
-            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\TUT_idle.png"));
-            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\TUT_idle1.png"));
-            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\TUT_move.png"));
-            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\TUT_primary.png"));
-            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\TUT_secondary.png"));
-            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\TUT_finish.png"));
+            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/TUT_idle.png"));
+            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/TUT_idle1.png"));
+            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/TUT_move.png"));
+            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/TUT_primary.png"));
+            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/TUT_secondary.png"));
+            tutorialTextures.Add(Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/TUT_finish.png"));
 
-            TutorialTextureOverlay = Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\tutOverlay.png");
+            TutorialTextureOverlay = Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/tutOverlay.png");
 
 
             ObjectiveFlags = new List<bool>();
@@ -154,7 +154,7 @@ namespace Armoured_And_Dangerous
 
             for (int i = 0; i < numPopups; i++)
             {
-                popupTextures[i] = Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\popup\" + i.ToString() + ".png");
+                popupTextures[i] = Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/popup/" + i.ToString() + ".png");
                 popupTimer[i] = 0.0f;
             }
         }
@@ -326,7 +326,7 @@ namespace Armoured_And_Dangerous
                 if (tutObjectivesTimer <= 0)
                 {
                     tutorialMode = TUTORIALMODE.Objectives;
-                    TutorialTextureOverlay = Texture2D.FromFile(DEVICE, @".\Content\HUD\Tutorial\TutOverlayObjectives.png");
+                    TutorialTextureOverlay = Texture2D.FromFile(DEVICE, @"./Content/HUD/Tutorial/TutOverlayObjectives.png");
                 }
             }
 

@@ -37,7 +37,7 @@ namespace Armoured_And_Dangerous
 
             // Relative to the working directory, so the game must be started from the folder
             // holding Content.
-            string text = ".\\Content\\scripts\\Tank Settings\\";
+            string text = "./Content/scripts/Tank Settings/";
 
             // A kind with no case here leaves the path pointing at the folder, and opening it
             // throws.

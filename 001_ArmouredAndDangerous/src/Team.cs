@@ -64,7 +64,7 @@ namespace Armoured_And_Dangerous
         {
             device = Dev;
             selectionPlane = content.Load<Model>(@".\Status\slm_selectionplane");
-            DeathTexture = Texture2D.FromFile(device, @".\Content\Robots\Textures\slam_assaulttank_dd.dds");
+            DeathTexture = Texture2D.FromFile(device, @"./Content/Robots/Textures/slam_assaulttank_dd.dds");
             gameType = GT;
             healthModel = content.Load<Model>(@".\HUD\Health Bars\health");
 
@@ -75,11 +75,11 @@ namespace Armoured_And_Dangerous
                     meshpart.Effect = Asset_Handler.cartoonEffect;
                 }
             }
-            healthTexture = Texture2D.FromFile(device, @".\Content\HUD\Health Bars\health.dds");
+            healthTexture = Texture2D.FromFile(device, @"./Content/HUD/Health Bars/health.dds");
             DecalPlane = content.Load<Model>(@".\Decals\slm_Move");
-            DecalTexture = Texture2D.FromFile(device, @".\Content\Decals\slm_Move.png");
+            DecalTexture = Texture2D.FromFile(device, @"./Content/Decals/slm_Move.png");
             DeathDecalPlane = content.Load<Model>(@".\Decals\slm_Death");
-            DeathDecalTexture = Texture2D.FromFile(device, @".\Content\Decals\slm_Death.png");
+            DeathDecalTexture = Texture2D.FromFile(device, @"./Content/Decals/slm_Death.png");
         }
         private IList<int> Path = new List<int>();
         
@@ -124,7 +124,7 @@ namespace Armoured_And_Dangerous
               
               Tanks[i] = new Robot(model,pos,null,EnemyLookATType.MOUSEOVERTARGET, worldIDStartIndex+i);
               EnemyManager.addSoundList(worldIDStartIndex + i,pos, EnemyType.TANK);
-              diffuseTextureName[i] = @".\Content\Robots\Textures\" + settings[i].Name + diffuseTextureSuffix+".dds";
+              diffuseTextureName[i] = @"./Content/Robots/Textures/" + settings[i].Name + diffuseTextureSuffix+".dds";
               Texture2D tankTexture = Texture2D.FromFile(device, diffuseTextureName[i]);
               Tanks[i].setAltDiffuseTexture(true,tankTexture);
               Tanks[i].startAnimation("idle", Vector3.Zero);
