@@ -96,8 +96,8 @@ namespace JaltaTro
         //File paths is good, but i hate hard coding them, we make them public
         //so if you change the array name, will be easy to locate them in code
         #region InitValues
-        public static string SkinnedModelsRootFolder = ".\\Skinned Models\\";
-        public static string ParticleRootFolder = ".\\Content\\Particles\\Particle Nodes\\";
+        public static string SkinnedModelsRootFolder = "./Skinned Models/";
+        public static string ParticleRootFolder = "./Content/Particles/Particle Nodes/";
         private static bool firstTimeRun = true;
         #endregion
 
@@ -148,9 +148,9 @@ namespace JaltaTro
             //Load Special Default Texture
             glowMap = CONTENT.Load<Texture2D>(@".\Defaults\glow_Black");
 
-            // This overrides the field's initial value of ".\Skinned Models\" for the rest of the
+            // This overrides the field's initial value of "./Skinned Models/" for the rest of the
             // process.
-            Asset_Handler.SkinnedModelsRootFolder = @".\Content\Skinned Models\";
+            Asset_Handler.SkinnedModelsRootFolder = @"./Content/Skinned Models/";
 
             #region TextureLoad
             string[] textureNames;//original names
@@ -170,11 +170,11 @@ namespace JaltaTro
             {
                 LevelTextures[i] = getTextureFromFilePath(textures[i]);
                 // Drops the four-character ".xnb" extension, and the Substring below keeps only
-                // the file name. For example, "...\textures\wall_d.xnb" becomes "wall_d". That is
+                // the file name. For example, ".../textures/wall_d.xnb" becomes "wall_d". That is
                 // the form the "_d"/"_n"/"_g" lookups compare against.
                 textureNames[i] = textures[i].Remove(textures[i].Length - 4, 4);
                 //Get just the name
-                int pos = textureNames[i].LastIndexOf("\\");
+                int pos = textureNames[i].LastIndexOf(Path.DirectorySeparatorChar);
                 textureNames[i] = textureNames[i].Substring(pos + 1);
             }
 
@@ -183,7 +183,7 @@ namespace JaltaTro
             #region ModelLoad
             string[] modelNames;
 
-            string[] models = Directory.GetFiles(ModelDir, "*.XNB");
+            string[] models = Directory.GetFiles(ModelDir, "*.xnb");
             int NumLevelModels = models.Length;
             LevelModels = new Model[NumLevelModels];
             modelNames = new string[NumLevelModels];
@@ -191,13 +191,13 @@ namespace JaltaTro
             for (i = 0; i < NumLevelModels; i++)
             {
                 string name = models[i].Remove(models[i].Length - 4, 4);
-                // Removing eight characters from index 1 drops the "\Content" segment, so
-                // ".\Content\Models\rock" becomes ".\Models\rock". That path is relative to the
-                // ContentManager root. This only holds when ModelDir starts with ".\Content".
+                // Removing eight characters from index 1 drops the "/Content" segment, so
+                // "./Content/Models/rock" becomes "./Models/rock". That path is relative to the
+                // ContentManager root. This only holds when ModelDir starts with "./Content".
                 name = name.Remove(1, 8);
                 LevelModels[i] = CONTENT.Load<Model>(name);
 
-                int pos = name.LastIndexOf("\\");
+                int pos = name.LastIndexOf(Path.DirectorySeparatorChar);
                 modelNames[i] = name.Substring(pos + 1);
             }
 
@@ -206,9 +206,9 @@ namespace JaltaTro
             #region GridParserSecPart
 
             //String path used to see if there are any special animations
-            string specialAnimPath = ModelDir.Replace(@"\Models", "");
-            // The "\Models" segment is dropped and "RBA" is appended with no separator. For
-            // example, ".\Content\Level\Models" becomes ".\Content\LevelRBA". The folder must
+            string specialAnimPath = ModelDir.Replace("/Models", "");
+            // The "/Models" segment is dropped and "RBA" is appended with no separator. For
+            // example, "./Content/Levels/Map1/Models" becomes "./Content/Levels/Map1RBA". The folder must
             // exist, or GetFiles throws.
             specialAnimPath += "RBA";
 
@@ -221,10 +221,10 @@ namespace JaltaTro
 
             for (int c = 0; c < allRBA_anims.Length; c++)
             {
-                // Strips the folder, the separators and ".txt", so "<folder>\ogre.txt" becomes
+                // Strips the folder, the separators and ".txt", so "<folder>/ogre.txt" becomes
                 // "ogre" and can be compared to the model name in a script.
                 allRBA_anims[c] = allRBA_anims[c].Replace(specialAnimPath, "");
-                allRBA_anims[c] = allRBA_anims[c].Replace(@"\", "");
+                allRBA_anims[c] = allRBA_anims[c].Replace(Path.DirectorySeparatorChar.ToString(), "");
                 allRBA_anims[c] = allRBA_anims[c].Replace(".txt", "");
             }
 
@@ -232,13 +232,13 @@ namespace JaltaTro
 
             //make sure the debug folder exsites and then define error logger
             #region LOADING ERROR LOGGER
-            string EPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\PGS\Content";
+            string EPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"/PGS/Content";
             if (!Directory.Exists(EPath))
             {
                 Directory.CreateDirectory(EPath);
             }
 
-            string ErrorFile = EPath + @"\ERROR.txt";
+            string ErrorFile = EPath + @"/ERROR.txt";
             StreamWriter writer;
             // firstTimeRun is static, so the first call in a process truncates ERROR.txt and later
             // calls append to it. A deleted log is always recreated.
@@ -258,7 +258,7 @@ namespace JaltaTro
 
             #region ModelScriptPart
 
-            string Scripts = ModelDir + "\\Model Scripts";//get the dir
+            string Scripts = ModelDir + "/Model Scripts";//get the dir
             string[] scripts = Directory.GetFiles(Scripts, "*.txt");//all scripts
 
             NumModelPackets = scripts.Length;//get number of packets(scripts)
@@ -447,12 +447,12 @@ namespace JaltaTro
         /// <returns>Texture2D created from Path</returns>
         public static Texture2D getTextureFromFilePath(string Path)
         {
-            // Drops ".xnb" and the first "\Content" or "\content", because CONTENT.Load expects a
-            // path relative to its root. For example, ".\Content\HUD\Traps\spike_u.xnb" becomes
-            // ".\HUD\Traps\spike_u". Replace removes every occurrence, not only the first.
+            // Drops ".xnb" and the first "/Content" or "/content", because CONTENT.Load expects a
+            // path relative to its root. For example, "./Content/HUD/Traps/spike_u.xnb" becomes
+            // "./HUD/Traps/spike_u". Replace removes every occurrence, not only the first.
             string texname = Path.Remove(Path.Length - 4, 4);
-            texname = texname.Replace(@"\Content", "");
-            texname = texname.Replace(@"\content", "");
+            texname = texname.Replace(@"/Content", "");
+            texname = texname.Replace(@"/content", "");
             return CONTENT.Load<Texture2D>(texname);
         }
         #endregion
@@ -502,7 +502,7 @@ namespace JaltaTro
 
             //if there is such a directory to check
             //LOAD ALL PICK UP MODELS
-            string PickupDir = ".\\Content\\Pick Up";
+            string PickupDir = "./Content/Pick Up";
             // If the folder is missing, nothing is assigned, and the pick-up arrays keep whatever
             // they held before. This differs from the other loaders, which set their arrays to
             // null.
@@ -513,7 +513,7 @@ namespace JaltaTro
                 string[] textureNames;//original names
 
                 //first see whats there:
-                string[] textures = Directory.GetFiles(".\\Content\\Pick Up\\textures", "*.xnb");
+                string[] textures = Directory.GetFiles("./Content/Pick Up/textures", "*.xnb");
 
                 NumPUTextures = textures.Length;//number of textes
 
@@ -526,7 +526,7 @@ namespace JaltaTro
                     PUTextures[i] = getTextureFromFilePath(textures[i]);
                     textureNames[i] = textures[i].Remove(textures[i].Length - 4, 4);
                     //Get just the name
-                    int pos = textureNames[i].LastIndexOf("\\");
+                    int pos = textureNames[i].LastIndexOf(Path.DirectorySeparatorChar);
                     textureNames[i] = textureNames[i].Substring(pos + 1);
                 }
 
@@ -534,7 +534,7 @@ namespace JaltaTro
                 #region ModelLoad
                 string[] modelNames;
 
-                string[] models = Directory.GetFiles(".\\Content\\Pick Up\\models", "*.XNB");
+                string[] models = Directory.GetFiles("./Content/Pick Up/models", "*.xnb");
                 int NumLevelModels = models.Length;
                 PUModels = new Model[NumLevelModels];
                 modelNames = new string[NumLevelModels];
@@ -542,20 +542,20 @@ namespace JaltaTro
                 for (i = 0; i < NumLevelModels; i++)
                 {
                     string name = models[i].Remove(models[i].Length - 4, 4);
-                    // Removing seven characters from index 2 drops "Content", so ".\Content\Pick
-                    // Up\models\gem" becomes ".\\Pick Up\models\gem", which the ContentManager
+                    // Removing seven characters from index 2 drops "Content", so "./Content/Pick
+                    // Up/models/gem" becomes ".//Pick Up/models/gem", which the ContentManager
                     // then resolves against its own root.
                     name = name.Remove(2, 7);
                     PUModels[i] = CONTENT.Load<Model>(name);
 
-                    int pos = name.LastIndexOf("\\");
+                    int pos = name.LastIndexOf(Path.DirectorySeparatorChar);
                     modelNames[i] = name.Substring(pos + 1);
                 }
 
                 #endregion
                 #region ModelScriptPart
 
-                string Scripts = PickupDir + "\\scripts";//get the dir
+                string Scripts = PickupDir + "/scripts";//get the dir
                 string[] scripts = Directory.GetFiles(Scripts, "*.txt");//all scripts
 
                 NumPUPackets = scripts.Length;//get number of BASIC
@@ -710,7 +710,7 @@ namespace JaltaTro
         public static void LoadProps()
         {
 
-            string ScriptDir = ".\\Content\\Weapons\\Props\\Model Scripts";
+            string ScriptDir = "./Content/Weapons/Props/Model Scripts";
             if (Directory.Exists(ScriptDir))
             {
 
@@ -731,7 +731,7 @@ namespace JaltaTro
 
                     // The HUD icon is optional. Without the "_u" file, propUITexture stays null,
                     // and drawing code must allow for that.
-                    string UIPath = ".\\Content\\HUD\\Weapons\\Props\\" + props[i].propName + "_u.xnb";
+                    string UIPath = "./Content/HUD/Weapons/Props/" + props[i].propName + "_u.xnb";
                     if (File.Exists(UIPath))
                     {
                         props[i].propUITexture = getTextureFromFilePath(UIPath);
@@ -754,12 +754,12 @@ namespace JaltaTro
                         string ProjectileNameQuick = reader.ReadLine();
                         string ProjectileNameHeavy = reader.ReadLine();
                         // There is no break, so both names are checked against every script. A
-                        // name that appears twice resolves to the last match. The prefix stripped
-                        // here matches what GetFiles returns for the folder passed in
-                        // loadProjectiles.
+                        // name that appears twice resolves to the last match. The script's file
+                        // name without ".txt" is what the prop's lines are compared with, as in
+                        // getProjectileArrayIndex.
                         for (int k = 0; k < numProjectiles; k++)
                         {
-                            string ProjectileName = projectileFileNames[k].Replace(".\\Content\\Projectiles\\Scripts\\", "");
+                            string ProjectileName = Path.GetFileName(projectileFileNames[k]);
                             ProjectileName = ProjectileName.Replace(".txt", "");
 
                             if (ProjectileNameQuick == ProjectileName)
@@ -830,7 +830,7 @@ namespace JaltaTro
         private static void LoadSkinProps()
         {
 
-            string ScriptDir = ".\\Content\\Weapons\\Skinned Props\\Model Scripts";
+            string ScriptDir = "./Content/Weapons/Skinned Props/Model Scripts";
             if (Directory.Exists(ScriptDir))
             {
 
@@ -845,7 +845,7 @@ namespace JaltaTro
                     skinProps[i].propName = reader.ReadLine();
 
                     // The HUD icon is optional, and propUITexture stays null without it.
-                    string UIPath = ".\\Content\\HUD\\Weapons\\Skinned Props\\" + skinProps[i].propName + "_u.xnb";
+                    string UIPath = "./Content/HUD/Weapons/Skinned Props/" + skinProps[i].propName + "_u.xnb";
                     if (File.Exists(UIPath))
                     {
                         skinProps[i].propUITexture = getTextureFromFilePath(UIPath);
@@ -867,7 +867,7 @@ namespace JaltaTro
                         string ProjectileNameHeavy = reader.ReadLine();
                         for (int k = 0; k < numProjectiles; k++)
                         {
-                            string ProjectileName = projectileFileNames[k].Replace(".\\Content\\Projectiles\\Scripts\\", "");
+                            string ProjectileName = Path.GetFileName(projectileFileNames[k]);
                             ProjectileName = ProjectileName.Replace(".txt", "");
 
                             if (ProjectileNameQuick == ProjectileName)
@@ -934,7 +934,7 @@ namespace JaltaTro
 
             // Each trap script starts with the name and collision radius, then a behaviour word.
             // The lines that follow depend on that word.
-            string ScriptDir = ".\\Content\\Traps\\Model Scripts";//filepath
+            string ScriptDir = "./Content/Traps/Model Scripts";//filepath
             //using directories because we can get many files with one dir statment,
             //to be unspecific
             if (Directory.Exists(ScriptDir))
@@ -1159,10 +1159,10 @@ namespace JaltaTro
                     traps[i].ActivateCueName = reader.ReadLine();
 
                     traps[i].diffuseTex = getTextureFromFilePath(
-                        ".\\Content\\Traps\\Textures\\" + traps[i].Name + "_d.xnb");
+                        "./Content/Traps/Textures/" + traps[i].Name + "_d.xnb");
 
                     traps[i].UITexture = getTextureFromFilePath(
-                        ".\\Content\\HUD\\Traps\\" + traps[i].Name + "_u.xnb");
+                        "./Content/HUD/Traps/" + traps[i].Name + "_u.xnb");
                 }
             }
             else
@@ -1207,7 +1207,7 @@ namespace JaltaTro
         public static void loadParticles()
         {
             //get the particle directory
-            string ScriptDir = ".\\Content\\Particles\\Particle Settings";
+            string ScriptDir = "./Content/Particles/Particle Settings";
             //using directories because we can get many files with one dir statment,
             //to be unspecific
             if (Directory.Exists(ScriptDir))
@@ -1310,12 +1310,12 @@ namespace JaltaTro
         /// </summary>
         public static void loadProjectiles()
         {
-            string ScriptDir = ".\\Content\\Projectiles\\Scripts";
+            string ScriptDir = "./Content/Projectiles/Scripts";
 
             if (Directory.Exists(ScriptDir))
             {
-                // GetFiles returns paths that start with ScriptDir. The prefix-stripping code in
-                // props and getProjectileArrayIndex relies on this.
+                // GetFiles returns paths that start with ScriptDir. Props and
+                // getProjectileArrayIndex compare only the file names.
                 projectileFileNames = Directory.GetFiles(ScriptDir, "*.txt");
                 numProjectiles = projectileFileNames.Length;
             }
@@ -1342,7 +1342,7 @@ namespace JaltaTro
                 // collision particle, remove timer and hit points. The numeric lines may carry a
                 // "label:" prefix, except the remove timer, which must be a bare number.
                 string saveModelName = reader.ReadLine();
-                string modelName = ".\\Content\\Projectiles\\Models\\" + saveModelName +
+                string modelName = "./Content/Projectiles/Models/" + saveModelName +
                     ".xnb";
 
                 // Existence is checked on disk under Content, but the load path below is relative
@@ -1362,7 +1362,7 @@ namespace JaltaTro
 
                 //Name
                 projectilePackets[i].name = projectileFileNames[i].Substring(
-                    projectileFileNames[i].LastIndexOf("\\"));
+                    projectileFileNames[i].LastIndexOf(Path.DirectorySeparatorChar));
 
 
                 projectilePackets[i].scale = convertString(reader);
@@ -1472,9 +1472,9 @@ namespace JaltaTro
             for (int i = 0; i < numProjectiles; i++)
             {
                 // The stripped form is the bare script name, so "rocket" matches
-                // "...\Scripts\rocket.txt". This returns -1 when there is no match or no
+                // ".../Scripts/rocket.txt". This returns -1 when there is no match or no
                 // projectiles.
-                string FilePath = projectileFileNames[i].Replace(".\\Content\\Projectiles\\Scripts\\", "");
+                string FilePath = Path.GetFileName(projectileFileNames[i]);
                 FilePath = FilePath.Replace(".txt", "");
                 if (FilePath == Name)
                 {

@@ -112,7 +112,7 @@ namespace JaltaTro
         {
             // The name is given without folder or extension; if the file does not exist the shared
             // glow texture is used instead.
-            texturePath = ".\\Content\\Billboards\\Textures\\" + texturePath + ".xnb";
+            texturePath = "./Content/Billboards/Textures/" + texturePath + ".xnb";
 
             VertexPositions = new List<Vector3>();
             scale = new List<Vector2>();

@@ -136,8 +136,8 @@ namespace JaltaTro
             newCharacter.NumBones = newCharacter.SkinnedModel.Bones.Count;
 
             // Diffuse texture path, for example "Knight" gives
-            // ".\Content\<root>Textures\Knight_d.xnb". A missing file leaves the texture null.
-            string textureLoc = "." + "\\Content\\" + Asset_Handler.SkinnedModelsRootFolder + "Textures\\" + ScriptPath + "_d.xnb"; //Load the texture
+            // "./Content/<root>Textures/Knight_d.xnb". A missing file leaves the texture null.
+            string textureLoc = "." + "/Content/" + Asset_Handler.SkinnedModelsRootFolder + "Textures/" + ScriptPath + "_d.xnb"; //Load the texture
             if (File.Exists(textureLoc))
             {
                 newCharacter.TextureSet = Asset_Handler.getTextureFromFilePath(textureLoc);
@@ -174,9 +174,9 @@ namespace JaltaTro
 
 
 
-            // This path has no separator after "\Content", unlike the texture path, so it only
-            // resolves if SkinnedModelsRootFolder begins with a backslash.
-            string attachTranslationLocation = "." + "\\Content" + Asset_Handler.SkinnedModelsRootFolder + "save files\\" + ScriptPath + ".txt";
+            // This path has no separator after "/Content", unlike the texture path, so it only
+            // resolves if SkinnedModelsRootFolder begins with a slash.
+            string attachTranslationLocation = "." + "/Content" + Asset_Handler.SkinnedModelsRootFolder + "save files/" + ScriptPath + ".txt";
 
             //init all the arrays for the models first
             newCharacter.boneAttachTranslation = new Vector3[newCharacter.NumBones];

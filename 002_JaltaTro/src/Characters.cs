@@ -81,7 +81,7 @@ namespace JaltaTro
             currentHealth = Character_Handler.getHealth(CHIndex);
             string scriptName = Character_Handler.getScriptNameFromID(ID);
 
-            scriptName = Asset_Handler.SkinnedModelsRootFolder + @"\Box Scripts\" + scriptName;
+            scriptName = Asset_Handler.SkinnedModelsRootFolder + @"/Box Scripts/" + scriptName;
 
             AIInterval = GetRandomFloat(Character_Handler.getAILowerLimit(CHIndex), Character_Handler.getAIUpperLimit(CHIndex));
             Switch2Status = "idle";
@@ -107,7 +107,7 @@ namespace JaltaTro
             AnimPlayer = new AnimationPlayer(Character_Handler.Characters[CHIndex].skinningData);
             currentHealth = Character_Handler.getHealth(CHIndex);
             string scriptName = Character_Handler.getScriptNameFromID(CharID);
-            scriptName = Asset_Handler.SkinnedModelsRootFolder + @"\Box Scripts\" + scriptName;
+            scriptName = Asset_Handler.SkinnedModelsRootFolder + @"/Box Scripts/" + scriptName;
             AIInterval = GetRandomFloat(Character_Handler.getAILowerLimit(CHIndex), Character_Handler.getAIUpperLimit(CHIndex));
             Switch2Status = "idle";
             AIStatus = "idle";

@@ -59,9 +59,9 @@ namespace JaltaTro
         {
             // The default file is read only for its other values: the screen size is forced to
             // 800x600 windowed further down.
-            String path = ".\\content\\Graphics Settings.txt";
+            String path = "./Content/Graphics Settings.txt";
 
-            String appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\PGS\\Content\\GS.txt";
+            String appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify) + "/PGS/Content/GS.txt";
             bool appData = false;
             if (File.Exists(appDataPath))
             {
@@ -202,10 +202,10 @@ namespace JaltaTro
         public static void saveSettings()
         {
 
-            String documentsPath= Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\PGS\\Content";
+            String documentsPath= Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify) + "/PGS/Content";
             if(!Directory.Exists(documentsPath))
                          Directory.CreateDirectory(documentsPath);
-            String path = documentsPath + "\\GS.txt";
+            String path = documentsPath + "/GS.txt";
             StreamWriter writer = new StreamWriter(path);
 
             writer.WriteLine(DefaultscreenWidth);

@@ -205,11 +205,11 @@ namespace JaltaTro
         {
             // The script is read strictly line by line: texture name, then x, y, width, height.
             // Reordering or removing a line shifts every value after it.
-            StreamReader SR = new StreamReader(".\\Content\\HUD\\Scripts\\OverlayHUD.txt");
+            StreamReader SR = new StreamReader("./Content/HUD/Scripts/OverlayHUD.txt");
             string fileName = TextParser.getStringFromString(SR.ReadLine());
             fileName += ".png";
 
-            overlayTexture = Texture2D.FromFile(DEVICE, ".\\Content\\HUD\\" + fileName);
+            overlayTexture = Texture2D.FromFile(DEVICE, "./Content/HUD/" + fileName);
 
             int x, y, width, height;
 
@@ -230,10 +230,10 @@ namespace JaltaTro
             // Optional lines are present only when the flag before them is true or the animation
             // is not NONE. A script must follow that exact order or later fields are read from the
             // wrong lines.
-            StreamReader SR = new StreamReader(".\\Content\\HUD\\Scripts\\PlayerHUD.txt");
+            StreamReader SR = new StreamReader("./Content/HUD/Scripts/PlayerHUD.txt");
 
             #region Player Icon
-            string path = ".\\Content\\HUD\\Player\\";
+            string path = "./Content/HUD/Player/";
             bool playerIconAvailable = TextParser.getBoolFromString(SR.ReadLine());
             if (playerIconAvailable)
             {
@@ -266,7 +266,7 @@ namespace JaltaTro
             #endregion
 
             #region healthBar
-            string healthBarPath = ".\\Content\\HUD\\Health Bars\\";
+            string healthBarPath = "./Content/HUD/Health Bars/";
             pMakeHealthBar = TextParser.getBoolFromString(SR.ReadLine());
             string healthBarbg = Player.getHealthHUDBG();
             string healthBarfg = Player.getHealthHUDFG();
@@ -382,7 +382,7 @@ namespace JaltaTro
         /// <param name="ScriptName">Script file for the minimap.</param>
         public void MakeMiniMap(string ScriptName)
         {
-            string path = ".\\Content\\HUD\\minimap\\";
+            string path = "./Content/HUD/minimap/";
             string fileName = path+ScriptName+".txt";
             // A missing minimap script turns the minimap off (miniMap null, type NONE) instead of
             // throwing. The bounds are parsed as ints, so fractional bounds fail to parse.
@@ -449,7 +449,7 @@ namespace JaltaTro
         /// </summary>
         public void MakeWeaponTrapsHUD()
         {
-            string fileName = ".\\Content\\HUD\\Scripts\\TrapsHUD.txt";
+            string fileName = "./Content/HUD/Scripts/TrapsHUD.txt";
             StreamReader SR = new StreamReader(fileName);
             float x, y;
 
@@ -462,7 +462,7 @@ namespace JaltaTro
             TrapRootPosition = new Vector2(x, y);
 
             string UITextureName = TextParser.getStringFromString(SR.ReadLine());
-            selectionUITexture = Texture2D.FromFile(DEVICE, ".\\Content\\HUD\\" + UITextureName + ".png");
+            selectionUITexture = Texture2D.FromFile(DEVICE, "./Content/HUD/" + UITextureName + ".png");
 
             trapAnimation = TextParser.getAnimation2DFromString(SR.ReadLine());
             // With NONE, the distance and speed keep their previous values instead of being reset.
@@ -479,7 +479,7 @@ namespace JaltaTro
         /// </summary>
         public void MakeEnemyHUD()
         {
-            StreamReader SR = new StreamReader(".\\Content\\HUD\\Scripts\\EnemyHUD.txt");
+            StreamReader SR = new StreamReader("./Content/HUD/Scripts/EnemyHUD.txt");
             float x, y;
             byte R, G, B, A;
 
@@ -488,9 +488,9 @@ namespace JaltaTro
             if (healthBar)
             {
                 String healthBarBGAssetName = TextParser.getStringFromString(SR.ReadLine());
-                eneHealthBarBG = Texture2D.FromFile(DEVICE, ".\\Content\\HUD\\Health Bars\\" + healthBarBGAssetName + ".png");
+                eneHealthBarBG = Texture2D.FromFile(DEVICE, "./Content/HUD/Health Bars/" + healthBarBGAssetName + ".png");
                 String healthBarFGAssetName = TextParser.getStringFromString(SR.ReadLine());
-                eneHealthBar = Texture2D.FromFile(DEVICE, ".\\Content\\HUD\\Health Bars\\" + healthBarFGAssetName + ".png");
+                eneHealthBar = Texture2D.FromFile(DEVICE, "./Content/HUD/Health Bars/" + healthBarFGAssetName + ".png");
             }
             else
             {
@@ -533,7 +533,7 @@ namespace JaltaTro
 
         public void makeDeadEnemyBGTexture(String TextureName)
         {
-            deadEnemyTexture = Texture2D.FromFile(DEVICE, ".\\Content\\HUD\\" + TextureName);
+            deadEnemyTexture = Texture2D.FromFile(DEVICE, "./Content/HUD/" + TextureName);
         }
 
         public void UpdatePlayerHUD()

@@ -32,14 +32,14 @@ namespace JaltaTro
        
 
         /// <summary>
-        /// Loads only the first .XNB file found in rootFolder; with none, every field is cleared
+        /// Loads only the first .xnb file found in rootFolder; with none, every field is cleared
         /// and Update then does nothing.
         /// </summary>
         public static void LoadCameras(GraphicsDevice device, ContentManager Content, Matrix View, Matrix projection,String rootFolder)
         {
             
             String path = rootFolder;
-            String[] files = System.IO.Directory.GetFiles(path, "*.XNB");
+            String[] files = System.IO.Directory.GetFiles(path, "*.xnb");
             if (files.Length != 0)
             {
                 // Drops the 4-character extension so Content.Load gets an asset name, then removes
@@ -77,7 +77,7 @@ namespace JaltaTro
                 UITextures = new Texture2D[NumAnimations];
                 // The tutorial image for clip n is expected at tutorials\n.xnb; missing images are
                 // stored as null.
-                path = path + "\\tutorials\\";
+                path = path + "/tutorials/";
                 
                 for (int a1 = 0; a1 < NumAnimations; a1++)
                 {

@@ -65,14 +65,14 @@ namespace JaltaTro
         /// </summary>
         public Levels_Manager()
         {
-            string path = ".\\content\\Levels";
+            string path = "./Content/Levels";
 
             if (Directory.Exists(path))
             {
                 //Game only checks for levels at the start of the game
                 //This makes it faster to load and easier to deal with
 
-                StreamReader SR = new StreamReader(path + "\\Levelscript.txt");
+                StreamReader SR = new StreamReader(path + "/Levelscript.txt");
 
                 // The first line of Levelscript.txt is the number of levels. The remaining lines
                 // are fixed-order fields per level, one value per line.
@@ -181,7 +181,7 @@ namespace JaltaTro
         /// </summary>
         public void loadModels()
         {
-            string path = ".\\content\\Levels";
+            string path = "./Content/Levels";
 
             string fileLocation = levels.scriptRoot[currentLevel];
             string modelRoot = levels.modelRoot[currentLevel];
@@ -195,7 +195,7 @@ namespace JaltaTro
             fileLocation = path + fileLocation;
 
 
-            StreamReader SR = new StreamReader(fileLocation + "\\Level Models.txt");
+            StreamReader SR = new StreamReader(fileLocation + "/Level Models.txt");
 
             // The Level Models.txt layout is: a count line, a scale line, then 9 lines per model
             // (model id, texture id, translation xyz, rotation xyz, trigger id).
@@ -259,9 +259,9 @@ namespace JaltaTro
         {
             if (levels.camType[currentLevel] == "CAMERA_SCRIPTED")
             {
-                string path = ".\\content\\Levels";
+                string path = "./Content/Levels";
 
-                StreamReader SR = File.OpenText(path + levels.scriptRoot[currentLevel] + "\\Cameraboxes.txt");
+                StreamReader SR = File.OpenText(path + levels.scriptRoot[currentLevel] + "/Cameraboxes.txt");
 
                 // Cameraboxes.txt uses 7 lines per box: camera id, min xyz, max xyz.
                 numCamBoundingBoxes = int.Parse(SR.ReadLine(), CultureInfo.InvariantCulture);

@@ -251,7 +251,7 @@ namespace JaltaTro
             GlobalTransMatrix = globaltrans;
         }
         /// <summary>
-        /// Loads one menu screen from ".\Content\Menu\Scripts\&lt;name&gt;.txt". The script is a
+        /// Loads one menu screen from "./Content/Menu/Scripts/&lt;name&gt;.txt". The script is a
         /// flat sequence of values read strictly in order: background, background mode, cycle
         /// graphics, music, an ignored viewport line, sliders, graphics, text boxes, then button
         /// groups. Counts come before their items, so each count must match the number of item
@@ -261,8 +261,8 @@ namespace JaltaTro
         {
             currentMenuNumber = ScriptFileName;
 
-            String SCRIPT_FOLDER_NAME = @".\Content\Menu\Scripts\";
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String SCRIPT_FOLDER_NAME = @"./Content/Menu/Scripts/";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
 
             String ScriptPathName = SCRIPT_FOLDER_NAME + ScriptFileName + ".txt";
 
@@ -995,10 +995,10 @@ namespace JaltaTro
         /// </summary>
         void loadCycleGraphicsTextures(String[] DrectoryName)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             for (int i = 0; i < NumberCycleGraphics; ++i)
             {
-                String[] dirs = Directory.GetFiles(TEXTURES_FOLDER_NAME + DrectoryName[i], @"*.xnb");
+                String[] dirs = Directory.GetFiles(TEXTURES_FOLDER_NAME + DrectoryName[i], @"*.xnb").OrderBy(f => f, StringComparer.OrdinalIgnoreCase).ToArray();
                 cycle_Graphics[i].key = DrectoryName[i];
                 int j = cycle_Graphics[i].number = dirs.Length;
 
@@ -2632,7 +2632,7 @@ namespace JaltaTro
         }
         public void setGraphicImage(int Index, String TextureName)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             this.graphics[Index].Image = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + TextureName + ".xnb");
             graphics[Index].UnlockLevel = 0;
         }
@@ -2643,7 +2643,7 @@ namespace JaltaTro
             {
                 int Index = buttons[currentButtonGroup][currentButton].setGraphicIndex;
                 String TextureName = buttons[currentButtonGroup][currentButton].setGraphicName;
-                String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+                String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
                 this.graphics[Index].Image = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + TextureName + ".xnb");
                 graphics[Index].UnlockLevel = 0;
             }
@@ -2866,7 +2866,7 @@ namespace JaltaTro
         /// </summary>
         public void SaveScript()
         {
-            String SCRIPT_FOLDER_NAME = @".\Content\Menu\Scripts\"; 
+            String SCRIPT_FOLDER_NAME = @"./Content/Menu/Scripts/"; 
             String ScriptPath = SCRIPT_FOLDER_NAME + currentMenuNumber + ".txt";
             StreamWriter writer = File.CreateText(ScriptPath);
 
@@ -3661,7 +3661,7 @@ namespace JaltaTro
 
         public void setSliderBGName(int Index, String fileName)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             sliders[Index].BGTex = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + fileName + ".xnb");
             sliders[Index].BGTex.Tag = fileName;
         }
@@ -3673,7 +3673,7 @@ namespace JaltaTro
 
         public void setSliderPointerName(int Index, String fileName)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             sliders[Index].Tex = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + fileName + ".xnb");
             sliders[Index].Tex.Tag = fileName;
         }
@@ -3723,7 +3723,7 @@ namespace JaltaTro
         /// </summary>
         public void AddSlider(String BGFileName, String PointerFileName, String ID, float maxVal, float minVal, float defVal, float stepVal, Vector2 position)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             Slider[] tempSliders = new Slider[NumberSliders];
             for (int i = 0; i < NumberSliders; ++i)
             {
@@ -3773,7 +3773,7 @@ namespace JaltaTro
 
         public void EditSlider(int Index, String BGFileName, String PointerFileName, String ID, float maxVal, float minVal, float defVal, float stepVal, Vector2 position)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             sliders[Index] = new Slider();
             sliders[Index].BGTex = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + BGFileName + ".xnb");
             sliders[Index].BGTex.Tag = BGFileName;
@@ -3873,7 +3873,7 @@ namespace JaltaTro
                 graphics[i].UnlockLevel = tempGrphics[i].UnlockLevel;
             }
 
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             if (TextureName == "NULL" || TextureName == "null")
             {
                 graphics[NumberGraphics - 1].Image = null;
@@ -3926,7 +3926,7 @@ namespace JaltaTro
 
         public void EditGraphic(int Index, string TextureName, Vector2 position, int unlockLevel)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             graphics[Index] = new Graphic();
             if (TextureName == "NULL" || TextureName == "null")
             {
@@ -4008,7 +4008,7 @@ namespace JaltaTro
 
         public void setButtonImageName(int GroupIndex,int ButtonIndex, String imageName)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             buttons[GroupIndex][ButtonIndex].Image = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + imageName + ".xnb");
             buttons[GroupIndex][ButtonIndex].Image.Tag = imageName;
         }
@@ -4192,7 +4192,7 @@ namespace JaltaTro
         /// </summary>
         public void setButtonHightlight(int groupIndex, int ButtonIndex, String HighlightName)
         {
-            String TEXTURES_FOLDER_NAME = @".\Content\Menu\Textures\";
+            String TEXTURES_FOLDER_NAME = @"./Content/Menu/Textures/";
             if (HighlightName == "null" || HighlightName == "NULL")
             {
                 this.buttons[groupIndex][ButtonIndex].ButtonHightlight = null;

@@ -152,7 +152,7 @@ namespace JaltaTro
         public void save()
         {
             // Overwrites any existing node file of the same name; Name determines the file.
-            String Location = @".\Content\Particles\Particle Nodes\" + Name + ".txt";
+            String Location = @"./Content/Particles/Particle Nodes/" + Name + ".txt";
             FileInfo txtFile = new FileInfo(Location);
             StreamWriter Writer = txtFile.CreateText();
             Writer.WriteLine(NumParticles);

@@ -69,14 +69,14 @@ namespace JaltaTro
                     mmp.Effect = eff;
                 }
             }
-            healthTexture = Asset_Handler.getTextureFromFilePath(@".\Content\HUD\Health Bars\health_d.xnb");
-            ALThealthTexture = Asset_Handler.getTextureFromFilePath(@".\Content\HUD\Health Bars\health_red_d.xnb");
-            ALThealthTexture1 = Asset_Handler.getTextureFromFilePath(@".\Content\HUD\Health Bars\health_purple_d.xnb");
+            healthTexture = Asset_Handler.getTextureFromFilePath(@"./Content/HUD/Health Bars/health_d.xnb");
+            ALThealthTexture = Asset_Handler.getTextureFromFilePath(@"./Content/HUD/Health Bars/health_red_d.xnb");
+            ALThealthTexture1 = Asset_Handler.getTextureFromFilePath(@"./Content/HUD/Health Bars/health_purple_d.xnb");
 
             //Gaurdian BOts Decal Drawing
             DecalPlane = Content.Load<Model>(@".\Decals\slm_Move");
-            DecalTexture = Asset_Handler.getTextureFromFilePath(@".\Content\Decals\slm_Move_d.xnb");
-            DeathDecalTexture = Asset_Handler.getTextureFromFilePath(@".\Content\Decals\slm_Death_d.xnb");
+            DecalTexture = Asset_Handler.getTextureFromFilePath(@"./Content/Decals/slm_Move_d.xnb");
+            DeathDecalTexture = Asset_Handler.getTextureFromFilePath(@"./Content/Decals/slm_Death_d.xnb");
 
             Projection = proj;
 

@@ -74,14 +74,14 @@ namespace JaltaTro
                 }
             }
 
-            String[] files = Directory.GetFiles(@".\Content\Robots\Models\Scripts");
+            String[] files = Directory.GetFiles(@"./Content/Robots/Models/Scripts");
            
             foreach (String file in files)
             {
                 // Strips the folder and the ".txt" extension so the name matches the form
-                // makeRobot expects, e.g. ".\Content\Robots\Models\Scripts\Drone.txt" becomes
+                // makeRobot expects, e.g. "./Content/Robots/Models/Scripts/Drone.txt" becomes
                 // "Drone".
-                String FileName = file.Replace(@".\Content\Robots\Models\Scripts\", "");
+                String FileName = Path.GetFileName(file);
                 FileName = FileName.Replace(".txt", "");
 
                 StreamReader input;
@@ -112,7 +112,7 @@ namespace JaltaTro
         {
             sRobot Next = new sRobot();
 
-            StreamReader robotIn = File.OpenText(@".\Content\Robots\Models\Scripts\" + ScriptPath + ".txt");
+            StreamReader robotIn = File.OpenText(@"./Content/Robots/Models/Scripts/" + ScriptPath + ".txt");
 
             Next.ID = int.Parse(robotIn.ReadLine(), CultureInfo.InvariantCulture);//line 1 - ID
             String ModelFilePath = robotIn.ReadLine();
@@ -127,7 +127,7 @@ namespace JaltaTro
             // The texture base name selects three optional textures by suffix: "_d" diffuse, "_dt"
             // scrolling diffuse, "_g" glow. A missing file leaves that texture null, so drawing
             // code must handle null.
-            String DiffuseFilePath = @".\Content\Robots\Textures\" + DiffuseTextureFilePath + "_d.xnb";
+            String DiffuseFilePath = @"./Content/Robots/Textures/" + DiffuseTextureFilePath + "_d.xnb";
 
             if (System.IO.File.Exists(DiffuseFilePath))
             {
@@ -138,7 +138,7 @@ namespace JaltaTro
                 Next.diffuseTexture = null;
             }
 
-            DiffuseFilePath = @".\Content\Robots\Textures\" + DiffuseTextureFilePath + "_dt.xnb";
+            DiffuseFilePath = @"./Content/Robots/Textures/" + DiffuseTextureFilePath + "_dt.xnb";
 
             if (System.IO.File.Exists(DiffuseFilePath))
             {
@@ -149,7 +149,7 @@ namespace JaltaTro
                 Next.diffScrollTexture = null;
             }
 
-            DiffuseFilePath = @".\Content\Robots\Textures\" + DiffuseTextureFilePath + "_g.xnb";
+            DiffuseFilePath = @"./Content/Robots/Textures/" + DiffuseTextureFilePath + "_g.xnb";
 
             if (System.IO.File.Exists(DiffuseFilePath))
             {
@@ -170,7 +170,7 @@ namespace JaltaTro
 
             // The animation file shares the model's name, and the bone count must come from the
             // model loaded above.
-            Next.RB_Animations = new RigidBodyAnimations(NumBones, ".\\Content\\Robots\\Animations\\" + ModelFilePath + ".txt");//animation path.
+            Next.RB_Animations = new RigidBodyAnimations(NumBones, "./Content/Robots/Animations/" + ModelFilePath + ".txt");//animation path.
 
             int numMeshes = Next.model.Meshes.Count;
             BoundingBox[] meshBounding = new BoundingBox[numMeshes];
@@ -200,7 +200,7 @@ namespace JaltaTro
         {
             sRobot Next = new sRobot();
 
-            StreamReader robotIn = File.OpenText(@".\Content\Robots\Models\Scripts\" + ScriptPath + ".txt");
+            StreamReader robotIn = File.OpenText(@"./Content/Robots/Models/Scripts/" + ScriptPath + ".txt");
 
             Next.ID = int.Parse(robotIn.ReadLine(), CultureInfo.InvariantCulture);//line 1 - ID
             String ModelFilePath = robotIn.ReadLine();
@@ -210,7 +210,7 @@ namespace JaltaTro
             int NumBones = Next.model.Bones.Count;
 
             String DiffuseTextureFilePath = robotIn.ReadLine();
-            String DiffuseFilePath = @".\Content\Robots\Textures\" + DiffuseTextureFilePath + "_d.xnb";
+            String DiffuseFilePath = @"./Content/Robots/Textures/" + DiffuseTextureFilePath + "_d.xnb";
 
             if (System.IO.File.Exists(DiffuseFilePath))
             {
@@ -221,7 +221,7 @@ namespace JaltaTro
                 Next.diffuseTexture = null;
             }
 
-            DiffuseFilePath = @".\Content\Robots\Textures\" + DiffuseTextureFilePath + "_dt.xnb";
+            DiffuseFilePath = @"./Content/Robots/Textures/" + DiffuseTextureFilePath + "_dt.xnb";
 
             if (System.IO.File.Exists(DiffuseFilePath))
             {
@@ -232,7 +232,7 @@ namespace JaltaTro
                 Next.diffScrollTexture = null;
             }
 
-            DiffuseFilePath = @".\Content\Robots\Textures\" + DiffuseTextureFilePath + "_g.xnb";
+            DiffuseFilePath = @"./Content/Robots/Textures/" + DiffuseTextureFilePath + "_g.xnb";
 
             if (System.IO.File.Exists(DiffuseFilePath))
             {
@@ -251,7 +251,7 @@ namespace JaltaTro
             Next.health = float.Parse(robotIn.ReadLine(), CultureInfo.InvariantCulture) + HealthIncrement;//line 8
             Next.healthSecondary = float.Parse(robotIn.ReadLine(), CultureInfo.InvariantCulture);//line 9
 
-            Next.RB_Animations = new RigidBodyAnimations(NumBones, ".\\Content\\Robots\\Animations\\" + ModelFilePath + ".txt");//animation path.
+            Next.RB_Animations = new RigidBodyAnimations(NumBones, "./Content/Robots/Animations/" + ModelFilePath + ".txt");//animation path.
 
 
 

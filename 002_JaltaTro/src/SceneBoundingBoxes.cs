@@ -28,7 +28,7 @@ namespace JaltaTro
         /// </summary>
         public static void LoadBoundingBoxes(String FilePath)
         {
-            string path = ".\\content\\Levels" + FilePath + "\\LevelBBoxes.txt";
+            string path = "./Content/Levels" + FilePath + "/LevelBBoxes.txt";
             StreamReader f = new StreamReader(path);
             // The count is parsed as UInt32, so a negative value fails to parse instead of giving
             // a negative array size.
@@ -59,7 +59,7 @@ namespace JaltaTro
             f.Close();
 
             // Create bounding box for level completion
-            String path2 = ".\\content\\Levels" + FilePath + "\\finishbox.txt";
+            String path2 = "./Content/Levels" + FilePath + "/finishbox.txt";
             // finishbox.txt holds only the 6 corner values, with no leading lines.
             if (File.Exists(path2))
             {

@@ -31,12 +31,12 @@ namespace JaltaTro
 
         public static void StaticInit(ContentManager CONTENT,GraphicsDevice Dev ,ref Matrix projection)
         {
-            string Modelname = ".\\Content\\skybox\\sky_skybox.xnb";
+            string Modelname = "./Content/skybox/sky_skybox.xnb";
             if (System.IO.File.Exists(Modelname))
             {
                 // File.Exists needs the on-disk path, but ContentManager wants a name relative to
                 // its root without an extension.
-                Modelname = Modelname.Replace("\\Content", "");
+                Modelname = Modelname.Replace("/Content", "");
                 Modelname = Modelname.Replace(".xnb", "");
                 Model = CONTENT.Load<Model>(Modelname);
                 Diffuse = null;//default
@@ -75,7 +75,7 @@ namespace JaltaTro
         {
             if (TextureName != "NULL" && TextureName != "null")
             {
-                Diffuse = Asset_Handler.getTextureFromFilePath(".\\Content\\skybox\\" + TextureName+".xnb");
+                Diffuse = Asset_Handler.getTextureFromFilePath("./Content/skybox/" + TextureName+".xnb");
             }
         }
         public static void Update(Vector3 CamPos)

@@ -43,16 +43,16 @@ namespace JaltaTro
             {
                 for (int i = 0; i < numFiles; i++)
                 {
-                    // Turns ".\Content\x\name.xnb" into "./x/name" relative to the content root.
+                    // Turns "./Content/x/name.xnb" into "./x/name" relative to the content root.
                     // The last 4 characters removed are ".xnb".
-                    files[i] = files[i].Replace(".\\Content", ".");
+                    files[i] = files[i].Replace("./Content", ".");
                     files[i] = files[i].Remove(files[i].Length - 4);
                     soundEffect[i] = Cont.Load<SoundEffect>(files[i]);
                     emitter[i] = new AudioEmitter();
                     emitter[i].Position = Vector3.Zero;
                     displayName[i] = displayName[i].Replace(LoadDirectory, "");
                     displayName[i] = displayName[i].Replace(".xnb", "");
-                    displayName[i] = displayName[i].Replace("\\", "");
+                    displayName[i] = displayName[i].Replace(Path.DirectorySeparatorChar.ToString(), "");
                     
                 }
                 // No sound is selected yet, so update and playCurrentSound do nothing until

@@ -60,7 +60,7 @@ namespace JaltaTro
                 SF = null;
 
                 //Load up the XACT project
-                 string[] fileEntries = Directory.GetFiles(".\\Content\\Sounds");
+                 string[] fileEntries = Directory.GetFiles("./Content/Sounds");
 
                  string audioPath = null;
                  int i = 0;
@@ -75,8 +75,8 @@ namespace JaltaTro
 
                  // Strips the directory so the name can be joined back onto the fixed relative
                  // path.
-                 audioPath = audioPath.Replace(".\\Content\\Sounds\\", "");
-                String AudioPath = @".\Content\Sounds\";
+                 audioPath = Path.GetFileName(audioPath);
+                String AudioPath = @"./Content/Sounds/";
                 engine = new AudioEngine(AudioPath + audioPath);
 
                 //Load the 'wave bank' file

@@ -57,9 +57,9 @@ namespace JaltaTro
         /// </summary>
         public static void loadSpawnPoints(String LevelScriptRoot)
         {
-            String file = ".\\content\\Levels";
+            String file = "./Content/Levels";
             file += LevelScriptRoot;
-            file += "\\Spawns.txt";
+            file += "/Spawns.txt";
             if (File.Exists(file))
             {
                 StreamReader reader = File.OpenText(file);

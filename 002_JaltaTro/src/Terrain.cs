@@ -76,7 +76,7 @@ namespace JaltaTro
             effect = content.Load<Graph.Effect>(@".\Effects\effect");
 
             string textpath;
-            string texturepath = @".\Content\Terrain\Textures";
+            string texturepath = @"./Content/Terrain/Textures";
 
             textpath = Path.Combine(texturepath, terr.Texture_Red);
             textpath += ".xnb";

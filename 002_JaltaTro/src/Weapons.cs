@@ -149,8 +149,8 @@ namespace JaltaTro
             PROJECTION = projection;
             CONTENT = Content;
             
-            selectionUITexture = Texture2D.FromFile(device, @".\Content\HUD\selection.png");
-            highlightUITexture = Texture2D.FromFile(device, @".\Content\HUD\highlight.png");
+            selectionUITexture = Texture2D.FromFile(device, @"./Content/HUD/selection.png");
+            highlightUITexture = Texture2D.FromFile(device, @"./Content/HUD/highlight.png");
 
             eff = Asset_Handler.cartoonEffect;
         }
@@ -174,7 +174,7 @@ namespace JaltaTro
             // Load the model for the Prop from the Content Directory
             propModel = CONTENT.Load<Model>(path);
             // Load the prop's texture
-            propTexture = Texture2D.FromFile(DEVICE, @".\Content\Weapons\Props\Textures" + "\\" + Asset_Handler.props[weaponID].propName + "_d.dds");
+            propTexture = Texture2D.FromFile(DEVICE, @"./Content/Weapons/Props/Textures" + "/" + Asset_Handler.props[weaponID].propName + "_d.dds");
 
             // SETUP BOUNDING BOX PROCEDURE
             BoundingBox[] BB;///array of custom collision boxes for each mesh
@@ -213,7 +213,7 @@ namespace JaltaTro
 
             AnimPlayer = new AnimationPlayer(skinningData);
 
-            propTexture = Texture2D.FromFile(DEVICE, @".\Content\Weapons\Skinned Props\Textures" + "\\" + Asset_Handler.skinProps[weapIndex].propName + "_d.dds");
+            propTexture = Texture2D.FromFile(DEVICE, @"./Content/Weapons/Skinned Props/Textures" + "/" + Asset_Handler.skinProps[weapIndex].propName + "_d.dds");
 
 
             AnimationClip clip = skinningData.AnimationClips["idle"];            
