@@ -137,7 +137,7 @@ namespace Armoured_And_Dangerous
         {
            // GlobalTransformation is applied to every position drawn in this batch; SaveState
            // restores the device state at End.
-           SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState,GlobalTransformation);
+           SB.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, GlobalTransformation);
             Vector2 pos = alertBottomPosition;
                 pos.X -= 230;
                 pos.Y += 65;
@@ -162,7 +162,7 @@ namespace Armoured_And_Dangerous
           
             SB.End();
            
-            SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, GlobalTransformation);
+            SB.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, GlobalTransformation);
             pos = alertBottomPosition;
             Vector2 szz = SF.MeasureString(TankAction);
             // Right-aligns the action text so it ends at alertBottomPosition.X + 350: a 200-wide

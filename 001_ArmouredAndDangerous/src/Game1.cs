@@ -51,7 +51,7 @@ namespace Armoured_And_Dangerous
         IList<BillBoards> billboards;
 
         //Game State
-        GameStates gameState;
+        GameStates gameState = GameStates.INTROLOAD;
 
         //Camera Matricies
         Camera cam;
@@ -169,7 +169,7 @@ namespace Armoured_And_Dangerous
             //Camera cleaning 
             cam = new Camera(Vector3.Zero);
 
-            Sound_Handler.Initialize(spriteBatch, SF, globalTransformation2D);
+            Sound_Handler.Initialize();
 
             LoadGraphicsSetings();
 
@@ -247,7 +247,7 @@ namespace Armoured_And_Dangerous
 
             // Menus and alerts keep their own copies of the matrices. They are refreshed each time
             // this runs, including when the settings menu replies "initializeGraphics".
-            Menu_Manager.setGlobal2DTransform(globalTransformation2D);
+            Menu_Manager.setGlobal2DTransform(ref globalTransformation2D);
             AlertText.setGlobalTransformation(globalTransformation2D_hud);
 
             //sound stuff
@@ -268,7 +268,7 @@ namespace Armoured_And_Dangerous
             SF = Content.Load<SpriteFont>(@".\Font\Arial");
 
             //Tell the menu manager about our default stuff
-            Menu_Manager.StaticInit(GraphicsDevice, Content, Projection, globalTransformation2D);
+            Menu_Manager.StaticInit(GraphicsDevice, Content, globalTransformation2D);
 
             //Static Initialize our particle system stuff
             ParticleSystemSettings.StaticInit(GraphicsDevice);
@@ -289,10 +289,10 @@ namespace Armoured_And_Dangerous
             BillBoards.StaticInit(GraphicsDevice, Content, Projection);
 
             //Static Robot INit
-            Robot.staticInit(GraphicsDevice, Content, Projection, false);
+            Robot.staticInit(GraphicsDevice, Content, ref Projection, false);
 
             //robot Handler
-            Robot_Handler.staticInit(GraphicsDevice, Content);
+            Robot_Handler.staticInit(Content);
 
             //give the static init of the enemy tank the graphics device pointer and
             //content
@@ -858,7 +858,7 @@ namespace Armoured_And_Dangerous
                             }
 
                             //Update our menu system
-                            string input = menu.Update(gameTime, ref gameState);
+                            string input = menu.Update(ref gameState);
 
                             // Menu replies are matched by substring, so a reply containing several
                             // keywords takes the first branch that matches.
@@ -895,7 +895,7 @@ namespace Armoured_And_Dangerous
                             }
 
                             //Update our menu system
-                            string input = menu.Update(gameTime, ref gameState);
+                            string input = menu.Update(ref gameState);
 
                             if (input.Contains("CloseMenu"))
                             {
@@ -918,7 +918,7 @@ namespace Armoured_And_Dangerous
                     }
                 case GameStates.GAMEPLAY:
                     {
-                        GamePlayUpdate(gameTime, cam.Position, true);
+                        GamePlayUpdate(gameTime, Camera.Position, true);
                         break;
                     }
                 case GameStates.GAMEOVER_YOULOSE:
@@ -926,7 +926,7 @@ namespace Armoured_And_Dangerous
                         if (IsActive)
                         {
                             //Update our menu system
-                            string input = menu.Update(gameTime, ref gameState);
+                            string input = menu.Update(ref gameState);
                             if (input.Contains("MAINMENU"))
                             {
                                 gameState = GameStates.MENU;
@@ -946,7 +946,7 @@ namespace Armoured_And_Dangerous
                         if (IsActive)
                         {
                             //Update our menu system
-                            string input = menu.Update(gameTime, ref gameState);
+                            string input = menu.Update(ref gameState);
                             if (input.Contains("MAINMENU"))
                             {
                                 gameState = GameStates.MENU;
@@ -1000,7 +1000,7 @@ namespace Armoured_And_Dangerous
                         //at this time we are in the loading state
                         Components.Remove(bloom);
                         LevelLoad();
-                        Robot.staticUpdate(View);
+                        Robot.staticUpdate((float)gameTime.ElapsedGameTime.TotalSeconds, View);
                         PlayerTank.StaticUpdate(View, Projection);
                         Mine.update(gameTime, View);
                         EnemyTank.StaticUpdate(View);
@@ -1009,7 +1009,7 @@ namespace Armoured_And_Dangerous
                         cParticle.update(View, Projection);
                         Grid.Update();
                         Terrain.Update(View);
-                        level_model.update(View);
+                        level_model.update(View, (float)gameTime.TotalGameTime.TotalSeconds);
 
                         break;
 
@@ -1029,7 +1029,7 @@ namespace Armoured_And_Dangerous
                             }
                             resetBloom();
 
-                            GamePlayUpdate(gameTime, cam.Position, false);
+                            GamePlayUpdate(gameTime, Camera.Position, false);
                         }
                         else
                         {
@@ -1088,7 +1088,7 @@ namespace Armoured_And_Dangerous
                             }
 
                             //Update our menu system
-                            string input = menu.Update(gameTime, ref gameState);
+                            string input = menu.Update(ref gameState);
 
                             // F11 rebuilds the current menu from its name, reloading it in place.
                             if (currentKeyState.IsKeyDown(Keys.F11) && oldKeyState.IsKeyUp(Keys.F11))
@@ -1170,7 +1170,7 @@ namespace Armoured_And_Dangerous
                 case GameStates.TUTORIAL_LEVELLOAD:
                     {
                         LevelLoad_Tutorial();
-                        Robot.staticUpdate(View);
+                        Robot.staticUpdate((float)gameTime.ElapsedGameTime.TotalSeconds, View);
                         Mine.update(gameTime, View);
                         PlayerTank.StaticUpdate(View, Projection);
                         EnemyTank.StaticUpdate(View);
@@ -1179,7 +1179,7 @@ namespace Armoured_And_Dangerous
                         cParticle.update(View, Projection);
                         Grid.Update();
                         Terrain.Update(View);
-                        level_model.update(View);
+                        level_model.update(View, (float)gameTime.TotalGameTime.TotalSeconds);
                         break;
 
                     }
@@ -1375,7 +1375,7 @@ namespace Armoured_And_Dangerous
             PlayerTank.StaticUpdate(View, Projection);
 
             // The static systems get this frame's View before any tank is updated or drawn.
-            Robot.staticUpdate(View);
+            Robot.staticUpdate((float)gameTime.ElapsedGameTime.TotalSeconds, View);
             EnemyTank.StaticUpdate(View);
             Mine.update(gameTime, View);
             pBillboards.staticUpdate(View);
@@ -1383,17 +1383,17 @@ namespace Armoured_And_Dangerous
             cParticle.update(View, Projection);
             Grid.Update();
             Terrain.Update(View);
-            level_model.update(View); //levels resources
+            level_model.update(View, (float)gameTime.TotalGameTime.TotalSeconds); //levels resources
 
             //update alerts
             AlertText.Update(Player1.getMoveStatus(), Player1.playerTanks.getSelectedTankType());
 
             //Update our Level obects
-            levels.update(gameTime);
+            levels.update((float)gameTime.ElapsedGameTime.TotalSeconds);
 
             //Update Billboards
             for (int i = 0; i < billboards.Count; i++)
-                billboards[i].Update(View, cam.Position);
+                billboards[i].Update(View, Camera.Position);
 
             //At this point we want to only call update on the tanks taht are not 
             //dead because they will handle their state automatically
@@ -1510,18 +1510,18 @@ namespace Armoured_And_Dangerous
                     enemies[i] = Enemy1[i].EnemyTanks;
                     if (EnemyTargets[i] == -1)
                      {
-                        Enemy1[i].Update(gameTime, ref Player1.playerTanks, cam.Position, true);
+                        Enemy1[i].Update(gameTime, ref Player1.playerTanks, Camera.Position, true);
                      }
                       else
                      {
                         // A target outside the surviving teams falls back to team 0.
                         if (EnemyTargets[i] < 0 || EnemyTargets[i] > numberTeam - 1)
                             EnemyTargets[i] = 0;
-                        Enemy1[i].Update(gameTime, ref Enemy1[EnemyTargets[i]].EnemyTanks, cam.Position, false);
+                        Enemy1[i].Update(gameTime, ref Enemy1[EnemyTargets[i]].EnemyTanks, Camera.Position, false);
                      }
 
                 }
-                Player1.Update(gameTime, ref enemies, cam.Position, acceptKeyInput);
+                Player1.Update(gameTime, ref enemies, Camera.Position, acceptKeyInput);
             }
 
             Terrain.updateVisibility();
@@ -1573,7 +1573,7 @@ namespace Armoured_And_Dangerous
             }
             
             //Update our Level obects
-            levels.update(gameTime);
+            levels.update((float)gameTime.ElapsedGameTime.TotalSeconds);
             //Camera
             Vector3 adjust = Player1.getPosition();
             adjust.Y = 5;
@@ -1583,25 +1583,25 @@ namespace Armoured_And_Dangerous
             PlayerTank.StaticUpdate(View, Projection);
             Mine.update(gameTime, View);
 
-            Robot.staticUpdate(View);
+            Robot.staticUpdate((float)gameTime.ElapsedGameTime.TotalSeconds, View);
             EnemyTank.StaticUpdate(View);
             pBillboards.staticUpdate(View);
             //particle engine
             cParticle.update(View, Projection);
             Grid.Update();
             Terrain.Update(View);
-            level_model.update(View); //levels resources
+            level_model.update(View, (float)gameTime.TotalGameTime.TotalSeconds); //levels resources
             
             //update alerts
             AlertText.Update(Player1.getMoveStatus(), Player1.playerTanks.getSelectedTankType());
             //Update Billboards
             for (int i = 0; i < billboards.Count; i++)
-                billboards[i].Update(View, cam.Position);
+                billboards[i].Update(View, Camera.Position);
 
                 Team[] enemies = new Team[1];
                 enemies[0] = Enemy1[0].EnemyTanks;
-                Player1.Update(gameTime, ref enemies, cam.Position, true);
-                Enemy1[0].Update(gameTime, ref Player1.playerTanks, cam.Position, true);
+                Player1.Update(gameTime, ref enemies, Camera.Position, true);
+                Enemy1[0].Update(gameTime, ref Player1.playerTanks, Camera.Position, true);
            
 
             Terrain.updateVisibility();
@@ -1640,7 +1640,7 @@ namespace Armoured_And_Dangerous
                         MainDraw(gameTime);
                         drawGamePausedOverlay();
                         base.Draw(gameTime);//Draw the Menu
-                        menu.Draw(gameTime);
+                        menu.Draw(false);
 
                         takeScreenShot();
                         break;
@@ -1651,7 +1651,7 @@ namespace Armoured_And_Dangerous
                         MainDraw(gameTime);
                         drawTutorialOverlay(gameTime);
                         base.Draw(gameTime);//Draw the Menu
-                        menu.Draw(gameTime);
+                        menu.Draw(false);
                         takeScreenShot();
                         break;
                     }
@@ -1674,7 +1674,7 @@ namespace Armoured_And_Dangerous
                         MainDraw(gameTime);
                         DrawTextPlayerLost();
                         base.Draw(gameTime);
-                        menu.Draw(gameTime);
+                        menu.Draw(false);
                         break;
                     }
                 case GameStates.GAMEOVER_YOUWIN:
@@ -1682,7 +1682,7 @@ namespace Armoured_And_Dangerous
                         MainDraw(gameTime);
                         DrawTextEnemyLost();
                         base.Draw(gameTime);
-                        menu.Draw(gameTime);
+                        menu.Draw(false);
                         break;
                     }
                 case GameStates.LEVELLOAD:
@@ -1711,7 +1711,7 @@ namespace Armoured_And_Dangerous
                             gameType = GAMETYPE.SEARCH_AND_DESTROY;
                         }
                         GraphicsDevice.Clear(Color.Black);
-                        spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D);
+                        spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D);
                         spriteBatch.Draw(LoadingScreen, Vector2.Zero, Color.White);
                         // These positions are layout pixels, scaled by globalTransformation2D.
                         spriteBatch.Draw(LoadingProgress, new Vector2(100, 650), Color.White);
@@ -1723,7 +1723,7 @@ namespace Armoured_And_Dangerous
                     {
                         //Loading finished, wait for the player
                         GraphicsDevice.Clear(Color.Black);
-                        spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D);
+                        spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D);
                         spriteBatch.Draw(LoadingScreen, Vector2.Zero, Color.White);
                         spriteBatch.Draw(LoadingDone, new Vector2(100, 650), Color.White);
                         spriteBatch.Draw(PressEnter, new Vector2(800, 650), Color.White);
@@ -1739,8 +1739,8 @@ namespace Armoured_And_Dangerous
                 case GameStates.MENU:
                     {
                         GraphicsDevice.Clear(Color.Black);
-                        menu.Draw(gameTime);
-                        spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D);
+                        menu.Draw(false);
+                        spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D);
 
                         // A dice is drawn for every squad slot, then the chosen types are drawn
                         // over them from the same origin, so unfilled slots keep showing the dice.
@@ -1802,7 +1802,7 @@ namespace Armoured_And_Dangerous
                         spriteBatch.End();
 
                         //draw our tank removal tip
-                        spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+                        spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
                         // Drawn without a transform because it follows the raw mouse position, 25
                         // pixels right of the pointer.
                         if (showTankRemoveTip)
@@ -1811,7 +1811,7 @@ namespace Armoured_And_Dangerous
                             Rectangle boundingR = new Rectangle(
                                                             currentMouseState.X + 25,
                                                             currentMouseState.Y, (int)ScreenDimTT.X, (int)ScreenDimTT.Y);
-                            spriteBatch.Draw(Menu_System.glowMap, boundingR, Color.White);
+                            spriteBatch.Draw(Asset_Handler.glowMap, boundingR, Color.White);
                             spriteBatch.DrawString(SF,
                             "Click To Remove From Team",
                                 new Vector2(
@@ -1841,7 +1841,7 @@ namespace Armoured_And_Dangerous
 
                         GraphicsDevice.Clear(Color.Black);
                         // Blend mode None draws the loading image opaque, ignoring its alpha.
-                        spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D);
+                        spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque, null, null, null, null, globalTransformation2D);
                         spriteBatch.Draw(LoadingScreen, Vector2.Zero, Color.White);
                         spriteBatch.End();
                         base.Draw(gameTime);
@@ -1862,13 +1862,13 @@ namespace Armoured_And_Dangerous
             // The cursor is drawn last, in every state, with an identity matrix because mouse
             // coordinates are screen pixels. Subtracting half the texture size centres it on the
             // pointer. Screenshots are taken before this pass, so they never show the cursor.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, Matrix.Identity);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, Matrix.Identity);
             spriteBatch.Draw(Mcursor, new Vector2(currentMouseState.X - Mcursor.Width / 2, currentMouseState.Y - Mcursor.Height / 2), Color.White);
             spriteBatch.End();
         }
 
         /// <summary>
-        /// The resolve texture must match the back buffer, which LoadGraphicsSetings set to
+        /// The shot texture must match the back buffer, which LoadGraphicsSetings set to
         /// screenWidth x screenHeight. Each press saves one file, such as ScreenShot3.jpg then
         /// ScreenShot4.jpg.
         /// </summary>
@@ -1877,13 +1877,16 @@ namespace Armoured_And_Dangerous
             //take a screen shot
             if (drawScreenShot)
             {
-                ResolveTexture2D image = new ResolveTexture2D(GraphicsDevice,
+                Texture2D image = new Texture2D(GraphicsDevice,
                     JaltaTro.Graphics_Settings.screenWidth,
                     JaltaTro.Graphics_Settings.screenHeight,
-                    1, SurfaceFormat.Color);
+                    false, SurfaceFormat.Color);
 
-                graphics.GraphicsDevice.ResolveBackBuffer(image);
-                image.Save(@".\Content\ScreenShots\" + "ScreenShot" + shotCounter.ToString() + ".jpg", ImageFileFormat.Jpg);
+                Color[] backBuffer = new Color[image.Width * image.Height];
+                graphics.GraphicsDevice.GetBackBufferData(backBuffer);
+                image.SetData(backBuffer);
+                using (Stream shot = File.Create(@".\Content\ScreenShots\" + "ScreenShot" + shotCounter.ToString() + ".jpg"))
+                    image.SaveAsJpeg(shot, image.Width, image.Height);
                 shotCounter++;
                 drawScreenShot = false;
             }
@@ -1892,34 +1895,27 @@ namespace Armoured_And_Dangerous
         private void splashScreenDraw()
         {
             graphics.GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D);
 
             // logoAlpha fades the splash in from transparent to opaque.
-            spriteBatch.Draw(logoScreen, Vector2.Zero, new Color(255, 255, 255, logoAlpha));
+            spriteBatch.Draw(logoScreen, Vector2.Zero, new Color(255, 255, 255, (int)logoAlpha));
 
 
             spriteBatch.End();
         }
 
         /// <summary>
-        /// Colour and depth are cleared, then fog is switched on. Shadows, terrain, mines, flag,
-        /// tanks, level models and billboards are drawn fogged. The tutorial state only draws
-        /// Enemy1[0].
+        /// Colour and depth are cleared, then shadows, terrain, mines, flag, tanks, level models
+        /// and billboards are drawn. The tutorial state only draws Enemy1[0].
         /// </summary>
         private void MainDraw(GameTime gameTime)
         {
 
             // Depth is cleared to 1, the far plane, and stencil to 0.
             graphics.GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Graphics_Settings.ClearColor, 1, 0);
-            graphics.GraphicsDevice.RenderState.FogEnable = Graphics_Settings.Fog;
-            if (Graphics_Settings.Fog)
-            {
-                graphics.GraphicsDevice.RenderState.FogColor = Graphics_Settings.FogColor;
-                graphics.GraphicsDevice.RenderState.FogStart = Graphics_Settings.FogStart;
-                graphics.GraphicsDevice.RenderState.FogEnd = Graphics_Settings.FogEnd;
-                graphics.GraphicsDevice.RenderState.FogDensity = Graphics_Settings.FogDensity;
-                graphics.GraphicsDevice.RenderState.FogTableMode = Graphics_Settings.fogTableMode;
-            }
+            // Fog is no device state here: each effect takes it from Graphics_Settings. The sprite
+            // passes leave depth testing off, so it is switched back on for the scene.
+            graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
             Player1.DrawShadow();
             if (gameState != GameStates.TUTORIAL_GAMEPLAY)
             {
@@ -1936,54 +1932,49 @@ namespace Armoured_And_Dangerous
             Terrain.Draw();
             Mine.DrawMines(true);
             Player1.DrawFlag(gameTime);
-            Player1.Draw(gameTime, cam.Position);
+            Player1.Draw(gameTime, Camera.Position);
 
             if (gameState != GameStates.TUTORIAL_GAMEPLAY)
             {
                 for (int i = 0; i < Enemy1.Count; i++)
                 {
-                    Enemy1[i].Draw(gameTime, cam.Position);
+                    Enemy1[i].Draw(gameTime, Camera.Position);
                 }
             } else
               {
-                  Enemy1[0].Draw(gameTime, cam.Position);
+                  Enemy1[0].Draw(gameTime, Camera.Position);
               }
 
-            levels.draw(gameTime, Graphics_Settings.ShaderTechnique, cam.Position, GraphicsDevice, false);
+            levels.draw((float)gameTime.ElapsedGameTime.TotalSeconds, Graphics_Settings.ShaderTechnique);
 
             for (int i = 0; i < billboards.Count; i++)
                 billboards[i].DrawBillboards();
 
 
 
-            // Fog is turned off here so the particles and projectiles drawn below are not fogged.
-            graphics.GraphicsDevice.RenderState.FogEnable = false;
-
-
-
-            Player1.DrawParticles(cam.Position);
+            Player1.DrawParticles(Camera.Position);
             if (gameState != GameStates.TUTORIAL_GAMEPLAY)
             {
                 for (int i = 0; i < Enemy1.Count; i++)
                 {
-                    Enemy1[i].DrawParticles(cam.Position);
+                    Enemy1[i].DrawParticles(Camera.Position);
                 }
             } else
                   {
-                      Enemy1[0].DrawParticles(cam.Position);
+                      Enemy1[0].DrawParticles(Camera.Position);
                   }
-            Mine.drawParticles(true, cam.Position);
-            Player1.DrawProjectile(gameTime, cam.Position);
+            Mine.drawParticles(true, Camera.Position);
+            Player1.DrawProjectile(gameTime, Camera.Position);
             if (gameState != GameStates.TUTORIAL_GAMEPLAY)
             {
                 for (int i = 0; i < Enemy1.Count; i++)
                 {
-                    Enemy1[i].DrawProjectile(gameTime, cam.Position);
+                    Enemy1[i].DrawProjectile(gameTime, Camera.Position);
                 }
              }
             else
             {
-                Enemy1[0].DrawProjectile(gameTime, cam.Position);
+                Enemy1[0].DrawProjectile(gameTime, Camera.Position);
             }
 
         }
@@ -2014,7 +2005,7 @@ namespace Armoured_And_Dangerous
                 }
 
                 //Begin drawing our text
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D);
+                spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D);
                 fontPos = new Vector2(512, 50);
                 spriteBatch.DrawString(SF,
                     //Convert a integer to a string
@@ -2029,7 +2020,7 @@ namespace Armoured_And_Dangerous
 
             // The HUD batch uses the bottom-right-anchored matrix. Only GAMEPLAY draws the HUD
             // here; paused, game-over and tutorial states draw it in their own helpers.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D_hud);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D_hud);
             if (gameState == GameStates.GAMEPLAY)//must be viewing the 3D screen, which also draws the hud
             {
                 Player1.DrawHUD(spriteBatch, SF); //Draws Small version on screens
@@ -2050,7 +2041,7 @@ namespace Armoured_And_Dangerous
 
             //This is very expensive, especially when it is only for one screen, but we can't have enough RT's!
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D_hud);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D_hud);
             Player1.DrawHUD(spriteBatch, SF); //Draws Small version on screens
             for (int i = 0; i < Enemy1.Count; i++)
                 Enemy1[i].DrawHUD(spriteBatch, SF, i);
@@ -2070,16 +2061,16 @@ namespace Armoured_And_Dangerous
         {
             //This is very expensive
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D_hud);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D_hud);
             Player1.DrawHUD(spriteBatch, SF); //Draws Small version on screens
             for (int i = 0; i < Enemy1.Count; i++)
                 Enemy1[i].DrawHUD(spriteBatch, SF, i);
             spriteBatch.End();
 
             //in  the middle
-            Player1.drawTutorialTextures(spriteBatch, SF_TutorialObj, cam.Position, globalTransformation2D_tut);
+            Player1.drawTutorialTextures(spriteBatch, SF_TutorialObj, Camera.Position, globalTransformation2D_tut);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D_hud);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D_hud);
             Rectangle boundingR = CalculateBoundingRectangle(new Rectangle(5, 500, 215, 210));
             if (currentMouseState.X > boundingR.X && currentMouseState.Y > boundingR.Y
                 && currentMouseState.X < boundingR.X + boundingR.Width && currentMouseState.Y < boundingR.Y + boundingR.Height)
@@ -2234,7 +2225,7 @@ namespace Armoured_And_Dangerous
         private void DrawTextPlayerLost()
         {
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D_hud);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D_hud);
             Player1.DrawHUD(spriteBatch, SF); //Draws Small version on screens
             for (int i = 0; i < Enemy1.Count; i++)
                 Enemy1[i].DrawHUD(spriteBatch, SF, i);
@@ -2244,7 +2235,7 @@ namespace Armoured_And_Dangerous
         }
         private void DrawTextEnemyLost()
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D_hud);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D_hud);
             Player1.DrawHUD(spriteBatch, SF); //Draws Small version on screens
             for (int i = 0; i < Enemy1.Count; i++)
                 Enemy1[i].DrawHUD(spriteBatch, SF, i);

@@ -210,9 +210,7 @@ namespace Armoured_And_Dangerous
                     Vector3 pos = Grid.getTilePosition(blastTiles[i]);
                     if (Terrain.isVisible(pos))
                     {
-                        // The distance from the camera is handed to the particle's Draw.
-                        float distance = Vector3.Distance(camPos, pos);
-                        mineParticle[i].Draw(distance);
+                        mineParticle[i].Draw();
                     }
                 }
             }
@@ -220,8 +218,7 @@ namespace Armoured_And_Dangerous
             {
                 for (int i = 0; i < mineParticle.Count; i++)
                 {
-                    float distance = Vector3.Distance(camPos, Grid.getTilePosition(blastTiles[i]));
-                    mineParticle[i].Draw(distance);
+                    mineParticle[i].Draw();
                 }
             }
         }

@@ -1108,11 +1108,11 @@ namespace Armoured_And_Dangerous
 
         public bool isLevelOverEnemyWins()
         {
-            if (gameType == GAMETYPE.KILL_ALL_ENEMY)
+            if (gameType == GAMETYPE.DEATH_MATCH)
             {
                 bool retVal = false;
                 int deadTanks = playerTanks.getDisabledTanks().Count;
-                // In Kill All Enemy, alive plus disabled tanks adds up to zero only when every
+                // In Death Match, alive plus disabled tanks adds up to zero only when every
                 // tank is dead.
                 if (alivePlayers.Count + deadTanks == 0)
                 {
@@ -1209,8 +1209,8 @@ namespace Armoured_And_Dangerous
 
             // The flag is drawn double-sided and semi-transparent; culling is set back to
             // counter-clockwise afterwards, but alpha blending stays enabled.
-            DEVICE.RenderState.CullMode = CullMode.None;
-            DEVICE.RenderState.AlphaBlendEnable = true;
+            DEVICE.RasterizerState = RasterizerState.CullNone;
+            DEVICE.BlendState = BlendState.NonPremultiplied;
             if (playerTanks.checkIfWithinRadius(mouseOverTileID, moveStatus))
             {
                 foreach (ModelMesh modelMesh in MouseOverFlagInRange.Meshes)
@@ -1242,8 +1242,8 @@ namespace Armoured_And_Dangerous
                     modelMesh.Draw();
                 }
             }
-            DEVICE.RenderState.AlphaBlendEnable = true;
-            DEVICE.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
+            DEVICE.BlendState = BlendState.NonPremultiplied;
+            DEVICE.RasterizerState = RasterizerState.CullCounterClockwise;
         }
 
         public int[] getHudMiniMapWidthHeight()
@@ -1368,7 +1368,7 @@ namespace Armoured_And_Dangerous
                 {
                     spriteBatch.Draw(HUDTankDeathOverlay, welcomeDisplaySize, Color.White);
                     // Only modes with respawn show the death countdown.
-                    if (gameType != GAMETYPE.KILL_ALL_ENEMY)
+                    if (gameType != GAMETYPE.DEATH_MATCH)
                     {
                         int val = (int)playerTanks.getDeathTimer(i);
                         spriteBatch.DrawString(SF, val.ToString(), welcomeDisplaySize, Color.Red);
@@ -1468,12 +1468,12 @@ namespace Armoured_And_Dangerous
                 #region draw enemy cap tower pos on the minimap
                 spriteBatch.DrawString(SF, "Flags Information", new Vector2(1073, 500), Color.Navy);
                 Vector2 pos = new Vector2(1073, 523);
-                int size = playerTanks.getNumberCapTowersRemaining();
+                int sizeRemaining = playerTanks.getNumberCapTowersRemaining();
                 for (int i = 0; i < playerTanks.getNumberCapTowers(); i++)
                 {
                     // Remaining towers are drawn first and lost ones after, so the icon order does
                     // not follow tower indices.
-                    if (i >= size)
+                    if (i >= sizeRemaining)
                     {
                         spriteBatch.Draw(HUDTankSmallDeathIcon, pos, Color.White);
                     }
@@ -1502,15 +1502,15 @@ namespace Armoured_And_Dangerous
                 }
                 #endregion
             }
-            else if (gameType == GAMETYPE.KILL_ALL_ENEMY)
+            else if (gameType == GAMETYPE.DEATH_MATCH)
             {
                 #region draw enemy sides status
                 spriteBatch.DrawString(SF, "Tanks Information", new Vector2(1073, 500), Color.Navy);
                 Vector2 pos = new Vector2(1073, 523);
-                int size = playerTanks.getNumberAliveTanks();
+                int sizeAlive = playerTanks.getNumberAliveTanks();
                 for (int i = 0; i < playerTanks.getNumberofTanks(); i++)
                 {
-                    if (i >= size)
+                    if (i >= sizeAlive)
                     {
                         spriteBatch.Draw(HUDTankSmallDeathIcon, pos, Color.White);
                     }
@@ -1526,7 +1526,7 @@ namespace Armoured_And_Dangerous
 
         public void drawTutorialTextures(SpriteBatch spriteBatch, SpriteFont SF, Vector3 camPOs, Matrix globalTransformation2D_tut)
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, globalTransformation2D_tut);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D_tut);
             Vector2 tutPos = new Vector2(300, 0);
             if (tutorialMode == TUTORIALMODE.Objectives)
             {
@@ -1569,7 +1569,7 @@ namespace Armoured_And_Dangerous
             {
                 // Tutorial hints are drawn without the HUD transform because they sit at the
                 // projected screen position of the selected tank.
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+                spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 
                 int j = playerTanks.getSelectedTank();
                 if (j == playerTanks.getSelectedTank())

@@ -122,7 +122,7 @@ namespace Armoured_And_Dangerous
               int model = Robot_Handler.LoadLevelRobot(settings[i].Name);
               Vector3 pos = Grid.getTilePosition(spawnTiles[i]);
               
-              Tanks[i] = new Robot(model,pos,null,EnemyLookATType.MOUSEOVERTARGET, worldIDStartIndex+i);
+              Tanks[i] = new Robot(model,spawnTiles[i],null,EnemyLookATType.MOUSEOVERTARGET, worldIDStartIndex+i, -1);
               EnemyManager.addSoundList(worldIDStartIndex + i,pos, EnemyType.TANK);
               diffuseTextureName[i] = @".\Content\Robots\Textures\" + settings[i].Name + diffuseTextureSuffix+".dds";
               Texture2D tankTexture = Texture2D.FromFile(device, diffuseTextureName[i]);
@@ -149,8 +149,7 @@ namespace Armoured_And_Dangerous
                 // The command centre sits on spawnTiles[5] and marks its block of tiles as BLOCKED
                 // through the block variant of the flag setter.
                 CommandCentreTile = spawnTiles[5];
-                Vector3 poscc = Grid.getTilePosition(CommandCentreTile);
-                CommandCentre = new Robot(model, poscc, null, EnemyLookATType.MOUSEOVERTARGET, worldIDStartIndex + numberTanks);
+                CommandCentre = new Robot(model, CommandCentreTile, null, EnemyLookATType.MOUSEOVERTARGET, worldIDStartIndex + numberTanks, -1);
                 Grid.setTileCollionFlagBlock(CommandCentreTile, TileCollisionStatus.BLOCKED);
                 // The starting yaw is saved so the command centre's health bar can turn smoothly
                 // toward the camera from here.
@@ -194,10 +193,9 @@ namespace Armoured_And_Dangerous
                     }
                     capTowerTiles[i] = tile;
                  
-                    Vector3 pos = Grid.getTilePosition(capTowerTiles[i]);
                     // All towers take the world ID just after the last tank, which is the same ID
                     // the command centre uses in the other mode.
-                    capTower[i] = new Robot(model, pos, null, EnemyLookATType.MOUSEOVERTARGET, worldIDStartIndex + numberTanks);
+                    capTower[i] = new Robot(model, capTowerTiles[i], null, EnemyLookATType.MOUSEOVERTARGET, worldIDStartIndex + numberTanks, -1);
                     // Towers block only their single tile. The command centre blocks a multi-tile
                     // footprint.
                     Grid.setTileCollisionFlag(capTowerTiles[i], TileCollisionStatus.BLOCKED);
@@ -295,7 +293,7 @@ namespace Armoured_And_Dangerous
                         if (deathTimer[i] <= 0)
                         {
                             removeDeathDecal(Grid.getTilePosition(TankTiles[i]));
-                            Tanks[i].reSpawn();
+                            Tanks[i].reSpawn(-1);
                             TankStatus[i] = TANKSTATUS.ACTIVE;
 
                             // The death tile is freed before TankTiles is pointed at the spawn
@@ -1320,7 +1318,7 @@ namespace Armoured_And_Dangerous
                     {
                         Tanks[selectedPlayer].lookAT(TankPosition);
                       AddDecal(Dir, Tanks[selectedPlayer].getRootRotY());
-                        Tanks[selectedPlayer].move();
+                        Tanks[selectedPlayer].move(true);
                         // This is the tile under the tank after the step. It can change before the
                         // tank reaches Path[0].
                         int currentTile = Grid.TilePointCollision(Tanks[selectedPlayer].getPosition());
@@ -1559,14 +1557,14 @@ namespace Armoured_And_Dangerous
                     if (Terrain.isVisible(Tanks[i].getPosition()) && DrawFlag[i])
                     {
 
-                        Tanks[i].Draw(gameTime, TechFlag, camPos);
+                        Tanks[i].Draw(TechFlag);
                     }
                 }
                 if (gameType == GAMETYPE.SEARCH_AND_DESTROY)
                 {
                     if (Terrain.isVisible(CommandCentre.getPosition()))
                     {
-                        CommandCentre.Draw(gameTime, TechFlag, camPos);
+                        CommandCentre.Draw(TechFlag);
                     }
                 }
             }
@@ -1576,19 +1574,19 @@ namespace Armoured_And_Dangerous
                 {
                     if (DrawFlag[i])
                     {
-                        Tanks[i].Draw(gameTime, TechFlag, camPos);
+                        Tanks[i].Draw(TechFlag);
                     }
                 }
                 if (gameType == GAMETYPE.SEARCH_AND_DESTROY)
                 {
-                    CommandCentre.Draw(gameTime, TechFlag, camPos);
+                    CommandCentre.Draw(TechFlag);
                 }
             }
          if (gameType == GAMETYPE.CAPTURE_THE_FLAG)
          {
           for (int i = 0; i < NumberCapTowers; i++)
              {
-              capTower[i].Draw(gameTime, TechFlag, camPos);
+              capTower[i].Draw(TechFlag);
              }
          }
          Mine.DrawMines(TrnVisibiltyCheck);
@@ -1601,14 +1599,14 @@ namespace Armoured_And_Dangerous
                 {
                     if (Terrain.isVisible(Tanks[i].getPosition()))
                     {
-                        Tanks[i].drawParticles(camPos);
+                        Tanks[i].drawParticles();
                     }
                 }
                 if (gameType == GAMETYPE.SEARCH_AND_DESTROY)
                 {
                     if (Terrain.isVisible(CommandCentre.getPosition()))
                     {
-                        CommandCentre.drawParticles(camPos);
+                        CommandCentre.drawParticles();
                     }
                 }
             }
@@ -1616,18 +1614,18 @@ namespace Armoured_And_Dangerous
             {
                 for (int i = 0; i < numberTanks; i++)
                 {
-                    Tanks[i].drawParticles(camPos);
+                    Tanks[i].drawParticles();
                 }
                 if (gameType == GAMETYPE.SEARCH_AND_DESTROY)
                 {
-                    CommandCentre.drawParticles(camPos);
+                    CommandCentre.drawParticles();
                 }
             }
             if (gameType == GAMETYPE.CAPTURE_THE_FLAG)
             {
                 for (int i = 0; i < NumberCapTowers; i++)
                 {
-                    capTower[i].drawParticles(camPos);
+                    capTower[i].drawParticles();
                 }
             }
 
@@ -1640,7 +1638,7 @@ namespace Armoured_And_Dangerous
                 {
                     if (Terrain.isVisible(Tanks[i].getPosition()))
                     {
-                        Tanks[i].drawProjectiles(gameTime, camPos);
+                        Tanks[i].drawProjectiles();
                     }
                 }
 
@@ -1649,7 +1647,7 @@ namespace Armoured_And_Dangerous
             {
                 for (int i = 0; i < numberTanks; i++)
                 {
-                    Tanks[i].drawProjectiles(gameTime, camPos);
+                    Tanks[i].drawProjectiles();
                 }
             }
 
@@ -1687,9 +1685,7 @@ namespace Armoured_And_Dangerous
         /// </summary>
         public void drawDecals()
         {
-            device.RenderState.AlphaBlendEnable = true;
-            device.RenderState.SourceBlend = Blend.SourceAlpha;
-            device.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            device.BlendState = BlendState.NonPremultiplied;
             for (int i = 0; i < DecalPositions.Count; i++)
             {
                 // Track decals fade by 0.0075 per draw call, so a new decal lasts about 134 calls.
@@ -1739,7 +1735,7 @@ namespace Armoured_And_Dangerous
                     mesh.Draw();
                 }
             }
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
         
         /// <summary>
@@ -1749,9 +1745,7 @@ namespace Armoured_And_Dangerous
         public void DrawStatusTexture(int flag, int mouseOverTileID)
         {
             float YOffset = 0.1f;
-            device.RenderState.AlphaBlendEnable = true;
-            device.RenderState.SourceBlend = Blend.SourceAlpha;
-            device.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            device.BlendState = BlendState.NonPremultiplied;
             Matrix World = Matrix.Identity;
                 Vector3 Pos = Tanks[selectedPlayer].getPosition();
                 Pos.Y += YOffset;
@@ -1861,7 +1855,7 @@ namespace Armoured_And_Dangerous
                     mesh.Draw();
                 }
             
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
         public Texture2D getStatus()
         {

@@ -125,6 +125,8 @@ namespace JaltaTro
             // user of this class.
             DEVICE = dev;
             CONTENT = Cont;
+            // The menus draw with the glow texture before any level has loaded its assets.
+            glowMap = CONTENT.Load<Texture2D>(@".\Defaults\glow_Black");
 
             // This path is relative to the ContentManager root, so it has no "Content" segment.
             cartoonEffect = CONTENT.Load<Effect>(@".\Effects\CartoonEffect");

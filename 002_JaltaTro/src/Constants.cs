@@ -24,7 +24,22 @@ namespace JaltaTro
         LevelOverEnimiesNOTKilled,
         LevelOverPlayerDeath,
         Tutorial_Loading,
-        Tutorial_Gameplay
+        Tutorial_Gameplay,
+        // The game's own states, appended. The menu's GAME_START and GAME_LEVEL lead to
+        // LEVELLOAD and GAME_TUTORIAL to TUTORIAL_LEVELLOAD.
+        INTROLOAD,
+        LEVELLOAD,
+        LOADSCREEN,
+        GAMEPLAY,
+        PAUSE_MENU_UPDATE,
+        PAUSE_MENU_UPDATE_TUTORIAL,
+        GAMEOVER_YOULOSE,
+        GAMEOVER_YOUWIN,
+        TUTORIAL_LEVELLOAD,
+        TUTORIAL_GAMEPLAY,
+        LOADSCREEN_TUTORIAL,
+        PAUSED,
+        CUTSENCE
     };
 
     /// <summary>

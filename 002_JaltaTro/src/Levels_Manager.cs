@@ -176,6 +176,16 @@ namespace JaltaTro
         }
 
         /// <summary>
+        /// The game's form: the level objects are given the device and projection before
+        /// loadModels runs.
+        /// </summary>
+        public void loadModels(GraphicsDevice dev, ContentManager content, Matrix proj)
+        {
+            level_model.staticInit(dev, ref proj);
+            loadModels();
+        }
+
+        /// <summary>
         /// Loads the assets and placed objects for currentLevel, then restarts the background
         /// sounds. currentLevel must already be set to a valid index.
         /// </summary>

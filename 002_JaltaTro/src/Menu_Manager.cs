@@ -51,6 +51,9 @@ namespace JaltaTro
 
         //This is a collection of variables that are used by the menu
         private static int IntVar1;
+        //The button group and index of the button that last set IntVar1
+        private static int IntVar1currButtonGroupIndex;
+        private static int IntVar1currButtonIndex;
         private static int IntVar2;
         private static float FloatVar1;
         private static float FloatVar2;
@@ -332,6 +335,26 @@ namespace JaltaTro
         public static int getIntVar1()
         {
             return IntVar1;
+        }
+
+        public static void setIntVar1currButtonGroupIndex(int value)
+        {
+            IntVar1currButtonGroupIndex = value;
+        }
+
+        public static int getIntVar1currButtonGroupIndex()
+        {
+            return IntVar1currButtonGroupIndex;
+        }
+
+        public static void setIntVar1currButtonIndex(int value)
+        {
+            IntVar1currButtonIndex = value;
+        }
+
+        public static int getIntVar1currButtonIndex()
+        {
+            return IntVar1currButtonIndex;
         }
 
         public static void setIntVar2(int value)
@@ -765,7 +788,7 @@ namespace JaltaTro
                         Menu1 = null;
 
                         //set the new gameState to Loading
-                        gameStates = GameStates.LOADING;
+                        gameStates = GameStates.LEVELLOAD;
                       
 
                     }
@@ -782,7 +805,7 @@ namespace JaltaTro
                         Menu1 = null;
 
                         //set the new gameState to Loading
-                        gameStates = GameStates.Tutorial_Loading;
+                        gameStates = GameStates.TUTORIAL_LEVELLOAD;
 
 
                     }
@@ -792,7 +815,7 @@ namespace JaltaTro
                     {
 
                         //set the new gameState to Loading
-                        gameStates = GameStates.LOADING;
+                        gameStates = GameStates.LEVELLOAD;
 
                     }
                     break;
@@ -1073,13 +1096,27 @@ namespace JaltaTro
                 case Button_Behaviour.SETINTVAR1:
                     {
 
+                        // The button that sets IntVar1 is remembered, and the Y mark, while
+                        // shown, moves to it.
                         if (Menu1 != null)
                         {
                             setIntVar1(Menu1.getSetIntVar1Value());
+                            setIntVar1currButtonGroupIndex(Menu1.getCurrentButtonGroupIndex());
+                            setIntVar1currButtonIndex(Menu1.getCurrentButtonIndex());
+                            if (Menu1.isYMarkShown())
+                            {
+                                ToggleYMarkIntVar1(true);
+                            }
                         }
                         else
                         {
                             setIntVar1(Menu.getSetIntVar1Value());
+                            setIntVar1currButtonGroupIndex(Menu.getCurrentButtonGroupIndex());
+                            setIntVar1currButtonIndex(Menu.getCurrentButtonIndex());
+                            if (Menu.isYMarkShown())
+                            {
+                                ToggleYMarkIntVar1(true);
+                            }
                         }
 
                     }
@@ -1617,6 +1654,22 @@ namespace JaltaTro
             Menu.setSliderIDValue("FXVOLUME", Graphics_Settings.VolumeForeground);
             Menu.setSliderIDValue("AMBVOLUME", Graphics_Settings.VolumeAmbient);
         }//end LoadSettings
+
+        /// <summary>
+        /// Puts the Y mark on, or takes it off, the button of the active menu that last set
+        /// IntVar1.
+        /// </summary>
+        public void ToggleYMarkIntVar1(bool value)
+        {
+            if (Menu1 != null)
+            {
+                Menu1.ToggleYmarkButton(IntVar1currButtonGroupIndex, IntVar1currButtonIndex, value);
+            }
+            else
+            {
+                Menu.ToggleYmarkButton(IntVar1currButtonGroupIndex, IntVar1currButtonIndex, value);
+            }
+        }
 
         /// <summary>
         /// Forwards to the active menu's per-button mark toggle. The group and button indices must

@@ -148,6 +148,7 @@ namespace JaltaTro
             public string setGraphicName;
             public int setGraphicIndex;
             public bool zMarkFlag;
+            public bool yMarkFlag;
             /// <summary>
             /// Keys and values for the GRAPHIC_DIRECTORY behaviours, appended in behaviour order.
             /// cycleGraphicValue has entries only for SET behaviours.
@@ -194,6 +195,11 @@ namespace JaltaTro
 
         Texture2D xMark;
         Texture2D zMark;
+        Texture2D yMark;
+        /// <summary>
+        /// True while a button carries the Y mark. Only one button carries it at a time.
+        /// </summary>
+        bool yMarkShown = false;
         static GraphicsDevice DEVICE;
         public static Texture2D MenuCursor;
         /// <summary>
@@ -546,6 +552,7 @@ namespace JaltaTro
 
             xMark = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + @"Xmark.xnb");
             zMark = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + @"Zmark.xnb");
+            yMark = Asset_Handler.getTextureFromFilePath(TEXTURES_FOLDER_NAME + @"Ymark.xnb");
 
             reader.Close();
             reader.Dispose();
@@ -2349,6 +2356,27 @@ namespace JaltaTro
                 this.buttons[ButtonGroupIndex][ButtonIndex].zMarkFlag = value;
         }
 
+        /// <summary>
+        /// Setting the Y mark on a button takes it off every other button.
+        /// </summary>
+        public void ToggleYmarkButton(int ButtonGroupIndex, int ButtonIndex, bool value)
+        {
+            for (int i = 0; i < this.buttons.Length; i++)
+            {
+                for (int j = 0; j < this.buttons[i].Length; j++)
+                {
+                    this.buttons[i][j].yMarkFlag = false;
+                }
+            }
+            this.buttons[ButtonGroupIndex][ButtonIndex].yMarkFlag = value;
+            yMarkShown = value;
+        }
+
+        public bool isYMarkShown()
+        {
+            return yMarkShown;
+        }
+
         public int getCurrentButtonIndex()
         {
             return this.currentButton;
@@ -2791,6 +2819,11 @@ namespace JaltaTro
                     if (this.buttons[i][j].zMarkFlag == true)
                     {
                         SB.Draw(zMark, destination, null, Microsoft.Xna.Framework.Color.White, 0, new Vector2(zMark.Width / 2, zMark.Height / 2), SpriteEffects.None, 0);
+                    }
+
+                    if (this.buttons[i][j].yMarkFlag == true)
+                    {
+                        SB.Draw(yMark, destination, null, Microsoft.Xna.Framework.Color.White, 0, new Vector2(yMark.Width / 2, yMark.Height / 2), SpriteEffects.None, 0);
                     }
                 }
             }

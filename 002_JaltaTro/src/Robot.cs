@@ -670,6 +670,19 @@ namespace JaltaTro
             return false;
         }
 
+        /// <summary>
+        /// The game's teams run their robots themselves: they move them, pick their animations and
+        /// keep the tile flags. This plays the animation as player_Update does and puts back the
+        /// flag that player_Update sets on the robot's tile. True when the animation has ended.
+        /// </summary>
+        public bool Update(GameTime gameTime, bool update, Vector3 projectileTarget, Vector3 camPosition)
+        {
+            TileCollisionStatus teamFlag = Grid.getTileCollisionFlag(Tile);
+            bool animationEnded = player_Update(update, projectileTarget);
+            Grid.setTileCollisionFlag(Tile, teamFlag);
+            return animationEnded;
+        }
+
         public bool player_Update(bool update, Vector3 projectileTarget)
         {
             if (update == true)

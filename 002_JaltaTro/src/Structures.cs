@@ -12,7 +12,9 @@ namespace JaltaTro
         Character,
         BackGround,
         Trap,
-        FromSetList
+        FromSetList,
+        BACKGROUND_SOUND,
+        MINECOLLISION
     }
 
     /// <summary>

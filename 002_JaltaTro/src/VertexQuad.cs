@@ -26,10 +26,15 @@ namespace JaltaTro
         public float Size;
 
         /// <summary>
-        /// The device is static, so every quad uses whichever device the most recently constructed
-        /// quad was given.
+        /// The device is static, so every quad uses whichever device StaticInit or the most
+        /// recently constructed quad was given.
         /// </summary>
         static GraphicsDevice DEVICE;
+
+        public static void StaticInit(GraphicsDevice device)
+        {
+            DEVICE = device;
+        }
 
         public VertexQuad(Vector3 Pos, Color col, Vector3 normal, Vector3 up, float width, float height, GraphicsDevice device)
         {
