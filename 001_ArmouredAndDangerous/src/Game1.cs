@@ -1885,7 +1885,7 @@ namespace Armoured_And_Dangerous
                 Color[] backBuffer = new Color[image.Width * image.Height];
                 graphics.GraphicsDevice.GetBackBufferData(backBuffer);
                 image.SetData(backBuffer);
-                using (Stream shot = File.Create(@".\Content\ScreenShots\" + "ScreenShot" + shotCounter.ToString() + ".jpg"))
+                using (Stream shot = File.Create("./Content/ScreenShots/" + "ScreenShot" + shotCounter.ToString() + ".jpg"))
                     image.SaveAsJpeg(shot, image.Width, image.Height);
                 shotCounter++;
                 drawScreenShot = false;
