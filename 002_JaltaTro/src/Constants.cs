@@ -142,7 +142,11 @@ namespace JaltaTro
         MOUSEOVER,
         POINTA,
         POINTB,
-        PATH
+        PATH,
+        // the names the game uses
+        UNKNOWN = NONE,
+        BEINGHOVEREDOVER = MOUSEOVER,
+        TARGETTILE = POINTB
     }
 
     /// <summary>
@@ -161,26 +165,31 @@ namespace JaltaTro
 
     public enum EnemyLookATType
     {
-        PlayerPosition,
+        Player,
         FinishBoxMinZ,
         FinishBoxMinX,
         FinishBoxMaxZ,
         FinishBoxMaxX,
-        NONE
+        NONE,
+        MOUSEOVERTARGET
     }
 
     public enum EnemyType
     {
         ROBOT,
         CHARACTER,
-        NONE
+        NONE,
+        TANK
     }
 
     public enum TileCollisionStatus
     {
         NONCOLLIDING,
         COLLIDING,
-        ENEMYCOLLIDING
+        ENEMYCOLLIDING,
+        // the names the game uses
+        BLOCKED = COLLIDING,
+        NOT_BLOCKED = NONCOLLIDING
     }
 
     #region AnimStates
