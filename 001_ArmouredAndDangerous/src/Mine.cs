@@ -38,10 +38,10 @@ namespace Armoured_And_Dangerous
             // The model is loaded through the content pipeline, while the textures are read
             // straight from files under the Content folder.
             MineModel = cont.Load<Model>(".\\Mine\\mine");
-            mineTexturePlayer = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d1.dds");
-            mineTextureT1 = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d2.dds");
-            mineTextureT2 = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d3.dds");
-            mineTextureT3 = Texture2D.FromFile(dev, ".\\Content\\Mine\\mine_d4.dds");
+            mineTexturePlayer = Texture2D.FromFile(dev, "./Content/Mine/mine_d1.dds");
+            mineTextureT1 = Texture2D.FromFile(dev, "./Content/Mine/mine_d2.dds");
+            mineTextureT2 = Texture2D.FromFile(dev, "./Content/Mine/mine_d3.dds");
+            mineTextureT3 = Texture2D.FromFile(dev, "./Content/Mine/mine_d4.dds");
             mineParticle = new List<ParticleNode>();
             mineParticleTimer = new List<float>();
 
@@ -210,9 +210,7 @@ namespace Armoured_And_Dangerous
                     Vector3 pos = Grid.getTilePosition(blastTiles[i]);
                     if (Terrain.isVisible(pos))
                     {
-                        // The distance from the camera is handed to the particle's Draw.
-                        float distance = Vector3.Distance(camPos, pos);
-                        mineParticle[i].Draw(distance);
+                        mineParticle[i].Draw();
                     }
                 }
             }
@@ -220,8 +218,7 @@ namespace Armoured_And_Dangerous
             {
                 for (int i = 0; i < mineParticle.Count; i++)
                 {
-                    float distance = Vector3.Distance(camPos, Grid.getTilePosition(blastTiles[i]));
-                    mineParticle[i].Draw(distance);
+                    mineParticle[i].Draw();
                 }
             }
         }

@@ -57,14 +57,14 @@ namespace JaltaTro
                     mmp.Effect = eff;
                 }
             }
-            healthTexture = Asset_Handler.getTextureFromFilePath(@".\Content\HUD\Health Bars\health_d.xnb");
-            ALThealthTexture = Asset_Handler.getTextureFromFilePath(@".\Content\HUD\Health Bars\health_red_d.xnb");
-            ALThealthTexture1 = Asset_Handler.getTextureFromFilePath(@".\Content\HUD\Health Bars\health_purple_d.xnb");
+            healthTexture = Asset_Handler.getTextureFromFilePath(@"./Content/HUD/Health Bars/health_d.xnb");
+            ALThealthTexture = Asset_Handler.getTextureFromFilePath(@"./Content/HUD/Health Bars/health_red_d.xnb");
+            ALThealthTexture1 = Asset_Handler.getTextureFromFilePath(@"./Content/HUD/Health Bars/health_purple_d.xnb");
 
             //Gaurdian BOts Decal Drawing
             DecalPlane = Content.Load<Model>(@".\Decals\slm_Move");
-            DecalTexture = Asset_Handler.getTextureFromFilePath(@".\Content\Decals\slm_Move_d.xnb");
-            DeathDecalTexture = Asset_Handler.getTextureFromFilePath(@".\Content\Decals\slm_Death_d.xnb");
+            DecalTexture = Asset_Handler.getTextureFromFilePath(@"./Content/Decals/slm_Move_d.xnb");
+            DeathDecalTexture = Asset_Handler.getTextureFromFilePath(@"./Content/Decals/slm_Death_d.xnb");
 
             Projection = proj;
 
@@ -656,6 +656,19 @@ namespace JaltaTro
             // when the animation ended.
             DoAI = false;
             return false;
+        }
+
+        /// <summary>
+        /// The game's teams run their robots themselves: they move them, pick their animations and
+        /// keep the tile flags. This plays the animation as player_Update does and puts back the
+        /// flag that player_Update sets on the robot's tile. True when the animation has ended.
+        /// </summary>
+        public bool Update(GameTime gameTime, bool update, Vector3 projectileTarget, Vector3 camPosition)
+        {
+            TileCollisionStatus teamFlag = Grid.getTileCollisionFlag(Tile);
+            bool animationEnded = player_Update(update, projectileTarget);
+            Grid.setTileCollisionFlag(Tile, teamFlag);
+            return animationEnded;
         }
 
         public bool player_Update(bool update, Vector3 projectileTarget)
