@@ -148,6 +148,8 @@ namespace Armoured_And_Dangerous
         public Game1()
         {
             graphics = new GraphicsDeviceManager(this);
+            // The terrain's 32-bit indices need the HiDef profile.
+            graphics.GraphicsProfile = GraphicsProfile.HiDef;
             Content.RootDirectory = "Content";
         }
 
@@ -991,8 +993,8 @@ namespace Armoured_And_Dangerous
 
                     }
                 // LevelLoad does the whole load inside this one Update and leaves the state at
-                // LOADSCREEN. Draw's LEVELLOAD case, which shows the loading screen and sets
-                // gameType, is expected to have run first. The static systems are then updated
+                // LOADSCREEN. gameType and the loading screen were picked when the menu chose this
+                // state. The static systems are then updated
                 // with the current View so the loaded world has matrices before its first draw.
                 case GameStates.LEVELLOAD:
                     {
@@ -1088,6 +1090,33 @@ namespace Armoured_And_Dangerous
 
                             //Update our menu system
                             string input = menu.Update(ref gameState);
+
+                            // A start button has just chosen the loading state: the mode and its
+                            // loading screen are picked here, before the loading state's first
+                            // Update or Draw, whichever comes first.
+                            if (gameState == GameStates.LEVELLOAD)
+                            {
+                                string game2mode = Menu_Manager.getlastCycleGraphicName("GAMETYPE");
+                                // The mode is taken from the GAMETYPE menu text, and anything other than
+                                // Capturetheflag or Deathmatch becomes search and destroy. The LevelLoad
+                                // that follows passes it to the static tank inits and to
+                                // getEnemyTanksList.
+                                if (game2mode.Contains("Capturetheflag"))
+                                {
+                                    LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_CTF.png");
+                                    gameType = GAMETYPE.CAPTURE_THE_FLAG;
+                                }
+                                else if (game2mode.Contains("Deathmatch"))
+                                {
+                                    LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_DM.png");
+                                    gameType = GAMETYPE.DEATH_MATCH;
+                                }
+                                else
+                                {
+                                    LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_SAD.png");
+                                    gameType = GAMETYPE.SEARCH_AND_DESTROY;
+                                }
+                            }
 
                             // F11 rebuilds the current menu from its name, reloading it in place.
                             if (currentKeyState.IsKeyDown(Keys.F11) && oldKeyState.IsKeyUp(Keys.F11))
@@ -1686,29 +1715,6 @@ namespace Armoured_And_Dangerous
                     }
                 case GameStates.LEVELLOAD:
                     {
-                        //Logic for loading screen
-                        string game2mode = Menu_Manager.getlastCycleGraphicName("GAMETYPE");
-                        // The mode is taken from the GAMETYPE menu text, and anything other than
-                        // Capturetheflag or Deathmatch becomes search and destroy. gameType is
-                        // only assigned in this draw case. The LevelLoad that follows in Update
-                        // passes it to the static tank inits and to getEnemyTanksList, so this
-                        // case has to be drawn before the load runs. The loading image is read
-                        // from disk every time this case draws.
-                        if (game2mode.Contains("Capturetheflag"))
-                        {
-                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_CTF.png");
-                            gameType = GAMETYPE.CAPTURE_THE_FLAG;
-                        }
-                        else if (game2mode.Contains("Deathmatch"))
-                        {
-                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_DM.png");
-                            gameType = GAMETYPE.DEATH_MATCH;
-                        }
-                        else
-                        {
-                            LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_SAD.png");
-                            gameType = GAMETYPE.SEARCH_AND_DESTROY;
-                        }
                         GraphicsDevice.Clear(Color.Black);
                         spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, globalTransformation2D);
                         spriteBatch.Draw(LoadingScreen, Vector2.Zero, Color.White);
