@@ -916,9 +916,10 @@ namespace JaltaTro
             Single speed = Robot_Handler.Robots[RHIndex].RB_Animations.getMovementSpeed(CurrentAnimation);
             if (speed > 0)
             {
-                // Turning scales with walking speed. For example, speed 4 with no bonuses gives 4
-                // / 32 = 0.125 rad per call. Bots that do not move turn at 0.05 rad per call.
-                rotSpeed = (speed + AdditionalSpeed + AdditionalSpeed_upgrades) / 32.0f;
+                // Turning scales with walking speed, so the bot turns on a circle of half a tile and
+                // reaches the centre of the next tile. For example, speed 0.1 on 4-unit tiles gives
+                // 0.1 / 2 = 0.05 rad per call. Bots that do not move turn at 0.05 rad per call.
+                rotSpeed = (speed + AdditionalSpeed + AdditionalSpeed_upgrades) / (Grid.getTileDimension() / 2);
             }
             gaurdianBotRotY = Asset_Handler.TurnToFace(new Vector2(Position.X, Position.Z), new Vector2(target.X, target.Z), gaurdianBotRotY, rotSpeed);
 
@@ -1717,8 +1718,9 @@ namespace JaltaTro
 
         public void setHealth(float increment)
         {
-            // This changes the shared robot type, so every robot of that model is affected.
-            Robot_Handler.setHealth(RHIndex, increment);
+            // The game's damage (negative) and repair (positive) go to this robot's own health,
+            // repair capped at the type's maximum.
+            setHealth_increment(increment);
         }
         public float getCurrentHealth()
         {
