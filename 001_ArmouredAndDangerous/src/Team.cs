@@ -83,7 +83,7 @@ namespace Armoured_And_Dangerous
         }
         private IList<int> Path = new List<int>();
         
-        private int selectedPlayer = 2;
+        private int selectedPlayer = 0;
 
 
         private static Texture2D DeathTexture;
