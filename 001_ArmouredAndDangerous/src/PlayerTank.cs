@@ -406,10 +406,9 @@ namespace Armoured_And_Dangerous
                 }
                 else if (moveStatus == MoveStatus.SECONDARY_ATTACK)
                 {
-                    // Owner -1 is the player's team, as passed to Team's constructor, so a second
-                    // mine cannot be stacked on a tile that already holds a player mine; the
-                    // attack then ends at once.
-                    if (!Mine.TileContainsMineFromOwner(playerTanks.getTankTile(), -1))
+                    // Owner -1 is the player's team, as passed to Team's constructor: a target
+                    // tile holding a player mine is not defused, and the attack then ends at once.
+                    if (!Mine.TileContainsMineFromOwner(TargetTileID, -1))
                     {
                         AnimationEnded = playerTanks.doMineSecondaryAttack(AnimationEnded);
                         if (AnimationEnded)
