@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Armoured_And_Dangerous;
+using JaltaTro;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+// The jobs of a match, played through Game1's frame loop (Match.cs). Map1 is 32 x 32 tiles of 4
+// units, tile = row * 32 + column, rows along Z; the player's squad stands on tiles 194..198.
+[Collection("GraphicsDevice")]
+public class MatchTests
+{
+    static Match Playing(GAMETYPE mode, int teams, params string[] squad)
+    {
+        Match m = new Match(mode, "Map1", teams, squad);
+        m.Set("gameState", GameStates.GAMEPLAY);
+        m.Play(1);
+        return m;
+    }
+
+    [Fact]
+    public void StartingAMatchBuildsBothSidesAndWaitsOnTheLoadingScreen()
+    {
+        using (Match m = new Match(GAMETYPE.SEARCH_AND_DESTROY, "Map2", 3, "LRLD", "RADAR"))
+        {
+            Assert.Equal(GameStates.LOADSCREEN, m.State);
+            Assert.Equal(new[] { 121, 122 }, new[] { m.Me.getTankTile(0), m.Me.getTankTile(1) });
+            Assert.Equal(2, m.Enemies.Count);
+            Assert.Equal(2, m.Enemies[1].EnemyTanks.getNumberofTanks());
+            // each side's command centre on its base tile blocks its 3 x 3 tiles
+            Assert.Equal(51, m.Me.getCommandCentreTile());
+            Assert.Equal(TileCollisionStatus.BLOCKED, Grid.getTileCollisionFlag(51 + 24 + 1));
+        }
+    }
+
+    [Fact]
+    public void CameraKeysZoomAndTurnTheView()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "LRLD"))
+        {
+            Matrix view = m.Get<Matrix>("View");
+            m.Key(Keys.S);
+            Assert.Equal(5.35f, m.Player.camZoom, 3);
+            m.Play(1);   // the camera follows on the next frame
+            Assert.NotEqual(view, m.Get<Matrix>("View"));
+            m.Key(Keys.W);
+            Assert.Equal(5f, m.Player.camZoom, 3);
+            m.Play(1);
+            view = m.Get<Matrix>("View");
+            m.Key(Keys.D);
+            m.Play(1);
+            Assert.NotEqual(view, m.Get<Matrix>("View"));
+        }
+    }
+
+    [Fact]
+    public void ATankIsChosenByNumberKeyCtrlWheelAndHudIcon()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "LRLD", "SRHD", "RADAR", "MEDIC"))
+        {
+            m.Key(Keys.D3);
+            Assert.Equal(2, m.Me.getSelectedTank());
+            m.Key(Keys.LeftControl);
+            Assert.Equal(3, m.Me.getSelectedTank());
+            m.Wheel(-120);
+            Assert.Equal(2, m.Me.getSelectedTank());
+            m.ClickHud(390 + 130 * 1 + 20, 635);
+            Assert.Equal(1, m.Me.getSelectedTank());
+        }
+    }
+
+    [Fact]
+    public void AClickedTileIsReachedAlongTheGridPathCostingFuelAndAnEnemyMineHurts()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "LRLD"))
+        {
+            m.Hold();
+            int goal = 194 + 3 * 32;
+            Mine.addMine(194 + 2 * 32, 0);
+            m.Click(goal);
+            Assert.Equal(MoveStatus.MOVE_TANK, m.Player.getMoveStatus());
+            for (int i = 0; i < 600 && m.Player.getMoveStatus() == MoveStatus.MOVE_TANK; i++)
+                m.Play(1);
+            Assert.Equal(goal, m.Me.getTankTile(0));
+            Assert.Equal(Grid.getTilePosition(goal), m.Me.getTankPosition(0));
+            Assert.True(m.Me.getTankSecondaryCurrentHealth(0) < 95);
+            Assert.Equal(50, m.Me.getTankCurrentHealth(0));
+            Assert.False(Mine.TileContainsMineFromOwner(194 + 2 * 32, 0));
+        }
+    }
+
+    [Fact]
+    public void SpaceCyclesTheActionsAndOnlyShellsReachingTheTargetHurtIt()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "LRLD"))
+        {
+            Team enemy = m.Enemies[0].EnemyTanks;
+            m.Place(enemy, 0, 194 + 4 * 32);
+            m.Hold();
+
+            m.Key(Keys.Space);
+            Assert.Equal(MoveStatus.PRIMARY_TARGETTING, m.Player.getMoveStatus());
+            m.Click(194 + 10 * 32);
+            Assert.Contains("Destination Out of Range", m.Alerts);
+            Assert.Equal(MoveStatus.PRIMARY_TARGETTING, m.Player.getMoveStatus());
+
+            m.Click(194 + 4 * 32);
+            Assert.Equal(MoveStatus.PRIMARY_ATTACK, m.Player.getMoveStatus());
+            Assert.Equal(100, enemy.getTankCurrentHealth(0));   // fired, not yet arrived
+            m.Play(30);
+            Assert.Equal(80, enemy.getTankCurrentHealth(0));
+            m.Play(60);
+            Assert.Equal(MoveStatus.PRIMARY_TARGETTING, m.Player.getMoveStatus());
+
+            m.Key(Keys.Space);
+            Assert.Equal(MoveStatus.SECONDARY_TARGETTING, m.Player.getMoveStatus());
+            m.Key(Keys.Space);
+            Assert.Equal(MoveStatus.MOVE_TARGETTING, m.Player.getMoveStatus());
+        }
+    }
+
+    [Fact]
+    public void TheRadarRevealsAroundItsTargetAndDisablesEnemiesNearIt()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "RADAR"))
+        {
+            Team enemy = m.Enemies[0].EnemyTanks;
+            m.Place(enemy, 0, 194 + 3 * 32);
+            m.Place(enemy, 1, 194 + 9 * 32);
+            int far = 194 + 7 * 32 + 4;
+            Assert.False(Terrain.isVisible(Grid.getTilePosition(far)));
+
+            m.Key(Keys.Space);
+            m.Click(far);
+            m.Play(60);
+            Assert.True(Terrain.isVisible(Grid.getTilePosition(far)));
+
+            m.Key(Keys.Space);
+            m.Click(194 + 32);
+            m.Play(2);
+            Assert.Equal(TANKSTATUS.DISABLED, enemy.getTankStatus(0));
+            Assert.Equal(TANKSTATUS.ACTIVE, enemy.getTankStatus(1));
+        }
+    }
+
+    [Fact]
+    public void TheMedicRepairsAndRefuelsTheTanksAroundIt()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "MEDIC", "LRLD", "SRHD"))
+        {
+            m.Hold();
+            m.Place(m.Me, 2, 194 + 10 * 32);
+            m.Me.setHealth(1, -60);
+            m.Me.setHealth(2, -60);
+            m.Me.setFuel(1, -60);
+
+            m.Key(Keys.Space);
+            m.Click(194 + 32);
+            m.Play(120);
+            Assert.Equal(80, m.Me.getTankCurrentHealth(0));     // the medic's own armour is full
+            Assert.True(m.Me.getTankCurrentHealth(1) > 40);
+            Assert.Equal(40, m.Me.getTankCurrentHealth(2));     // out of reach
+
+            m.Key(Keys.Space);
+            m.Click(194 + 32);
+            m.Play(120);
+            Assert.True(m.Me.getTankSecondaryCurrentHealth(1) > 41);
+        }
+    }
+
+    [Fact]
+    public void TheMinesweeperLaysAMineWhereItDrivesAndDefusesAnEnemyOne()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "MINESWEEPER"))
+        {
+            m.Hold();
+            int lay = 194 + 2 * 32, enemyMine = 194 + 2 * 32 + 3;
+            Mine.addMine(enemyMine, 0);
+
+            m.Key(Keys.Space);
+            m.Click(lay);
+            m.Play(400);
+            Assert.Equal(lay, m.Me.getTankTile(0));
+            Assert.True(Mine.TileContainsMineFromOwner(lay, -1));
+
+            // from the tile of its own mine, to the enemy's
+            m.Key(Keys.Space);
+            m.Click(enemyMine);
+            m.Play(400);
+            Assert.Equal(enemyMine, m.Me.getTankTile(0));
+            Assert.False(Mine.TileContainsMineFromOwner(enemyMine, 0));
+            Assert.Equal(80, m.Me.getTankCurrentHealth(0));
+        }
+    }
+}
