@@ -92,6 +92,14 @@ class Match : IDisposable
         }
     }
 
+    // the draw calls of one frame (the device's counts are cleared only on a present)
+    public long DrawsInAFrame()
+    {
+        long before = Game.GraphicsDevice.Metrics.DrawCount;
+        Play(1);
+        return Game.GraphicsDevice.Metrics.DrawCount - before;
+    }
+
     void SetInput(string field, object value)
     {
         typeof(PlayerTank).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Player, value);

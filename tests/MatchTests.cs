@@ -195,4 +195,29 @@ public class MatchTests
             Assert.Equal(80, m.Me.getTankCurrentHealth(0));
         }
     }
+
+    [Fact]
+    public void TheFogHidesEnemyTanksAndMinesAwayFromTheSelectedTank()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "LRLD"))
+        {
+            m.Hold();
+            Team enemy = m.Enemies[0].EnemyTanks;
+            int near = 194 + 3 * 32, far = 194 + 12 * 32;
+            m.Place(enemy, 0, near);
+            m.Place(enemy, 1, far);
+            m.Play(2);
+            Assert.True(Terrain.isVisible(Grid.getTilePosition(near)));
+            Assert.False(Terrain.isVisible(Grid.getTilePosition(far)));
+            // only a drawn unit has its box placed in the world
+            Assert.NotEqual(new BoundingBox(), enemy.getBBTankInTile(near));
+            Assert.Equal(new BoundingBox(), enemy.getBBTankInTile(far));
+
+            long draws = m.DrawsInAFrame();
+            Mine.addMine(far + 2, 0);
+            Assert.Equal(draws, m.DrawsInAFrame());
+            Mine.addMine(near + 2, 0);
+            Assert.Equal(draws + 3, m.DrawsInAFrame());   // by the scene and by each team
+        }
+    }
 }

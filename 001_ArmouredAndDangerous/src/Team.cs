@@ -1589,7 +1589,8 @@ namespace Armoured_And_Dangerous
               capTower[i].Draw(TechFlag);
              }
          }
-         Mine.DrawMines(TrnVisibiltyCheck);
+         // Mines of every team show only on revealed terrain, whichever team draws them.
+         Mine.DrawMines(true);
         }
         public void drawParticles(Vector3 camPos,bool TrnVisibiltyCheck)
         {
