@@ -220,4 +220,98 @@ public class MatchTests
             Assert.Equal(draws + 3, m.DrawsInAFrame());   // by the scene and by each team
         }
     }
+
+    [Fact]
+    public void EnemyTeamsFightThePlayerOrEachOtherOnTheirOwn()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 3, "LRLD"))
+        {
+            IList<int> targets = m.Get<IList<int>>("EnemyTargets");
+            Assert.True(targets[0] == -1 || targets[0] == 1);
+            Assert.True(targets[1] == -1 || targets[1] == 0);
+            targets[0] = -1;
+            targets[1] = 0;
+            Team first = m.Enemies[0].EnemyTanks, second = m.Enemies[1].EnemyTanks;
+            m.Place(first, 0, 194 + 3 * 32);
+            m.Place(first, 1, 194 + 3 * 32 + 2);
+            m.Place(second, 0, 194 + 6 * 32);
+            m.Place(second, 1, 194 + 6 * 32 + 2);
+            // their moves are random choices: given time, each team fires at its own target (the
+            // player's tank is repaired meanwhile, so the match goes on)
+            bool playerHit = false, firstHit = false;
+            for (int i = 0; i < 3000 && !(playerHit && firstHit); i += 10)
+            {
+                m.Play(10);
+                playerHit |= m.Me.getTankCurrentHealth(0) < 100;
+                firstHit |= first.getTankCurrentHealth(0) + first.getTankCurrentHealth(1) < 200;
+                m.Me.setHealth(0, 100);
+            }
+            Assert.True(playerHit);
+            Assert.True(firstHit);
+        }
+    }
+
+    [Fact]
+    public void AMatchIsPausedWonOrLostAndEndsOnItsResultMenu()
+    {
+        using (Match m = Playing(GAMETYPE.CAPTURE_THE_FLAG, 2, "LRLD"))
+        {
+            m.Set("currentKeyState", new KeyboardState(Keys.Escape));
+            m.Play(1);
+            Assert.Equal(GameStates.PAUSE_MENU_UPDATE, m.State);
+            Assert.Equal("PAUSEMENU", m.Get<Menu_Manager>("menu").getMenuName());
+            m.Set("currentKeyState", new KeyboardState());
+            m.Set("gameState", GameStates.GAMEPLAY);
+
+            Team enemy = m.Enemies[0].EnemyTanks;
+            for (int i = 0; i < 3; i++)
+                enemy.setCapTowerHealth(-150, i, false);
+            m.Play(2);
+            Assert.Equal(0, m.Enemies.Count);
+            Assert.Contains("Team 1 has been defeated", m.Alerts);
+            m.Play(320);
+            Assert.Equal(GameStates.GAMEOVER_YOUWIN, m.State);
+            Assert.Equal("GAMEOVER_YOUWIN", m.Get<Menu_Manager>("menu").getMenuName());
+        }
+        using (Match m = Playing(GAMETYPE.SEARCH_AND_DESTROY, 2, "LRLD"))
+        {
+            m.Me.setCommandCenterHealth(-200, true);
+            m.Play(322);
+            Assert.Equal(GameStates.GAMEOVER_YOULOSE, m.State);
+            Assert.Equal("GAMEOVER_YOULOSE", m.Get<Menu_Manager>("menu").getMenuName());
+        }
+    }
+
+    // C5: two teams beaten in one frame are both removed, and no other
+    [Fact]
+    public void TwoTeamsBeatenTogetherAreTheOnesRemoved()
+    {
+        using (Match m = Playing(GAMETYPE.CAPTURE_THE_FLAG, 4, "LRLD"))
+        {
+            EnemyTank standing = m.Enemies[2];
+            for (int team = 0; team < 2; team++)
+                for (int i = 0; i < 3; i++)
+                    m.Enemies[team].EnemyTanks.setCapTowerHealth(-150, i, false);
+            m.Play(2);
+            Assert.Same(standing, Assert.Single(m.Enemies));
+        }
+    }
+
+    // C6: a cue an enemy tank plays is placed at that tank, not at a player's tank with its number
+    [Fact]
+    public void EveryTankHasItsOwnWorldID()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 3, "LRLD", "SRHD"))
+        {
+            List<int> ids = new List<int>();
+            foreach (Team team in new[] { m.Me, m.Enemies[0].EnemyTanks, m.Enemies[1].EnemyTanks })
+                for (int i = 0; i < team.getNumberofTanks(); i++)
+                {
+                    Robot tank = ((Robot[])typeof(Team).GetField("Tanks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(team))[i];
+                    ids.Add(tank.getWorldID());
+                    Assert.Equal(tank.getPosition(), EnemyManager.getPosition(EnemyType.ROBOT, tank.getWorldID()));
+                }
+            Assert.Equal(ids.Count, ids.Distinct().Count());
+        }
+    }
 }

@@ -531,11 +531,11 @@ namespace Armoured_And_Dangerous
                     yaw = +90;
                 else if (i == 2)
                     yaw = -90;
-                // The fourth argument is getNumberofTanks() * i + 1, which with 5 tanks per team
-                // gives 1, 6 and 11. Each enemy team gets as many tanks as the player's padded
-                // squad.
+                // The fourth argument is the team's first world ID: each side takes one ID per tank
+                // and one for its base, the player 0 to 5 with 5 tanks, so the enemy teams start at
+                // 6, 12 and 18. Each enemy team gets as many tanks as the player's padded squad.
                 Enemy1.Add(new EnemyTank(Content, SpawnPoints[i + 1],
-                                        yaw, Player1.getNumberofTanks() * i + 1, playerTankDesign, getEnemyTanksList(TeamList.Count), i));
+                                        yaw, (Player1.getNumberofTanks() + 1) * (i + 1), playerTankDesign, getEnemyTanksList(TeamList.Count), i));
             }
 
             // Runs last because it sizes EnemyTargets from numberTeam and needs Enemy1 complete.
@@ -1441,7 +1441,8 @@ namespace Armoured_And_Dangerous
                 enemiesWon[i] = Enemy1[i].isLevelOverPlayerWins();
             }
             bool RetargetEnemies = false;
-            for (int i = 0; i < numberTeam; i++)
+            // From the last team down, so a removal does not shift the teams still to be checked.
+            for (int i = numberTeam - 1; i >= 0; i--)
             {
                 if (enemiesWon[i])
                 {
