@@ -5,6 +5,7 @@ using Armoured_And_Dangerous;
 using JaltaTro;
 using Xunit;
 
+[Collection("GraphicsDevice")]
 public class GameStartTests
 {
     static readonly FieldInfo State = typeof(Game1).GetField("gameState", BindingFlags.NonPublic | BindingFlags.Instance);
