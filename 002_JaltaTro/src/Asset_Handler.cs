@@ -210,8 +210,8 @@ namespace JaltaTro
             //String path used to see if there are any special animations
             string specialAnimPath = ModelDir.Replace("/Models", "");
             // The "/Models" segment is dropped and "RBA" is appended with no separator. For
-            // example, "./Content/Levels/Map1/Models" becomes "./Content/Levels/Map1RBA". The folder must
-            // exist, or GetFiles throws.
+            // example, "./Content/Levels/Map1/Models" becomes "./Content/Levels/Map1RBA".
+            // The folder must exist, or GetFiles throws.
             specialAnimPath += "RBA";
 
             //see what animations there are
@@ -234,7 +234,7 @@ namespace JaltaTro
 
             //make sure the debug folder exsites and then define error logger
             #region LOADING ERROR LOGGER
-            string EPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"/PGS/Content";
+            string EPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify) + @"/PGS/Content";
             if (!Directory.Exists(EPath))
             {
                 Directory.CreateDirectory(EPath);
