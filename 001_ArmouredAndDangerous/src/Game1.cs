@@ -33,7 +33,8 @@ namespace Armoured_And_Dangerous
         //Enemy Stuff
         IList<EnemyTank> Enemy1 = new List<EnemyTank>();
         /// <summary>
-        /// Overwritten by Draw's LEVELLOAD and TUTORIAL_LEVELLOAD cases before each level load.
+        /// Overwritten when a menu button chooses LEVELLOAD or TUTORIAL_LEVELLOAD, before each
+        /// level load.
         /// </summary>
         GAMETYPE gameType = GAMETYPE.CAPTURE_THE_FLAG;
         /// <summary>
@@ -1117,6 +1118,12 @@ namespace Armoured_And_Dangerous
                                     gameType = GAMETYPE.SEARCH_AND_DESTROY;
                                 }
                             }
+                            else if (gameState == GameStates.TUTORIAL_LEVELLOAD)
+                            {
+                                // The tutorial mode is recorded before LevelLoad_Tutorial runs.
+                                LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_TUT.png");
+                                gameType = GAMETYPE.TUTORIAL;
+                            }
 
                             // F11 rebuilds the current menu from its name, reloading it in place.
                             if (currentKeyState.IsKeyDown(Keys.F11) && oldKeyState.IsKeyUp(Keys.F11))
@@ -1838,12 +1845,6 @@ namespace Armoured_And_Dangerous
                 case GameStates.TUTORIAL_LEVELLOAD:
                     {
                         //Logic for loading screen
-
-                        LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_TUT.png");
-                        // The tutorial mode is recorded here, before TUTORIAL_LEVELLOAD's update
-                        // runs LevelLoad_Tutorial.
-                        gameType = GAMETYPE.TUTORIAL;
-
                         GraphicsDevice.Clear(Color.Black);
                         // Blend mode None draws the loading image opaque, ignoring its alpha.
                         spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque, null, null, null, null, globalTransformation2D);
