@@ -229,6 +229,10 @@ public class CampaignTests
                 Assert.Equal(1, Graphics_Settings.GameUnlockLevel);
                 Assert.Equal(new[] { "3", "Campaign1", "0", "0", "Campaign2", "0", "1", "Campaign3", "0", "2" },
                     File.ReadAllLines("Content/Saves/MP.txt"));
+                // the achievement screen's Campaign button leads back to the menus
+                Play.Press(game, Keys.Down, Keys.Enter);
+                Assert.Equal(GameStates.MENU, Play.State(game));
+                Assert.Equal("CAMPAIN", Play.MenuName(game));
             }
 
             Graphics_Settings.GameUnlockLevel = 0;

@@ -972,6 +972,8 @@ namespace Armoured_And_Dangerous
                             }
                             else if (input.Contains("CAMPAIN"))
                             {
+                                gameState = GameStates.MENU;
+
                                 Menu_Manager.setIntVar1currButtonGroupIndex(0);
                                 Menu_Manager.setIntVar1currButtonIndex(0);
                                 menu.ToggleYMarkIntVar1(true);
