@@ -252,6 +252,7 @@ namespace Armoured_And_Dangerous
             //sound stuff
             Sound_Handler.setBackgroundVolume(Graphics_Settings.VolumeBG);
             Sound_Handler.setFXVolume(Graphics_Settings.VolumeForeground);
+            Sound_Handler.setAMBVolume(Graphics_Settings.VolumeAmbient);
         }
 
         /// <summary>
