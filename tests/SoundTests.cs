@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Armoured_And_Dangerous;
+using JaltaTro;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Xunit;
+
+// Sound_Handler is static and reads ./Content/Sounds from the working directory: each test runs in
+// the game's output folder, alone, with the user's settings under a fresh $HOME.
+[Collection("Working directory")]
+public class SoundTests : IDisposable
+{
+    readonly string home = Path.Combine(Path.GetTempPath(), "sound_" + Guid.NewGuid());
+    readonly string oldDir = Directory.GetCurrentDirectory();
+    readonly string oldHome = Environment.GetEnvironmentVariable("HOME");
+
+    public SoundTests()
+    {
+        Directory.CreateDirectory(home);
+        Environment.SetEnvironmentVariable("HOME", home);
+        Directory.SetCurrentDirectory(GameStartTests.GameOutputFolder());
+
+        // MonoGame closes the audio device when a Game is disposed but still counts the audio as
+        // started, so it never opens again: other tests' games have ended before these run.
+        typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+    }
+
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(oldDir);
+        Environment.SetEnvironmentVariable("HOME", oldHome);
+        Directory.Delete(home, true);
+    }
+
+    // AudioCategory keeps its volume to itself.
+    static float CategoryVolume(string name)
+    {
+        AudioEngine engine = (AudioEngine)typeof(Sound_Handler).GetField("engine", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        object category = engine.GetCategory(name);
+        return ((float[])typeof(AudioCategory).GetField("_volume", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(category))[0];
+    }
+
+    // The main menu's music, played as Menu_System plays it when the menu opens.
+    [Fact]
+    public void TheSoundProjectIsFoundAndTheMenuMusicPlays()
+    {
+        Sound_Handler.Initialize();
+        Sound_Handler.Play("MenuMusic", SoundEmitterType.BackGround, 1, Vector3.Zero);
+
+        Assert.True(Sound_Handler.IsPlaying("MenuMusic"));
+    }
+
+    [Fact]
+    public void TheBackgroundVolumeSetsTheMusicCategory()
+    {
+        Sound_Handler.Initialize();
+        Sound_Handler.setBackgroundVolume(0.2f);
+
+        Assert.Equal(0.2f, CategoryVolume("Music"));
+        Assert.NotEqual(0.2f, CategoryVolume("Ambient"));
+    }
+
+    // The settings screen saves the three volumes; the next start applies all of them.
+    [Fact]
+    public void TheSavedAmbientVolumeIsAppliedAtTheNextStart()
+    {
+        using (Game1 game = new Game1())
+        {
+            Graphics_Settings.LoadSettings();
+            Graphics_Settings.VolumeAmbient = 0.3f;
+            Graphics_Settings.saveSettings();
+            game.RunOneFrame();
+        }
+
+        Assert.Equal(0.3f, CategoryVolume("Ambient"));
+    }
+}
