@@ -157,11 +157,11 @@ public class TutorialTests
                 Assert.Equal("Cycle_Moves", step());
                 Play.Press(game, Keys.Space, Keys.Space);
                 Assert.Equal("Perform_MovesStart", step());
-                // the long-range tank's secondary reaches 24, its primary 48
-                Play.Click(game, Play.TileNearSelected(game, 4, 20));
+                // within both of the long-range tank's ranges (16 and 24)
+                Play.Click(game, Play.TileNearSelected(game, 4, 12));
                 Assert.Equal("Perform_MovesSecondaryDone", step());
                 Play.Press(game, Keys.Space, Keys.Space);
-                Play.Click(game, Play.TileNearSelected(game, 4, 20));
+                Play.Click(game, Play.TileNearSelected(game, 4, 12));
                 Assert.Equal("Finished", step());
 
                 // five seconds on, the objectives: the radar's primary scan ticks the seventh, and
@@ -171,7 +171,7 @@ public class TutorialTests
                 Assert.DoesNotContain(true, ticked);
                 Play.Press(game, Keys.D5, Keys.Space);
                 int enemy = (int)Play.Call(Play.Field(((IList)Play.Field(game, "Enemy1"))[0], "EnemyTanks"), "getTankTile", 0);
-                Play.Click(game, Play.TileNearSelected(game, 4, 40, enemy));
+                Play.Click(game, Play.TileNearSelected(game, 4, 32, enemy));
                 Play.Until(game, () => ticked[0]);
                 Assert.Equal(new[] { 0, 1, 15, 16 }, Enumerable.Range(0, ticked.Count).Where(i => ticked[i]));
             }
