@@ -2016,6 +2016,9 @@ namespace JaltaTro
                             && oldMouseState.LeftButton == ButtonState.Released)
                         {
                             startCounterMouse = true;
+                            // The counter is shared by every menu: a hold left counting by the
+                            // last menu must not repeat this press.
+                            CounterMouse = 0;
                             IList<Button_Behaviour> returnBehaviour = new List<Button_Behaviour>();
                             if (buttons[currentButtonGroup][currentButton].CheckNullGraphic)
                             {
