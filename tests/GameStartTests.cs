@@ -13,7 +13,7 @@ public class GameStartTests
 
     // The game reads ./Content from the working directory: Game1 runs in the game's own output
     // folder, the one beside this test's (tests/bin/<config>/<tfm> -> 001_.../bin/<config>/<tfm>).
-    static string GameOutputFolder()
+    internal static string GameOutputFolder()
     {
         string testsOutput = AppContext.BaseDirectory;
         string tests = Path.GetFullPath(Path.Combine(testsOutput, "..", "..", ".."));
