@@ -125,6 +125,8 @@ public class MenuTests : IDisposable
         Assert.Equal(new[] { "1280", "1024", "True" }, saved[2..5]);
         PresentationParameters shown = game.GraphicsDevice.PresentationParameters;
         Assert.Equal((1280, 1024), (shown.BackBufferWidth, shown.BackBufferHeight));
+        Matrix projection = (Matrix)typeof(Game1).GetField("Projection", Hidden).GetValue(game);
+        Assert.Equal(1280f / 1024, projection.M22 / projection.M11, 3);
         Assert.True(((GraphicsDeviceManager)typeof(Game1).GetField("graphics", Hidden).GetValue(game)).IsFullScreen);
         Assert.True(Graphics_Settings.Bloom);
         Assert.Equal(0.6f, Graphics_Settings.VolumeBG, 3);

@@ -159,12 +159,6 @@ namespace Armoured_And_Dangerous
         /// </summary>
         protected override void Initialize()
         {
-            // 60 degree vertical field of view, near plane 0.5 and far plane 10000 world units.
-            // The aspect ratio is read from the viewport at this point.
-            Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60.0f),
-                                                                graphics.GraphicsDevice.Viewport.AspectRatio,
-                                                                0.5f, 10000.0f);
-
             //Camera cleaning 
             cam = new Camera(Vector3.Zero);
 
@@ -198,7 +192,7 @@ namespace Armoured_And_Dangerous
 
         /// <summary>
         /// Applies the saved resolution and volumes, and rebuilds the three 2D transformation
-        /// matrices. Runs at start-up and again from the settings menu.
+        /// matrices and the projection. Runs at start-up and again from the settings menu.
         /// </summary>
         private void LoadGraphicsSetings()
         {
@@ -243,6 +237,13 @@ namespace Armoured_And_Dangerous
             graphics.PreferredBackBufferWidth = Graphics_Settings.screenWidth;
             graphics.IsFullScreen = Graphics_Settings.FullScreen;
             graphics.ApplyChanges();
+
+            // 60 degree vertical field of view, near plane 0.5 and far plane 10000 world units.
+            // The aspect ratio is read from the viewport once the screen size is applied; the
+            // static systems take the matrix when the content and each level load.
+            Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60.0f),
+                                                                graphics.GraphicsDevice.Viewport.AspectRatio,
+                                                                0.5f, 10000.0f);
 
             // Menus and alerts keep their own copies of the matrices. They are refreshed each time
             // this runs, including when the settings menu replies "initializeGraphics".
