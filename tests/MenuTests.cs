@@ -32,6 +32,7 @@ public class MenuTests : IDisposable
         game = new Game1();
         game.IsFixedTimeStep = false;
         game.RunOneFrame();
+        Mouse.SetPosition(0, 0);
         keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         // RunOneFrame pumps no window events: the focus that makes the game active is given here,
