@@ -159,6 +159,24 @@ public class MenuTests : IDisposable
         Assert.Equal(new[] { "LRLD", "RADAR" }, Menu_Manager.getSringList1());
     }
 
+    // Yellow is a team colour of unlock level 1: the squad builder's Start holds while it is
+    // chosen below that level, and starts the match once the game has reached it.
+    [Fact]
+    public void ALockedColourHoldsTheStartUntilItsLevel()
+    {
+        Press(Keys.Down, Keys.Enter);
+        Press(Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Right, Keys.Enter);
+        Press(Keys.Up, Keys.Right, Keys.Enter, Keys.Enter, Keys.Enter);
+        Assert.Equal("_d4", Menu_Manager.getlastCycleGraphicName("TEAMCOLORS"));
+
+        Press(Keys.Down, Keys.Down, Keys.Right, Keys.Enter);
+        Assert.Equal(GameStates.MENU, (GameStates)State.GetValue(game));
+
+        Graphics_Settings.GameUnlockLevel = 1;
+        Press(Keys.Enter);
+        Assert.NotEqual(GameStates.MENU, (GameStates)State.GetValue(game));
+    }
+
     [Fact]
     public void PrintScreenSavesTheNextScreenShot()
     {
