@@ -13,10 +13,6 @@ namespace JaltaTro
     {
         static IList<Robot> robots = new List<Robot>();
         static IList<Characters> characters = new List<Characters>();
-        //Characters keeps its name and health to itself, so they are kept here too, by index.
-        static IList<string> characterNames = new List<string>();
-        static IList<float> characterHealth = new List<float>();
-        static IList<float> characterCurrentHealth = new List<float>();
         static int nextWorldID = 0;         //every enemy added gets its own world ID
         static string deadEnemyName = null; //the last enemy killed
 
@@ -43,9 +39,6 @@ namespace JaltaTro
         {
             string name = Character_Handler.getScriptNameFromID(characterID);
             characters.Add(new Characters(characterID, spawnTile, name, 0, lookAt, nextWorldID++));
-            characterNames.Add(name);
-            characterHealth.Add(Character_Handler.getHealth(Character_Handler.getIndexFromID(characterID)));
-            characterCurrentHealth.Add(characterHealth[characterHealth.Count - 1]);
         }
         #endregion
 
@@ -179,14 +172,10 @@ namespace JaltaTro
             else if (type == EnemyType.CHARACTER)
             {
                 characters[index].setHealth(increment);
-                characterCurrentHealth[index] += increment;
-                if (characterCurrentHealth[index] <= 0)
+                if (characters[index].getCurrentHealth() <= 0)
                 {
-                    deadEnemyName = characterNames[index];
+                    deadEnemyName = characters[index].getName();
                     characters.RemoveAt(index);
-                    characterNames.RemoveAt(index);
-                    characterHealth.RemoveAt(index);
-                    characterCurrentHealth.RemoveAt(index);
                 }
             }
         }
@@ -233,7 +222,7 @@ namespace JaltaTro
         {
             IList<string> result = new List<string>();
             for (int i = 0; i < robots.Count; i++) result.Add(robots[i].getName());
-            for (int i = 0; i < characters.Count; i++) result.Add(characterNames[i]);
+            for (int i = 0; i < characters.Count; i++) result.Add(characters[i].getName());
             return result;
         }
 
@@ -257,7 +246,7 @@ namespace JaltaTro
             for (int i = 0; i < robots.Count; i++)
                 if (robots[i].getViewFrustumContainment()) result.Add(robots[i].getHealth());
             for (int i = 0; i < characters.Count; i++)
-                if (characters[i].getViewFrustumContainment()) result.Add(characterHealth[i]);
+                if (characters[i].getViewFrustumContainment()) result.Add(characters[i].getHealth());
             return result;
         }
 
@@ -267,7 +256,7 @@ namespace JaltaTro
             for (int i = 0; i < robots.Count; i++)
                 if (robots[i].getViewFrustumContainment()) result.Add(robots[i].getCurrentHealth());
             for (int i = 0; i < characters.Count; i++)
-                if (characters[i].getViewFrustumContainment()) result.Add(characterCurrentHealth[i]);
+                if (characters[i].getViewFrustumContainment()) result.Add(characters[i].getCurrentHealth());
             return result;
         }
 
