@@ -49,14 +49,12 @@ namespace JaltaTro
         /// </summary>
         public static void addSoundList(int worldID, Vector3 position, EnemyType type)
         {
-            for (int i = 0; i < soundListIDs.Count; i++)
+            int index = getSoundListIndex(type, worldID);
+            if (index != -1)
             {
-                if (soundListIDs[i] == worldID && soundListTypes[i] == type)
-                {
-                    soundListPositions[i] = position;
-                    soundListVelocities[i] = Vector3.Zero;
-                    return;
-                }
+                soundListPositions[index] = position;
+                soundListVelocities[index] = Vector3.Zero;
+                return;
             }
             soundListIDs.Add(worldID);
             soundListTypes.Add(type);
@@ -70,13 +68,11 @@ namespace JaltaTro
         /// </summary>
         public static void setSoundListPosition(int worldID, Vector3 position, EnemyType type)
         {
-            for (int i = 0; i < soundListIDs.Count; i++)
+            int index = getSoundListIndex(type, worldID);
+            if (index != -1)
             {
-                if (soundListIDs[i] == worldID && soundListTypes[i] == type)
-                {
-                    soundListVelocities[i] = position - soundListPositions[i];
-                    soundListPositions[i] = position;
-                }
+                soundListVelocities[index] = position - soundListPositions[index];
+                soundListPositions[index] = position;
             }
         }
 
