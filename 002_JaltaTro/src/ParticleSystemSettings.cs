@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Globalization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -97,7 +96,7 @@ namespace JaltaTro
             EmitPosition = getVector3(reader.ReadLine());
             EmitRange = getVector3(reader.ReadLine());
             string[] radius = getValues(reader.ReadLine());
-            EmitRadius = new Vector2(getFloat(radius[0]), getFloat(radius[1]));
+            EmitRadius = new Vector2(TextParser.getFloatFromString(radius[0]), TextParser.getFloatFromString(radius[1]));
 
             MinimumStartSize = TextParser.getFloatFromString(reader.ReadLine());
             MaximumStartSize = TextParser.getFloatFromString(reader.ReadLine());
@@ -133,15 +132,10 @@ namespace JaltaTro
             return TextParser.getStringFromString(line).Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
-        static float getFloat(string value)
-        {
-            return float.Parse(value, CultureInfo.InvariantCulture);
-        }
-
         static Vector3 getVector3(string line)
         {
             string[] v = getValues(line);
-            return new Vector3(getFloat(v[0]), getFloat(v[1]), getFloat(v[2]));
+            return new Vector3(TextParser.getFloatFromString(v[0]), TextParser.getFloatFromString(v[1]), TextParser.getFloatFromString(v[2]));
         }
 
         /// <summary>
