@@ -75,7 +75,7 @@ namespace JaltaTro
 
                 //load related UI-textures (tutorials)
                 UITextures = new Texture2D[NumAnimations];
-                // The tutorial image for clip n is expected at tutorials\n.xnb; missing images are
+                // The tutorial image for clip n is expected at tutorials/n.xnb; missing images are
                 // stored as null.
                 path = path + "/tutorials/";
                 

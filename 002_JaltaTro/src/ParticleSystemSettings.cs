@@ -7,7 +7,7 @@ namespace JaltaTro
 {
     /// <summary>
     /// The settings of one particle effect, read from one file of
-    /// .\Content\Particles\Particle Settings\. cParticle and bParticle read them live through
+    /// ./Content/Particles/Particle Settings/. cParticle and bParticle read them live through
     /// Asset_Handler.ParticleSettings[index]; the name is the file name without its extension.
     /// </summary>
     public class ParticleSystemSettings
