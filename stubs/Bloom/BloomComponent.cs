@@ -11,22 +11,15 @@ namespace Armoured_And_Dangerous
     /// </summary>
     public class BloomSettings
     {
-        public readonly string Name;
-
-        public BloomSettings(string name)
-        {
-            Name = name;
-        }
-
         public static BloomSettings[] PresetSettings =
         {
-            new BloomSettings("Preset 0"),
-            new BloomSettings("Preset 1"),
-            new BloomSettings("Preset 2"),
-            new BloomSettings("Preset 3"),
-            new BloomSettings("Preset 4"),
-            new BloomSettings("Preset 5"),
-            new BloomSettings("Preset 6"),
+            new BloomSettings(),
+            new BloomSettings(),
+            new BloomSettings(),
+            new BloomSettings(),
+            new BloomSettings(),
+            new BloomSettings(),
+            new BloomSettings(),
         };
     }
 
