@@ -33,7 +33,8 @@ namespace Armoured_And_Dangerous
         //Enemy Stuff
         IList<EnemyTank> Enemy1 = new List<EnemyTank>();
         /// <summary>
-        /// Overwritten by Draw's LEVELLOAD and TUTORIAL_LEVELLOAD cases before each level load.
+        /// Overwritten when a menu button chooses LEVELLOAD or TUTORIAL_LEVELLOAD, before each
+        /// level load.
         /// </summary>
         GAMETYPE gameType = GAMETYPE.CAPTURE_THE_FLAG;
         /// <summary>
@@ -161,12 +162,6 @@ namespace Armoured_And_Dangerous
         /// </summary>
         protected override void Initialize()
         {
-            // 60 degree vertical field of view, near plane 0.5 and far plane 10000 world units.
-            // The aspect ratio is read from the viewport at this point.
-            Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60.0f),
-                                                                graphics.GraphicsDevice.Viewport.AspectRatio,
-                                                                0.5f, 10000.0f);
-
             //Camera cleaning 
             cam = new Camera(Vector3.Zero);
 
@@ -200,7 +195,7 @@ namespace Armoured_And_Dangerous
 
         /// <summary>
         /// Applies the saved resolution and volumes, and rebuilds the three 2D transformation
-        /// matrices. Runs at start-up and again from the settings menu.
+        /// matrices and the projection. Runs at start-up and again from the settings menu.
         /// </summary>
         private void LoadGraphicsSetings()
         {
@@ -246,6 +241,13 @@ namespace Armoured_And_Dangerous
             graphics.IsFullScreen = Graphics_Settings.FullScreen;
             graphics.ApplyChanges();
 
+            // 60 degree vertical field of view, near plane 0.5 and far plane 10000 world units.
+            // The aspect ratio is read from the viewport once the screen size is applied; the
+            // static systems take the matrix when the content and each level load.
+            Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60.0f),
+                                                                graphics.GraphicsDevice.Viewport.AspectRatio,
+                                                                0.5f, 10000.0f);
+
             // Menus and alerts keep their own copies of the matrices. They are refreshed each time
             // this runs, including when the settings menu replies "initializeGraphics".
             Menu_Manager.setGlobal2DTransform(ref globalTransformation2D);
@@ -254,6 +256,7 @@ namespace Armoured_And_Dangerous
             //sound stuff
             Sound_Handler.setBackgroundVolume(Graphics_Settings.VolumeBG);
             Sound_Handler.setFXVolume(Graphics_Settings.VolumeForeground);
+            Sound_Handler.setAMBVolume(Graphics_Settings.VolumeAmbient);
         }
 
         /// <summary>
@@ -971,6 +974,8 @@ namespace Armoured_And_Dangerous
                             }
                             else if (input.Contains("CAMPAIN"))
                             {
+                                gameState = GameStates.MENU;
+
                                 Menu_Manager.setIntVar1currButtonGroupIndex(0);
                                 Menu_Manager.setIntVar1currButtonIndex(0);
                                 menu.ToggleYMarkIntVar1(true);
@@ -1116,6 +1121,12 @@ namespace Armoured_And_Dangerous
                                     LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_SAD.png");
                                     gameType = GAMETYPE.SEARCH_AND_DESTROY;
                                 }
+                            }
+                            else if (gameState == GameStates.TUTORIAL_LEVELLOAD)
+                            {
+                                // The tutorial mode is recorded before LevelLoad_Tutorial runs.
+                                LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_TUT.png");
+                                gameType = GAMETYPE.TUTORIAL;
                             }
 
                             // F11 rebuilds the current menu from its name, reloading it in place.
@@ -1839,12 +1850,6 @@ namespace Armoured_And_Dangerous
                 case GameStates.TUTORIAL_LEVELLOAD:
                     {
                         //Logic for loading screen
-
-                        LoadingScreen = Texture2D.FromFile(GraphicsDevice, @"./Content/HUD/Loading screen_TUT.png");
-                        // The tutorial mode is recorded here, before TUTORIAL_LEVELLOAD's update
-                        // runs LevelLoad_Tutorial.
-                        gameType = GAMETYPE.TUTORIAL;
-
                         GraphicsDevice.Clear(Color.Black);
                         // Blend mode None draws the loading image opaque, ignoring its alpha.
                         spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque, null, null, null, null, globalTransformation2D);
