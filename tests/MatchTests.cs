@@ -33,6 +33,8 @@ public class MatchTests
             // each side's command centre on its base tile blocks its 3 x 3 tiles
             Assert.Equal(51, m.Me.getCommandCentreTile());
             Assert.Equal(TileCollisionStatus.BLOCKED, Grid.getTileCollisionFlag(51 + 24 + 1));
+            Play.Press(m.Game, Keys.Space);
+            Assert.Equal(GameStates.GAMEPLAY, m.State);
         }
     }
 
@@ -89,6 +91,21 @@ public class MatchTests
             Assert.True(m.Me.getTankSecondaryCurrentHealth(0) < 95);
             Assert.Equal(50, m.Me.getTankCurrentHealth(0));
             Assert.False(Mine.TileContainsMineFromOwner(194 + 2 * 32, 0));
+        }
+    }
+
+    [Fact]
+    public void ATankOutOfFuelStopsWithAnAlert()
+    {
+        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "LRLD"))
+        {
+            m.Hold();
+            m.Me.setFuel(0, 0.5f - m.Me.getTankSecondaryCurrentHealth(0));
+            m.Click(194 + 3 * 32);
+            m.Play(20);
+            Assert.Equal(MoveStatus.MOVE_TARGETTING, m.Player.getMoveStatus());
+            Assert.Contains("This Tank Has Run Out of Fuel", m.Alerts);
+            Assert.NotEqual(194 + 3 * 32, m.Me.getTankTile(0));
         }
     }
 
@@ -252,33 +269,71 @@ public class MatchTests
     }
 
     [Fact]
-    public void AMatchIsPausedWonOrLostAndEndsOnItsResultMenu()
+    public void EscPausesAndResumesAndThePauseMenuLeavesForTheMainMenu()
     {
         using (Match m = Playing(GAMETYPE.CAPTURE_THE_FLAG, 2, "LRLD"))
         {
-            m.Set("currentKeyState", new KeyboardState(Keys.Escape));
-            m.Play(1);
+            Mouse.SetPosition(0, 0);
+            Play.Press(m.Game, Keys.Escape);
             Assert.Equal(GameStates.PAUSE_MENU_UPDATE, m.State);
             Assert.Equal("PAUSEMENU", m.Get<Menu_Manager>("menu").getMenuName());
-            m.Set("currentKeyState", new KeyboardState());
-            m.Set("gameState", GameStates.GAMEPLAY);
-
-            Team enemy = m.Enemies[0].EnemyTanks;
-            for (int i = 0; i < 3; i++)
-                enemy.setCapTowerHealth(-150, i, false);
-            m.Play(2);
-            Assert.Equal(0, m.Enemies.Count);
-            Assert.Contains("Team 1 has been defeated", m.Alerts);
-            m.Play(320);
-            Assert.Equal(GameStates.GAMEOVER_YOUWIN, m.State);
-            Assert.Equal("GAMEOVER_YOUWIN", m.Get<Menu_Manager>("menu").getMenuName());
+            Play.Press(m.Game, Keys.Escape);
+            Assert.Equal(GameStates.GAMEPLAY, m.State);
+            Play.Press(m.Game, Keys.Escape, Keys.Down, Keys.Down, Keys.Enter);
+            Assert.Equal(GameStates.MENU, m.State);
+            Assert.Equal("MAINMENU", m.Get<Menu_Manager>("menu").getMenuName());
         }
-        using (Match m = Playing(GAMETYPE.SEARCH_AND_DESTROY, 2, "LRLD"))
+    }
+
+    // Each mode's rule beats a side: its towers (CTF), its command centre (SAD), all its tanks dead
+    // at once (DM). A beaten enemy team is removed; five seconds on, the result menu.
+    [Theory]
+    [InlineData("CAPTURE_THE_FLAG")]
+    [InlineData("SEARCH_AND_DESTROY")]
+    [InlineData("DEATH_MATCH")]
+    public void EachModeIsWonAndLostByItsOwnRule(string name)
+    {
+        GAMETYPE mode = Enum.Parse<GAMETYPE>(name);
+        foreach (bool playerWins in new[] { true, false })
+            using (Match m = Playing(mode, 2, "LRLD", "SRHD"))
+            {
+                Team beaten = playerWins ? m.Enemies[0].EnemyTanks : m.Me;
+                beaten.setHealth(0, -100);
+                m.Play(2);
+                Assert.Single(m.Enemies);
+                Assert.False(m.Player.isLevelOverEnemyWins());
+                if (mode == GAMETYPE.CAPTURE_THE_FLAG)
+                    for (int i = 0; i < 3; i++)
+                        beaten.setCapTowerHealth(-150, i, false);
+                else if (mode == GAMETYPE.SEARCH_AND_DESTROY)
+                    beaten.setCommandCenterHealth(-200, false);
+                else
+                    beaten.setHealth(1, -100);
+                m.Play(2);
+                Assert.Equal(playerWins ? 0 : 1, m.Enemies.Count);
+                Assert.Equal(!playerWins, m.Player.isLevelOverEnemyWins());
+                if (playerWins)
+                    Assert.Contains("Team 1 has been defeated", m.Alerts);
+                m.Play(320);
+                string result = playerWins ? "GAMEOVER_YOUWIN" : "GAMEOVER_YOULOSE";
+                Assert.Equal(result, m.State.ToString());
+                Assert.Equal(result, m.Get<Menu_Manager>("menu").getMenuName());
+            }
+    }
+
+    // C30: the enemy's moves in capture the flag head for the nearest tower still standing
+    [Fact]
+    public void TheEnemyHeadsForTheNearestStandingTower()
+    {
+        using (Match m = Playing(GAMETYPE.CAPTURE_THE_FLAG, 2, "LRLD"))
         {
-            m.Me.setCommandCenterHealth(-200, true);
-            m.Play(322);
-            Assert.Equal(GameStates.GAMEOVER_YOULOSE, m.State);
-            Assert.Equal("GAMEOVER_YOULOSE", m.Get<Menu_Manager>("menu").getMenuName());
+            int from = m.Enemies[0].EnemyTanks.GetSelectedTankTile();
+            int nearest = m.Me.getNearestFlagToTile(from);
+            int index = Enumerable.Range(0, 3).First(i => m.Me.getCapTowerTile(i) == nearest);
+            m.Me.setCapTowerHealth(-150, index, false);
+            m.Play(2);
+            Assert.Equal(2, m.Me.getNumberCapTowersRemaining());
+            Assert.NotEqual(nearest, m.Me.getNearestFlagToTile(from));
         }
     }
 

@@ -828,7 +828,7 @@ namespace Armoured_And_Dangerous
             for (int i = 0; i < capTowerTiles.Length; i++)
             {
                 float dis = Grid.Distance(TileID, capTowerTiles[i]);
-                if (dis < smallestDis)
+                if (dis < smallestDis && capTower[i].getAIStatus() != "death")
                 {
                     smallestDis = dis;
                     FlagTile = capTowerTiles[i];
