@@ -828,7 +828,7 @@ namespace Armoured_And_Dangerous
             for (int i = 0; i < capTowerTiles.Length; i++)
             {
                 float dis = Grid.Distance(TileID, capTowerTiles[i]);
-                if (dis < smallestDis)
+                if (dis < smallestDis && capTower[i].getAIStatus() != "death")
                 {
                     smallestDis = dis;
                     FlagTile = capTowerTiles[i];
@@ -1589,7 +1589,8 @@ namespace Armoured_And_Dangerous
               capTower[i].Draw(TechFlag);
              }
          }
-         Mine.DrawMines(TrnVisibiltyCheck);
+         // Mines of every team show only on revealed terrain, whichever team draws them.
+         Mine.DrawMines(true);
         }
         public void drawParticles(Vector3 camPos,bool TrnVisibiltyCheck)
         {
