@@ -15,17 +15,6 @@ class Match : IDisposable
 {
     public readonly Game1 Game;
 
-    // the game's output folder of the same configuration as the tests (tests/bin/<config>/net8.0)
-    public static string GameDir()
-    {
-        string bin = AppContext.BaseDirectory.TrimEnd('/');
-        string config = Path.GetFileName(Path.GetDirectoryName(bin));
-        string dir = bin;
-        while (!File.Exists(Path.Combine(dir, "ArmouredAndDangerous.slnx")))
-            dir = Path.GetDirectoryName(dir);
-        return Path.Combine(dir, "001_ArmouredAndDangerous", "bin", config, "net8.0");
-    }
-
     // The game's built content, read from its output folder: a ContentManager opens only titles
     // under the running (test) assembly's folder.
     class GameContent : ContentManager
@@ -34,13 +23,13 @@ class Match : IDisposable
 
         protected override Stream OpenStream(string assetName)
         {
-            return File.OpenRead(Path.GetFullPath(Path.Combine(GameDir(), "Content", assetName.Replace('\\', '/'))) + ".xnb");
+            return File.OpenRead(Path.GetFullPath(Path.Combine(GameStartTests.GameOutputFolder(), "Content", assetName.Replace('\\', '/'))) + ".xnb");
         }
     }
 
     public Match(GAMETYPE mode, string map, int teams, params string[] squad)
     {
-        Environment.CurrentDirectory = GameDir();
+        Environment.CurrentDirectory = GameStartTests.GameOutputFolder();
         Game = new Game1();
         Game.Content = new GameContent(Game.Services);
         Game.RunOneFrame();

@@ -241,8 +241,13 @@ public class MatchTests
     [Fact]
     public void EnemyTeamsFightThePlayerOrEachOtherOnTheirOwn()
     {
-        using (Match m = Playing(GAMETYPE.DEATH_MATCH, 3, "LRLD"))
+        // the squads, their tiles and the AI's random choices are drawn the same in every run
+        typeof(Grid).GetField("rand", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Random(1));
+        using (Match m = new Match(GAMETYPE.DEATH_MATCH, "Map1", 3, "LRLD"))
         {
+            foreach (EnemyTank enemy in m.Enemies)
+                typeof(EnemyTank).GetField("rand1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(enemy, new Random(1));
+            m.Set("gameState", GameStates.GAMEPLAY);
             IList<int> targets = m.Get<IList<int>>("EnemyTargets");
             Assert.True(targets[0] == -1 || targets[0] == 1);
             Assert.True(targets[1] == -1 || targets[1] == 0);
@@ -253,10 +258,10 @@ public class MatchTests
             m.Place(first, 1, 194 + 3 * 32 + 2);
             m.Place(second, 0, 194 + 6 * 32);
             m.Place(second, 1, 194 + 6 * 32 + 2);
-            // their moves are random choices: given time, each team fires at its own target (the
-            // player's tank is repaired meanwhile, so the match goes on)
+            // given time, each team fires at its own target (the player's tank is repaired meanwhile,
+            // so the match goes on)
             bool playerHit = false, firstHit = false;
-            for (int i = 0; i < 3000 && !(playerHit && firstHit); i += 10)
+            for (int i = 0; i < 600 && !(playerHit && firstHit); i += 10)
             {
                 m.Play(10);
                 playerHit |= m.Me.getTankCurrentHealth(0) < 100;

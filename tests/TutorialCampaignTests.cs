@@ -25,13 +25,6 @@ static class Play
 
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-    public static string GameFolder()
-    {
-        string testsOutput = AppContext.BaseDirectory;
-        string tests = Path.GetFullPath(Path.Combine(testsOutput, "..", "..", ".."));
-        return Path.Combine(Path.GetDirectoryName(tests), "001_ArmouredAndDangerous", Path.GetRelativePath(tests, testsOutput));
-    }
-
     // A new Game1, past its splash, on the main menu, with the pointer in a corner off every button.
     public static Game1 Start()
     {
@@ -134,7 +127,7 @@ public class TutorialTests
     public void TheGuidedStepsFollowThePlayersActionsAndTheObjectivesTick()
     {
         string previous = Directory.GetCurrentDirectory();
-        Directory.SetCurrentDirectory(Play.GameFolder());
+        Directory.SetCurrentDirectory(GameStartTests.GameOutputFolder());
         try
         {
             using (Game1 game = Play.Start())
@@ -194,7 +187,7 @@ public class CampaignTests
         string previous = Directory.GetCurrentDirectory();
         string oldHome = Environment.GetEnvironmentVariable("HOME");
         string home = Path.Combine(Path.GetTempPath(), "campaign_" + Guid.NewGuid());
-        Directory.SetCurrentDirectory(Play.GameFolder());
+        Directory.SetCurrentDirectory(GameStartTests.GameOutputFolder());
         string saves = File.ReadAllText("Content/Saves/MP.txt");
         Environment.SetEnvironmentVariable("HOME", home);
         try
