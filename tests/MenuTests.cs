@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using Armoured_And_Dangerous;
@@ -11,8 +10,7 @@ using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 // Game1 at the main menu, driven one update a frame with the input the game reads: keys in the
-// list SDL's key events fill, the real X pointer (warped onto the window, its button pressed with
-// xdotool). The user's settings go to a fresh Documents folder.
+// list SDL's key events fill, the real X pointer (as Play presses them). The user's settings go to a fresh Documents folder.
 [Collection("GraphicsDevice")]
 public class MenuTests : IDisposable
 {
@@ -23,7 +21,6 @@ public class MenuTests : IDisposable
     readonly string oldDir = Directory.GetCurrentDirectory();
     readonly string oldDocuments = Environment.GetEnvironmentVariable("XDG_DOCUMENTS_DIR");
     readonly Game1 game;
-    readonly List<Keys> keys;
 
     public MenuTests()
     {
@@ -33,7 +30,6 @@ public class MenuTests : IDisposable
         game.IsFixedTimeStep = false;
         game.RunOneFrame();
         Mouse.SetPosition(0, 0);
-        keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         // RunOneFrame pumps no window events: the focus that makes the game active is given here,
         // and the game starts at the main menu the splash gives way to.
@@ -55,33 +51,15 @@ public class MenuTests : IDisposable
 
     Menu_Manager Menu => (Menu_Manager)typeof(Game1).GetField("menu", Hidden).GetValue(game);
 
-    // Each key is down for one update and up for the next.
     void Press(params Keys[] pressed)
     {
-        foreach (Keys key in pressed)
-        {
-            keys.Add(key);
-            game.RunOneFrame();
-            keys.Remove(key);
-            game.RunOneFrame();
-        }
+        Play.Press(game, pressed);
     }
 
-    // A click at a layout position (1280x720, as the scripts place buttons), held for three
-    // updates. The warp makes SDL read the pointer and its buttons afresh.
+    // A click at a layout position (1280x720, as the scripts place buttons).
     void Click(float x, float y)
     {
-        Vector2 at = Vector2.Transform(new Vector2(x, y), (Matrix)typeof(Game1).GetField("globalTransformation2D", Hidden).GetValue(game));
-        Process.Start("xdotool", "mousedown 1").WaitForExit();
-        for (int frame = 0; frame < 4; frame++)
-        {
-            if (frame == 3)
-            {
-                Process.Start("xdotool", "mouseup 1").WaitForExit();
-            }
-            Mouse.SetPosition((int)at.X, (int)at.Y);
-            game.RunOneFrame();
-        }
+        Play.Click(game, Vector2.Transform(new Vector2(x, y), (Matrix)typeof(Game1).GetField("globalTransformation2D", Hidden).GetValue(game)));
     }
 
     [Fact]
