@@ -33,8 +33,10 @@ public class MatchTests
             // each side's command centre on its base tile blocks its 3 x 3 tiles
             Assert.Equal(51, m.Me.getCommandCentreTile());
             Assert.Equal(TileCollisionStatus.BLOCKED, Grid.getTileCollisionFlag(51 + 24 + 1));
-            Play.Press(m.Game, Keys.Space);
+            // a user's Space is held over several frames: the battle opens on Move all the same
+            Play.Hold(m.Game, Keys.Space, 4);
             Assert.Equal(GameStates.GAMEPLAY, m.State);
+            Assert.Equal(MoveStatus.MOVE_TARGETTING, m.Player.getMoveStatus());
         }
     }
 

@@ -64,14 +64,19 @@ static class Play
 
     public static void Press(Game1 game, params Keys[] keys)
     {
-        List<Keys> down = (List<Keys>)typeof(Keyboard).GetField("_keys", Any).GetValue(null);
         foreach (Keys key in keys)
-        {
-            down.Add(key);
+            Hold(game, key, 1);
+    }
+
+    // a key held down for some frames, as a user's press is, then let go
+    public static void Hold(Game1 game, Keys key, int frames)
+    {
+        List<Keys> down = (List<Keys>)typeof(Keyboard).GetField("_keys", Any).GetValue(null);
+        down.Add(key);
+        for (int frame = 0; frame < frames; frame++)
             game.RunOneFrame();
-            down.Remove(key);
-            game.RunOneFrame();
-        }
+        down.Remove(key);
+        game.RunOneFrame();
     }
 
     public static void Click(Game1 game, Vector2 screen)

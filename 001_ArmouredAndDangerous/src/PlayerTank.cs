@@ -252,8 +252,9 @@ namespace Armoured_And_Dangerous
             camYaw = 0f;
 
             // When input is not accepted, the states from the previous frame are kept, so a held
-            // key keeps acting but no new key edge can occur because old and current states are
-            // then equal.
+            // key keeps acting but no new key edge can occur; the keys held then (the Space that
+            // left the loading screen) are stored as the old state, so they are no new press next
+            // frame either.
             if (acceptKeyInput)
             {
                 currentKeyState = Keyboard.GetState();
@@ -346,7 +347,7 @@ namespace Armoured_And_Dangerous
 
             // Saving the states last makes every "down now, up before" test compare against the
             // previous frame.
-            oldKeyState = currentKeyState;
+            oldKeyState = acceptKeyInput ? currentKeyState : Keyboard.GetState();
             oldMouseState = currentMouseState;
         }
 
