@@ -5,6 +5,7 @@ using Armoured_And_Dangerous;
 using JaltaTro;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 // Sound_Handler is static and reads ./Content/Sounds from the working directory: each test runs in
@@ -75,5 +76,42 @@ public class SoundTests : IDisposable
         }
 
         Assert.Equal(0.3f, CategoryVolume("Ambient"));
+    }
+
+    // whether Sound_Handler.Play has added a cue of that name that is still listed
+    static bool Listed(string name)
+    {
+        foreach (object cue in (System.Collections.IEnumerable)typeof(Sound_Handler).GetField("cueinfo", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            if ((string)cue.GetType().GetField("CueName").GetValue(cue) == name)
+                return true;
+        return false;
+    }
+
+    // The long-range tank's primary (one missile) and secondary (two bullets) clips, fired at an
+    // enemy in range through Game1's frame loop, each play the clip's TankFire cue.
+    [Fact]
+    public void EachShotOfATankPlaysItsFiringCue()
+    {
+        using (Match m = new Match(GAMETYPE.DEATH_MATCH, "Map1", 2, "LRLD"))
+        {
+            m.Set("gameState", GameStates.GAMEPLAY);
+            Team enemy = m.Enemies[0].EnemyTanks;
+            m.Place(enemy, 0, 194 + 3 * 32);
+            m.Hold();
+            for (int shot = 0; shot < 2; shot++)
+            {
+                m.Key(Keys.Space);
+                Assert.False(Listed("TankFire"));
+                m.Click(194 + 3 * 32);
+                bool played = false;
+                for (int frame = 0; frame < 120 && !played; frame++)
+                {
+                    m.Play(1);
+                    played = Listed("TankFire");
+                }
+                Assert.True(played);
+                m.Play(120);
+            }
+        }
     }
 }
