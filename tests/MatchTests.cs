@@ -13,7 +13,7 @@ using Xunit;
 [Collection("GraphicsDevice")]
 public class MatchTests
 {
-    static Match Playing(GAMETYPE mode, int teams, params string[] squad)
+    internal static Match Playing(GAMETYPE mode, int teams, params string[] squad)
     {
         Match m = new Match(mode, "Map1", teams, squad);
         m.Set("gameState", GameStates.GAMEPLAY);

@@ -92,9 +92,8 @@ public class SoundTests : IDisposable
     [Fact]
     public void EachShotOfATankPlaysItsFiringCue()
     {
-        using (Match m = new Match(GAMETYPE.DEATH_MATCH, "Map1", 2, "LRLD"))
+        using (Match m = MatchTests.Playing(GAMETYPE.DEATH_MATCH, 2, "LRLD"))
         {
-            m.Set("gameState", GameStates.GAMEPLAY);
             Team enemy = m.Enemies[0].EnemyTanks;
             m.Place(enemy, 0, 194 + 3 * 32);
             m.Hold();
