@@ -57,6 +57,9 @@ public class MatchTests
             m.Key(Keys.D);
             m.Play(1);
             Assert.NotEqual(view, m.Get<Matrix>("View"));
+            // W held from the start view stops at the low view, above the ground
+            Play.Hold(m.Game, Keys.W, 5);
+            Assert.True(Camera.Position.Y > Terrain.getHeight(Camera.Position));
         }
     }
 

@@ -264,9 +264,9 @@ namespace Armoured_And_Dangerous
             if (currentKeyState.IsKeyDown(Keys.W))
             {
                 // Zoom stays within about 4.5 to 6.0 in steps of 0.35, and every step moves the
-                // camera offset by 1.8 the same way, so the two stay in step; from 5.0 three W
-                // presses reach 3.95 because the check happens before the subtraction.
-                if (camZoom > 4.5f)
+                // camera offset by 1.8 the same way, so the two stay in step; W steps only while
+                // the zoom it leads to stays within 4.5, so the lowest zoom is 4.65, above the ground.
+                if (camZoom - 0.35f >= 4.5f)
                 {
                     camZoom -= 0.35f;
                     Camera.incOffest(new Vector3(0, -1.8f, 0));
