@@ -121,7 +121,6 @@ namespace Armoured_And_Dangerous
             if (Tiles.Contains(TileID))
             {
                 int rTile = Tiles.IndexOf(TileID);
-                mineParticleTimer.Add(0);
                 blastTiles.Add(Tiles[rTile]);
                 // Tile and owner are removed at the same index so the two lists stay aligned.
                 Tiles.RemoveAt(rTile);
