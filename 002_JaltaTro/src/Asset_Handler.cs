@@ -1197,9 +1197,9 @@ namespace JaltaTro
             }
             else
             {
-                // When the folder is missing, ParticleEfectName is left as it was.
-                numParticles = 0;
-                ParticleSettings = null;
+                // When the folder is missing, there are no particle node names.
+                numParticleEffects = 0;
+                ParticleEfectName = new string[0];
             }
         }
 
