@@ -189,10 +189,10 @@ namespace JaltaTro
             // Mirrors the camera height across the water plane: y' = 2h - y. For example, with
             // water at 10 a camera at 15 goes to 5.
             reflectedCameraPosition.Y = -Position.Y + waterHeight * 2;//Position y axis is reversed because it is on the wrong side of the water
-            // viewMatrix.Forward is a direction, not a point, but it is mirrored and used here as
-            // the look-at target. The view matrix must already be updated this frame, because the
-            // reflection is derived from it.
-            Vector3 reflectedCameraTarget = viewMatrix.Forward;
+            // The look-at target is one unit ahead of the camera along its forward direction, taken
+            // from the inverted view matrix, then mirrored. The view matrix must already be updated
+            // this frame, because the reflection is derived from it.
+            Vector3 reflectedCameraTarget = Position + Matrix.Invert(viewMatrix).Forward;
             reflectedCameraTarget.Y = -reflectedCameraTarget.Y + waterHeight * 2; //target Y axis is reversed because it is on the wrong side of the water
             //new camera, axis UP is based on the cross product of the x axis and the new target
             Vector3 reflectedCameraUp = Vector3.Cross(viewMatrix.Right, reflectedCameraTarget - reflectedCameraPosition);
