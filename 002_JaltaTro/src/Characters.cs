@@ -46,6 +46,7 @@ namespace JaltaTro
         Matrix playerWorld = Matrix.Identity;
         Random rand1 = new Random();
         bool DoMeleeCollision = true;
+        bool[] projectileFired;
         Vector3 lookAtPosition = Vector3.Zero;
         float lookatVectorScale = 10;
 
@@ -306,14 +307,13 @@ namespace JaltaTro
                     target.Y = target.Y + 0.5f;
                     bool Fire = false;
                     // Each projectile fires once per clip pass. The added flag blocks a second
-                    // fire until the clip wraps or a new animation starts. The flag lives in the
-                    // shared character data at CHIndex, so every instance using that CHIndex reads
-                    // and writes the same flag.
+                    // fire until the clip wraps or a new animation starts. Each instance keeps
+                    // its own flags, set up by loadProjectiles.
                     if (((Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].ProjectileStartEmissionFrame[i] * 1000) < (elapsedTime.TotalMilliseconds))
-                        && !Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i])
+                        && !projectileFired[i])
                     {
                         Fire = true;
-                        Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i] = true;
+                        projectileFired[i] = true;
                     }
 
                     projectiles[i].Update((float)GAMETIME.ElapsedGameTime.TotalSeconds, boneTransforms, target, Fire);
@@ -366,6 +366,7 @@ namespace JaltaTro
             if (elapsedTime >= AnimPlayer.CurrentClip.Duration)
             {
                 elapsedTime = TimeSpan.Zero;
+                if (projectileFired != null) Array.Clear(projectileFired, 0, projectileFired.Length);
                 for (int i = 0; i < Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].numProjectiles; i++)
                 {
                     Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i] = false;
@@ -492,10 +493,10 @@ namespace JaltaTro
                     bool Fire = false;
 
                     if (((Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].ProjectileStartEmissionFrame[i] * 1000) < (elapsedTime.TotalMilliseconds))
-                        && !Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i])
+                        && !projectileFired[i])
                     {
                         Fire = true;
-                        Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i] = true;
+                        projectileFired[i] = true;
                     }
 
                     projectiles[i].Update((float)GAMETIME.ElapsedGameTime.TotalSeconds, boneTransforms, target, Fire);
@@ -522,6 +523,7 @@ namespace JaltaTro
                 {
                     Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i] = false;
                 }
+                if (projectileFired != null) Array.Clear(projectileFired, 0, projectileFired.Length);
                 DoAI = true;
                 // Only the death animation ends the character. Other clips just wrap and keep
                 // going.
@@ -580,10 +582,10 @@ namespace JaltaTro
 
                     bool Fire = false;
                     if (((Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].ProjectileStartEmissionFrame[i] * 1000) < (elapsedTime.TotalMilliseconds))
-                        && !Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i])
+                        && !projectileFired[i])
                     {
                         Fire = true;
-                        Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i] = true;
+                        projectileFired[i] = true;
                     }
 
                     projectiles[i].Update((float)GAMETIME.ElapsedGameTime.TotalSeconds, boneTransforms, projectileTargetPos, Fire);
@@ -608,6 +610,7 @@ namespace JaltaTro
             if (elapsedTime >= AnimPlayer.CurrentClip.Duration)
             {
                 elapsedTime = TimeSpan.Zero;
+                if (projectileFired != null) Array.Clear(projectileFired, 0, projectileFired.Length);
                 for (int i = 0; i < Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].numProjectiles; i++)
                 {
                     Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].projectileAddedFlag[i] = false;
@@ -692,18 +695,18 @@ namespace JaltaTro
             }
             else if (lookatType == EnemyLookATType.FinishBoxMinX)
             {
-                float X1 = (SceneBoundingBoxes.LevelEndBox.Min.X - translate.X) / lookatVectorScale;
+                float X1 = translate.X + (SceneBoundingBoxes.LevelEndBox.Min.X - translate.X) / lookatVectorScale;
                 lookAtPosition = new Vector3(X1, translate.Y, lookatValue);
             }
             else if (lookatType == EnemyLookATType.FinishBoxMaxZ)
             {
-                float Z1 = (SceneBoundingBoxes.LevelEndBox.Max.Z - translate.Z) / lookatVectorScale;
+                float Z1 = translate.Z + (SceneBoundingBoxes.LevelEndBox.Max.Z - translate.Z) / lookatVectorScale;
                 lookAtPosition = new Vector3(lookatValue, translate.Y, Z1);
 
             }
             else if (lookatType == EnemyLookATType.FinishBoxMaxX)
             {
-                float X1 = (SceneBoundingBoxes.LevelEndBox.Max.X - translate.X) / lookatVectorScale;
+                float X1 = translate.X + (SceneBoundingBoxes.LevelEndBox.Max.X - translate.X) / lookatVectorScale;
                 lookAtPosition = new Vector3(X1, translate.Y, lookatValue);
             }
         }
@@ -1243,10 +1246,9 @@ namespace JaltaTro
         {
             if (CT == ContainmentType.Contains || CT == ContainmentType.Intersects)
             {
-                int numParticles = Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].numParticles;
                 if (particleSystem != null)
                 {
-                    for (int i = 0; i < numParticles; i++)
+                    for (int i = 0; i < particleSystem.Length; i++)
                     {
                         // Particles draw only after their start time, like their updates.
                         if (((Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].ParticleStartEmissionFrame[i] * 1000) <= elapsedTime.TotalMilliseconds))
@@ -1442,10 +1444,12 @@ namespace JaltaTro
             if (numOfProjectiles == 0)
             {
                 projectiles = null;
+                projectileFired = null;
             }
             else
             {
                 projectiles = new Projectiles[numOfProjectiles];
+                projectileFired = new bool[numOfProjectiles];
                 for (int i = 0; i < numOfProjectiles; i++)
                 {
                     int ProjectileIndexID = Asset_Handler.getProjectileArrayIndex(Character_Handler.Characters[CHIndex].attachedItems[currentAnimationIndex].ProjectileName[i]);
