@@ -137,6 +137,7 @@ namespace JaltaTro
             DrawLine(dev, corners[5], corners[1], Color.Green, view, projection, wireeffect);
             DrawLine(dev, corners[3], corners[7], Color.Green, view, projection, wireeffect);
             DrawLine(dev, corners[2], corners[6], Color.Green, view, projection, wireeffect);
+            wireeffect.Dispose();
         }
 
         /// <summary>
