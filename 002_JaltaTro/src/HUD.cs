@@ -252,9 +252,8 @@ namespace JaltaTro
             pMakeHealthBar = TextParser.getBoolFromString(SR.ReadLine());
             string healthBarbg = Player.getHealthHUDBG();
             string healthBarfg = Player.getHealthHUDFG();
-            // The position lines are read only when both player bar texture names exist. If either
-            // name is null, the bar stays enabled with null textures, and the position lines are
-            // left in place and get read as the next fields.
+            // The position lines are read whenever the bar is enabled. If either player bar
+            // texture name is null, the bar is turned off.
             if (pMakeHealthBar)
             {
                 if (healthBarbg != null && healthBarfg != null)
@@ -263,16 +262,17 @@ namespace JaltaTro
                     pHealthBarBG = Texture2D.FromFile(DEVICE, fileName);
                     fileName = healthBarPath + healthBarfg;
                     pHealthBar = Texture2D.FromFile(DEVICE, fileName);
-
-                    float vector_x = TextParser.getFloatFromString(SR.ReadLine());
-                    float vector_y = TextParser.getFloatFromString(SR.ReadLine());                    
-                    pHealthBarPos = new Vector2(vector_x, vector_y);
                 }
                 else
                 {
                     pHealthBarBG = null;
                     pHealthBar = null;
+                    pMakeHealthBar = false;
                 }
+
+                float vector_x = TextParser.getFloatFromString(SR.ReadLine());
+                float vector_y = TextParser.getFloatFromString(SR.ReadLine());                    
+                pHealthBarPos = new Vector2(vector_x, vector_y);
             }
             else
             {
@@ -672,10 +672,11 @@ namespace JaltaTro
                 {
                     source = new Rectangle(0, 0, miniMap.Width, miniMap.Height);
                     SB.Draw(miniMap, miniMapDestRectangle, source, Color.White);
-                    // In position-mapping mode the player marker is offset by playerX
-                    // horizontally, while the vertical offset is doubled.
-                    SB.Draw(minimapPlayer, new Vector2(playerX + miniMapDestRectangle.X, miniMapDestRectangle.Y + playerY *2), Color.White);
-                    SB.DrawString(SF, "YOU", new Vector2(playerX + miniMapDestRectangle.X, miniMapDestRectangle.Y + playerY * 2), Color.White, MathHelper.ToRadians(90), Vector2.Zero, 0.4f, SpriteEffects.None, 0);
+                    // In position-mapping mode the player marker is placed by the ratios scaled to
+                    // the destination rectangle.
+                    Vector2 youPos = new Vector2(miniMapDestRectangle.X + wRatio * miniMapDestRectangle.Width, miniMapDestRectangle.Y + hRatio * miniMapDestRectangle.Height);
+                    SB.Draw(minimapPlayer, youPos, Color.White);
+                    SB.DrawString(SF, "YOU", youPos, Color.White, MathHelper.ToRadians(90), Vector2.Zero, 0.4f, SpriteEffects.None, 0);
                 }
                 #endregion
 
@@ -691,10 +692,9 @@ namespace JaltaTro
                     NameArray = EnemyManager.getNames();
                 }
 
-                // The enemy markers use the same axis mapping and the same doubled vertical offset
-                // as the player marker, so they line up with it in position-mapping mode. In
-                // scrolling mode the map is cropped around the player, but the markers do not take
-                // that offset into account.
+                // The enemy markers use the same axis mapping as the player marker. In scrolling
+                // mode they are shifted by the crop window; in position-mapping mode they are
+                // scaled to the destination rectangle.
                 for (int i = 0; i < PositionArray.Count; i++)
                 {
                     diff = PositionArray[i].Z - levelModelsMinZ; 
@@ -707,10 +707,16 @@ namespace JaltaTro
                      hRatio = diff / denom;
                      playerY = hRatio * miniMap.Height;
 
-                    SB.Draw(minimapEnemy, new Vector2(playerX + miniMapDestRectangle.X, miniMapDestRectangle.Y + playerY*2), Color.White);                    
+                    Vector2 markerPos;
+                    if (minimapType == MiniMapType.SCROLLING)
+                        markerPos = new Vector2(miniMapDestRectangle.X + playerX - source.X, miniMapDestRectangle.Y + playerY - source.Y);
+                    else
+                        markerPos = new Vector2(miniMapDestRectangle.X + wRatio * miniMapDestRectangle.Width, miniMapDestRectangle.Y + hRatio * miniMapDestRectangle.Height);
+
+                    SB.Draw(minimapEnemy, markerPos, Color.White);                    
                     if (drawNames)
                     {
-                        SB.DrawString(SF, NameArray[i], new Vector2(playerX + miniMapDestRectangle.X, miniMapDestRectangle.Y + playerY*2), Color.White, MathHelper.ToRadians(90), Vector2.Zero, 0.4f, SpriteEffects.None, 0);
+                        SB.DrawString(SF, NameArray[i], markerPos, Color.White, MathHelper.ToRadians(90), Vector2.Zero, 0.4f, SpriteEffects.None, 0);
                     }
                 }
                 #endregion
