@@ -172,14 +172,16 @@ namespace JaltaTro
         }//end RemoveFromStringList2AT
 
         /// <summary>
-        /// The list is not checked first, so calling this on an empty list throws
-        /// ArgumentOutOfRangeException. The same applies to the other parameterless Remove methods
-        /// below, apart from the one for StringList1.
+        /// Removes the last entry. On an empty list it does nothing. The same applies to the other
+        /// parameterless Remove methods below.
         /// </summary>
         public static void RemoveFromString2List()
         {
           
-                SringList2.RemoveAt(SringList2.Count - 1);
+                if (SringList2.Count > 0)
+                {
+                    SringList2.RemoveAt(SringList2.Count - 1);
+                }//end if
             
         }//end RemoveFromString2List
 
@@ -228,7 +230,10 @@ namespace JaltaTro
         public static void RemoveFromFloatList()
         {
             
-                FloatList.RemoveAt(FloatList.Count - 1);
+                if (FloatList.Count > 0)
+                {
+                    FloatList.RemoveAt(FloatList.Count - 1);
+                }//end if
             
 
         }//end RemoveFromFloatList
@@ -263,7 +268,10 @@ namespace JaltaTro
 
         public static void RemoveFromIntList1()
         {
-                IntList1.RemoveAt(IntList1.Count - 1);
+                if (IntList1.Count > 0)
+                {
+                    IntList1.RemoveAt(IntList1.Count - 1);
+                }//end if
         }//end RemoveFromIntList1
 
         public static void clearIntList1()
@@ -311,7 +319,10 @@ namespace JaltaTro
         public void RemoveFromIntList2()
         {
            
-                IntList2.RemoveAt(IntList2.Count - 1);
+                if (IntList2.Count > 0)
+                {
+                    IntList2.RemoveAt(IntList2.Count - 1);
+                }//end if
             
         }//end RemoveFromIntList2
 
@@ -870,8 +881,8 @@ namespace JaltaTro
 
                             // Keys already in lastCycleGraphicName keep their stored value.
                             // setLastCycleGraphic then overwrites them with the new menu's current
-                            // names. Because Menu1 is still non-null at this point in the overlay
-                            // branch, setLastCycleGraphic reads from the overlay instead.
+                            // names. The overlay branch clears Menu1 first, so setLastCycleGraphic
+                            // reads from the new menu there too.
                             for (int I = Menu.getNumberCycleGraphics(), L = 0; L < I; L++)
                             {
                                 if (!lastCycleGraphicName.Keys.Contains(Menu.getCycleGraphicKey(L)))
@@ -889,6 +900,7 @@ namespace JaltaTro
                             //This would be a special case to handle communication between active menus
                             value = Menu1.getMenuNumber();
                             Menu = new Menu_System(value);
+                            Menu1 = null;
 
                             for (int I = Menu.getNumberCycleGraphics(), L = 0; L < I; L++)
                             {
