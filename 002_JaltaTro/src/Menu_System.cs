@@ -423,8 +423,7 @@ namespace JaltaTro
                 lineInfo = getLineValueFromScript(ref reader);
                 NumberButtons[group] = int.Parse(lineInfo, CultureInfo.InvariantCulture);
 
-                // A group with zero buttons sets the whole buttons array to null, not just that
-                // group.
+                // A group with zero buttons gets an empty array, and the other groups are kept.
                 if (NumberButtons[group] > 0)
                 {                    
                     buttons[group] = new Button[NumberButtons[group]];
@@ -476,7 +475,7 @@ namespace JaltaTro
                         }                       
                         
                         lineInfo = getLineValueFromScript(ref reader);
-                        if (lineInfo == "NULL" || lineInfo == "NULL")
+                        if (lineInfo == "NULL" || lineInfo == "null")
                         {
                             buttons[group][i].ButtonHightlight = null;
                         }
@@ -540,12 +539,12 @@ namespace JaltaTro
                     // selects.
                     currentButtonGroup = -1; //first time current button Will be buttno 0
                     currentButton = -1;
-                    currentButtonOriginalPos = buttons[0][0].Position;
+                    currentButtonOriginalPos = buttons[group][0].Position;
                     scale = 1f;
                 }
                 else
                 {
-                    buttons = null;
+                    buttons[group] = new Button[0];
                 }
 
             }
@@ -679,10 +678,9 @@ namespace JaltaTro
                     buttons[groupIndex][ButtonIndex].MenuID = LineInfoFromScript;
                     break;
                 case Button_Behaviour.SAVE_SETTINGS:
-                    // Lines for this behaviour are classified by "SAVE_SETTINGS", but only
-                    // "SAVE_PARAMETER_" is removed here. So the text left behind depends on which
-                    // of the two the script line contains.
-                    LineInfoFromScript = LineInfoFromScript.Replace("SAVE_PARAMETER_", "");
+                    // Lines for this behaviour are classified by "SAVE_SETTINGS", and both
+                    // "SAVE_SETTINGS_" and "SAVE_PARAMETER_" are removed here.
+                    LineInfoFromScript = LineInfoFromScript.Replace("SAVE_SETTINGS_", "").Replace("SAVE_PARAMETER_", "");
                     buttons[groupIndex][ButtonIndex].parametreName = LineInfoFromScript;
                     break;
                 case Button_Behaviour.SET_GRAPHIC:
@@ -1812,7 +1810,7 @@ namespace JaltaTro
 
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -1843,7 +1841,7 @@ namespace JaltaTro
                 }
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -1874,7 +1872,7 @@ namespace JaltaTro
                 }
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -1903,7 +1901,7 @@ namespace JaltaTro
                 }
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -2097,11 +2095,13 @@ namespace JaltaTro
         }
 
         /// <summary>
-        /// True when the mouse lies within the background image's transformed bounds. It needs
-        /// BackgroundImage to be non-null.
+        /// True when the mouse lies within the background image's transformed bounds; false when
+        /// the menu has no background image.
         /// </summary>
         public bool IsMouseOnMenu()
         {
+            if (BackgroundImage == null)
+                return false;
             int bgPosX = (int)backgroundPos.X;
             int bgPosY = (int)backgroundPos.Y;
 
@@ -2218,7 +2218,7 @@ namespace JaltaTro
                 }
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -2245,7 +2245,7 @@ namespace JaltaTro
                 }
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -2272,7 +2272,7 @@ namespace JaltaTro
                 }
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -2299,7 +2299,7 @@ namespace JaltaTro
                 }
                 setFirstEnabledButtonAsCurrent();
                 deselectMouse = false;
-                currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
+                if (currentButtonGroup != -1 && currentButton != -1) currentButtonOriginalPos = buttons[currentButtonGroup][currentButton].Position;
                 scale = 1f;
             }
 
@@ -2654,7 +2654,7 @@ namespace JaltaTro
         /// </summary>
         public void setCurrentButton(int ButtonGroupIndex, int Index)
         {
-            if (Index >= 0 && Index < this.NumberButtons[ButtonGroupIndex] - 1)
+            if (Index >= 0 && Index < this.NumberButtons[ButtonGroupIndex])
             {
                 currentButtonGroup = ButtonGroupIndex;
                 currentButton = Index;
