@@ -321,8 +321,8 @@ namespace JaltaTro
                 
             
         /// <summary>
-        /// lightEnable is set to false at the start and is never turned back on, so the light
-        /// values below are sent to the shader but lighting stays off in this pass.
+        /// lightEnable is set to false at the start and is turned on only when the pickup has a
+        /// light id, so the light values below light it in this pass.
         /// </summary>
         private void setToonPassParams() 
         {
@@ -341,6 +341,7 @@ namespace JaltaTro
 
             if (lightID != -1)
             {
+                reliefEff.Parameters["lightEnable"].SetValue(true);
                 reliefEff.Parameters["LightPosition"].SetValue(Point_Light.getPosition(lightID));
                 reliefEff.Parameters["LightColor"].SetValue(Point_Light.getColor(lightID));
                 reliefEff.Parameters["LightAttenuation"].SetValue(Point_Light.getAttenuation(lightID));
