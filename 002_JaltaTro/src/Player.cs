@@ -368,11 +368,11 @@ namespace JaltaTro
                 // per second at 60 updates per second.
                 playerYRot += MathHelper.ToRadians(2);
 
+                playerForwardVector = Vector3.Transform(Vector3.Backward, Matrix.CreateRotationY(playerYRot));
                 if (camType == "CAMERA_ORBIT")
                 {
                     playerForwardVector = Vector3.Transform(playerForwardVector, Matrix.CreateRotationY(cameraRotY));
                 }
-                playerForwardVector = Vector3.Transform(Vector3.Backward, Matrix.CreateRotationY(playerYRot));
 
                 if (switch2Status != PlayerAnimStatus.Tackle)
                     switch2Status = PlayerAnimStatus.Move;
@@ -382,11 +382,11 @@ namespace JaltaTro
             {
                 playerYRot -= MathHelper.ToRadians(2);
 
+                playerForwardVector = Vector3.Transform(Vector3.Backward, Matrix.CreateRotationY(playerYRot));
                 if (camType == "CAMERA_ORBIT")
                 {
                     playerForwardVector = Vector3.Transform(playerForwardVector, Matrix.CreateRotationY(cameraRotY));
                 }
-                playerForwardVector = Vector3.Transform(Vector3.Backward, Matrix.CreateRotationY(playerYRot));
 
                 if (switch2Status != PlayerAnimStatus.Tackle)
                     switch2Status = PlayerAnimStatus.Move;
@@ -410,8 +410,8 @@ namespace JaltaTro
             {
                 startBufferingInput = false;
 
-                // Attack statuses skip this block, so they never restart the animation here and
-                // never overwrite playerStatus from this method.
+                // Attack statuses take the else branch, which starts the attack animation and
+                // sets playerStatus.
                 if (switch2Status != PlayerAnimStatus.Quick_Attack &&
                     switch2Status != PlayerAnimStatus.Heavy_Attack &&
                     switch2Status != PlayerAnimStatus.Move_Attack)
@@ -419,6 +419,11 @@ namespace JaltaTro
                     String myStatus = switch2Status.ToString();
                     myStatus = myStatus.ToLower();
                     player.startAnimation(myStatus);
+                    playerStatus = switch2Status;
+                }
+                else
+                {
+                    player.startAnimation(switch2Status.ToString().ToLower());
                     playerStatus = switch2Status;
                 }
             }
