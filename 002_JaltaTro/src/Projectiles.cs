@@ -218,8 +218,17 @@ namespace JaltaTro
                     //Remove this index from the remove list.
                     if (removeProjectile(RemoveListIndices[index]) == true)
                     {
+                        int removed = RemoveListIndices[index];
                         RemoveListIndices.RemoveAt(index);
                         RemoveListTimers.RemoveAt(index);
+                        for (int j = 0; j < RemoveListIndices.Count; j++)
+                        {
+                            if (RemoveListIndices[j] > removed)
+                            {
+                                RemoveListIndices[j] = RemoveListIndices[j] - 1;
+                            }
+                        }
+                        index--;
                     }
                 }
             }
@@ -283,7 +292,7 @@ namespace JaltaTro
                     }
                 }
                 // world is a single field, so after this loop it holds the matrix of the last
-                // index processed, and draw reads that value.
+                // index processed.
                 world = Matrix.CreateScale(Asset_Handler.projectilePackets[AHArrayIndex].scale) * Matrix.CreateFromQuaternion(rotations[index]) * Matrix.CreateTranslation(Position[index]);
 
                 // Collided shots show the impact effect, and the rest show the trail.
@@ -434,8 +443,6 @@ namespace JaltaTro
             {
                 if (NumberActive > 0 && index >= 0)
                 {
-                    NumberActive = NumberActive - 1;
-
                     //Remove from our physical data structures
                     Position.RemoveAt(index);
                     Velocity.RemoveAt(index);
@@ -443,6 +450,7 @@ namespace JaltaTro
                     ProjectileFlag.RemoveAt(index);
                     ProjectileCounter.RemoveAt(index);
                     Collided.RemoveAt(index);
+                    NumberActive = NumberActive - 1;
                     return true;
                 }
             }
@@ -457,13 +465,13 @@ namespace JaltaTro
 
         #region Drawing
         /// <summary>
-        /// All models are drawn with the world matrix left over from Update, so Update must run
-        /// first.
+        /// Each model is drawn with a world matrix built from its own position and rotation.
         /// </summary>
         public void draw(float elapsedTime)
         {
             for (int index = 0; index < NumberActive; index++)
             {
+                this.world = Matrix.CreateScale(Asset_Handler.projectilePackets[AHArrayIndex].scale) * Matrix.CreateFromQuaternion(rotations[index]) * Matrix.CreateTranslation(Position[index]);
                 if (Asset_Handler.projectilePackets[AHArrayIndex].drawFlag)
                 {
                     foreach (ModelMesh mesh in Asset_Handler.projectilePackets[AHArrayIndex]._model.Meshes)
