@@ -89,6 +89,7 @@ namespace JaltaTro
             numAnimations = 0;
             currentKeyFrame = -1;
             animations = null;
+            boneNames = new string[numBones];
             LoadAnimations(loadPath);
         }
 
@@ -683,6 +684,9 @@ namespace JaltaTro
                     }
                 }
 
+                // Keep the selection on a frame that still exists.
+                if (currentKeyFrame >= animations[currentAnimation].NumKeyFrames)
+                    currentKeyFrame = animations[currentAnimation].NumKeyFrames - 1;
 
                 return true;
             }
@@ -1542,18 +1546,18 @@ namespace JaltaTro
                         savefile.WriteLine(animations[T].soundStartFrame[p]);
                     }
 
-                    savefile.WriteLine(animations[T].HitPoints);
-                    savefile.WriteLine(animations[T].minRange);
-                    savefile.WriteLine(animations[T].Range);
-                    savefile.WriteLine(animations[T].RangeOffsetX);
-                    savefile.WriteLine(animations[T].RangeOffsetY);
-                    savefile.WriteLine(animations[T].MovementSpeed);
+                    savefile.WriteLine(animations[T].HitPoints.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    savefile.WriteLine(animations[T].minRange.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    savefile.WriteLine(animations[T].Range.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    savefile.WriteLine(animations[T].RangeOffsetX.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    savefile.WriteLine(animations[T].RangeOffsetY.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    savefile.WriteLine(animations[T].MovementSpeed.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                     // This is where we store the look at bone flag and bones to constrain to
                     savefile.WriteLine(animations[T].LookAtBoneID);
-                    savefile.WriteLine(animations[T].constraintMin);
-                    savefile.WriteLine(animations[T].constraintMax);
-                    savefile.WriteLine(animations[T].contraintRotYoffset);
+                    savefile.WriteLine(animations[T].constraintMin.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    savefile.WriteLine(animations[T].constraintMax.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    savefile.WriteLine(animations[T].contraintRotYoffset.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 
                     //copy all rotation and translation values for the current animation frames to the textfile arranged by bone (so first bone first keyframe, 
@@ -1566,19 +1570,19 @@ namespace JaltaTro
                             savefile.WriteLine(boneNames[P]);
 
                             //write the  bone rotation on X axis, Y axis and Z axis
-                            savefile.WriteLine(animations[T].kFrames[Q].RotationValues[P].X);
-                            savefile.WriteLine(animations[T].kFrames[Q].RotationValues[P].Y);
-                            savefile.WriteLine(animations[T].kFrames[Q].RotationValues[P].Z);
+                            savefile.WriteLine(animations[T].kFrames[Q].RotationValues[P].X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            savefile.WriteLine(animations[T].kFrames[Q].RotationValues[P].Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            savefile.WriteLine(animations[T].kFrames[Q].RotationValues[P].Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                             //write the  bone translation (position) on X, Y and Z axis
-                            savefile.WriteLine(animations[T].kFrames[Q].TranslationValues[P].X);
-                            savefile.WriteLine(animations[T].kFrames[Q].TranslationValues[P].Y);
-                            savefile.WriteLine(animations[T].kFrames[Q].TranslationValues[P].Z);
+                            savefile.WriteLine(animations[T].kFrames[Q].TranslationValues[P].X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            savefile.WriteLine(animations[T].kFrames[Q].TranslationValues[P].Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            savefile.WriteLine(animations[T].kFrames[Q].TranslationValues[P].Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                             // Speed and flag belong to the animation, not to the frame, yet they
                             // are repeated in every frame block. LoadAnimations keeps only the
                             // last copy.
-                            savefile.WriteLine(animations[T].BoneAnimationSpeed[P]);
+                            savefile.WriteLine(animations[T].BoneAnimationSpeed[P].ToString(System.Globalization.CultureInfo.InvariantCulture));
                             // The cast writes the flag as a plain number, which ushort.Parse reads
                             // back on load.
                             savefile.WriteLine((int)animations[T].BoneAnimationFlag[P]);
@@ -1596,13 +1600,13 @@ namespace JaltaTro
             for (int i = 0; i < NumBones; i++)
             {
                 // Write out the attach Rotation and translation
-                savefile.WriteLine(boneAttachTranslation[i].X);
-                savefile.WriteLine(boneAttachTranslation[i].Y);
-                savefile.WriteLine(boneAttachTranslation[i].Z);
+                savefile.WriteLine(boneAttachTranslation[i].X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(boneAttachTranslation[i].Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(boneAttachTranslation[i].Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-                savefile.WriteLine(boneAttachRotation[i].X);
-                savefile.WriteLine(boneAttachRotation[i].Y);
-                savefile.WriteLine(boneAttachRotation[i].Z);
+                savefile.WriteLine(boneAttachRotation[i].X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(boneAttachRotation[i].Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(boneAttachRotation[i].Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                 Vector3 scalingBones;
                 Quaternion initialRot;
@@ -1611,16 +1615,16 @@ namespace JaltaTro
                 // Decompose splits the stored matrix back into scale, rotation and translation,
                 // which the loader recombines as scale × rotation × translation.
                 initBoneTransforms[i].Decompose(out scalingBones, out initialRot, out initialTrans);
-                savefile.WriteLine(scalingBones.X);
-                savefile.WriteLine(scalingBones.Y);
-                savefile.WriteLine(scalingBones.Z);
-                savefile.WriteLine(initialRot.X);
-                savefile.WriteLine(initialRot.Y);
-                savefile.WriteLine(initialRot.Z);
-                savefile.WriteLine(initialRot.W);
-                savefile.WriteLine(initialTrans.X);
-                savefile.WriteLine(initialTrans.Y);
-                savefile.WriteLine(initialTrans.Z);
+                savefile.WriteLine(scalingBones.X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(scalingBones.Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(scalingBones.Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(initialRot.X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(initialRot.Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(initialRot.Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(initialRot.W.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(initialTrans.X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(initialTrans.Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                savefile.WriteLine(initialTrans.Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
 
             savefile.Close();
