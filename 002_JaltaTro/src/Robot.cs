@@ -264,6 +264,11 @@ namespace JaltaTro
             int numBones = Robot_Handler.Robots[RHIndex].model.Bones.Count;
             animator = new StaticModelAnimator(numBones);
 
+            projectiles = new List<Projectiles>();
+            currentAnimationProjectile = new List<bool>();
+            ProjectileBoneID = new List<int>();
+            ProjectileEmissionStart = new List<int>();
+
             Position = spawnPosition;
             Root_RotationY = MathHelper.ToRadians(0.0f);
             Forward = Vector3.Backward;
@@ -1243,7 +1248,6 @@ namespace JaltaTro
                     ContainmentType result = BoundBox.globalBB.Contains(TargetBoundingBox);
                     if (result == ContainmentType.Contains || result == ContainmentType.Intersects)
                     {
-                        doneCollision = false;
                         Collided = true;
                     }
                 }
