@@ -104,10 +104,15 @@ namespace JaltaTro
             {
                 startSound[i] = false;
             }
-            // The end flags are cleared and code control is released, but the indices and factors
-            // are kept, so the new animation picks up from the old keyframe position.
+            // The end flags are cleared and code control is released. The indices and factors
+            // are kept when they fit the new animation, so it picks up from the old keyframe position.
             for (int i = 0; i < numBones; i++)
             {
+                if (lowerIndex[i] >= CurrentAnimation.NumKeyFrames || upperIndex[i] >= CurrentAnimation.NumKeyFrames)
+                {
+                    initializeKFIndicesForwards(i);
+                    BackwardEndFlag[i] = true;
+                }
                 AnimEndFlag[i] = false;
                 AnimateFlag[i] = true;
             }
@@ -250,6 +255,7 @@ namespace JaltaTro
 
                 }
             }
+            bool atFrameStart = SlerpFactor[BoneIndex] < CurrentAnimation.BoneAnimationSpeed[BoneIndex];
             for (int i = 0; i < CurrentAnimation.numProjectiles; i++)
             {
                 if (CurrentAnimation.ProjectileBoneIndex[i] == BoneIndex)
@@ -259,7 +265,7 @@ namespace JaltaTro
                     // one update per visit to the frame, and the flag is cleared on every other
                     // update.
                     if (lowerIndex[BoneIndex] == CurrentAnimation.ProjectileStartEmissionFrame[i]
-                        && SlerpFactor[BoneIndex] < CurrentAnimation.BoneAnimationSpeed[BoneIndex])
+                        && atFrameStart)
                     {
                         startProjectileEmission[i] = true;
                         SlerpFactor[BoneIndex] = CurrentAnimation.BoneAnimationSpeed[BoneIndex];
@@ -278,7 +284,7 @@ namespace JaltaTro
                     // projectiles, the factor bump limits each sound to one update per visit to
                     // its frame.
                     if (lowerIndex[BoneIndex] == CurrentAnimation.soundStartFrame[i]
-                        && SlerpFactor[0] < CurrentAnimation.BoneAnimationSpeed[BoneIndex])
+                        && atFrameStart)
                     {
                         startSound[i] = true;
                         SlerpFactor[BoneIndex] = CurrentAnimation.BoneAnimationSpeed[BoneIndex];
