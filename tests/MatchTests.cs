@@ -5,6 +5,7 @@ using System.Reflection;
 using Armoured_And_Dangerous;
 using JaltaTro;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -231,6 +232,11 @@ public class MatchTests
             m.Play(2);
             Assert.True(Terrain.isVisible(Grid.getTilePosition(near)));
             Assert.False(Terrain.isVisible(Grid.getTilePosition(far)));
+            // each frame's fog texture replaces the last one and releases it
+            FieldInfo fog = typeof(Terrain).GetField("visibilityTexture", BindingFlags.NonPublic | BindingFlags.Static);
+            Texture2D last = (Texture2D)fog.GetValue(null);
+            m.Play(1);
+            Assert.True(last.IsDisposed);
             // only a drawn unit has its box placed in the world
             Assert.NotEqual(new BoundingBox(), enemy.getBBTankInTile(near));
             Assert.Equal(new BoundingBox(), enemy.getBBTankInTile(far));

@@ -297,6 +297,10 @@ namespace JaltaTro
         public static void updateVisibility()
         {
             // Creates a new texture each call rather than overwriting the old one.
+            if (visibilityTexture != null)
+            {
+                visibilityTexture.Dispose();
+            }
             visibilityTexture = new Texture2D(device, WIDTH, HEIGHT, false, SurfaceFormat.Single);
             visibilityTexture.SetData(visibilityData);
         }
