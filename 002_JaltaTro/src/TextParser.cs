@@ -31,13 +31,14 @@ namespace JaltaTro
 
         /// <summary>
         /// Accepts "0" and "1" as well as anything Boolean.Parse accepts, such as "True" written by
-        /// saveSettings. No trim here, so "1 " falls through to Boolean.Parse.
+        /// saveSettings. The value is trimmed, so "1 " is read as 1.
         /// </summary>
         public static bool getBoolFromString(String value)
         {
             int index = value.IndexOf(":", 0);
             if (index != -1)
                 value = value.Remove(0, index + 1);
+            value = value.Trim();
             if (value == "0") return false;
             if (value == "1") return true;
             return Boolean.Parse(value);
