@@ -213,10 +213,9 @@ namespace JaltaTro
             AnimPlayer.StartClip(clip);     
             particles = null;
 
-            // The delay here is read from the props table with the skinned index, not from
-            // skinProps, so a skinned weapon takes the fire delay of the static prop at the same
-            // position.
-            delay = Asset_Handler.props[weapIndex].delay * 1000;
+            // The delay here is read from the skinProps table with the skinned index and
+            // converted to milliseconds.
+            delay = Asset_Handler.skinProps[weapIndex].delay * 1000;
             weaponElapsedTime = 0;
             AddProjectile = true;
 
