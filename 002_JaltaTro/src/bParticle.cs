@@ -355,7 +355,7 @@ namespace JaltaTro
             for (int i = 0; i < numAlive; i++)
             {
                 //get attributes from the billboard
-                Vector3 pos = WMatrix.Translation;
+                Vector3 pos = billboards.getPosition(i);
                 Color col = billboards.getColor(i);
                 float size = billboards.getSize(i);
 
@@ -382,7 +382,7 @@ namespace JaltaTro
 
                     // The colour only moves forward after ColorChangeRate has passed and stops at
                     // the last colour.
-                    if (CurrentColorTime[i] > ColorChangeRate[i] && CurrentColorIndex[i] < Asset_Handler.ParticleSettings[AHIndex].Colors.Length - 1) //have to increimnt the right way
+                    if (Asset_Handler.ParticleSettings[AHIndex].DisplayColorsInOrder && CurrentColorTime[i] > ColorChangeRate[i] && CurrentColorIndex[i] < Asset_Handler.ParticleSettings[AHIndex].Colors.Length - 1) //have to increimnt the right way
                     {
                         CurrentColorIndex[i]+=1;
                         col = Asset_Handler.ParticleSettings[AHIndex].Colors[CurrentColorIndex[i]];
@@ -439,15 +439,14 @@ namespace JaltaTro
         private void makeParticles(Matrix WMatrix)
         {
             // One-shot emitters stop once they have made NUM_PARTICLES in total.
-            if (Asset_Handler.ParticleSettings[AHIndex].doOnce && totalCreated == Asset_Handler.ParticleSettings[AHIndex].NUM_PARTICLES)
+            if (Asset_Handler.ParticleSettings[AHIndex].doOnce && totalCreated >= Asset_Handler.ParticleSettings[AHIndex].NUM_PARTICLES)
                 return;
 
-            // The counter is reset here, so the check below always passes, and at most one
-            // particle is added per update.
+            // The counter is reset here, so up to EmitPerFrame particles are added per update.
             numberCreated = 0;
 
             //while numAlive is less than the number of particles
-            if (numAlive < NUM_PARTICLES)
+            while (numAlive < NUM_PARTICLES)
             {
                 if (numberCreated >= Asset_Handler.ParticleSettings[AHIndex].EmitPerFrame)
                     return;
