@@ -4,8 +4,8 @@ using System.IO;
 namespace JaltaTro
 {
     /// <summary>
-    /// Image button positioned by ButtonPos. Hit testing treats ButtonPos as the centre, while
-    /// drawing uses it as the top-left corner.
+    /// Image button positioned by ButtonPos. Hit testing and drawing both treat ButtonPos as
+    /// the top-left corner.
     /// </summary>
     public class custumButton
     {
@@ -38,9 +38,9 @@ namespace JaltaTro
 
         public bool collisionButtonMouse(int X, int Y)
         {
-            // The bounds are strict, so points exactly on the edge do not count. Integer division
-            // halves the size, so a 101-wide texture spans ±50.
-            if (X > ButtonPos.X - Button.Width / 2 && X < ButtonPos.X + Button.Width / 2 && Y > ButtonPos.Y - Button.Height / 2 && Y < ButtonPos.Y + Button.Height / 2)
+            // The bounds are strict, so points exactly on the edge do not count. The area spans
+            // the texture size from ButtonPos.
+            if (X > ButtonPos.X && X < ButtonPos.X + Button.Width && Y > ButtonPos.Y && Y < ButtonPos.Y + Button.Height)
             {
                 return true;
             }
