@@ -232,7 +232,7 @@ namespace JaltaTro
                 {
                     String tempName = RB_Animations.getParticleName(a, CurrentAnimation);
                     int effectsName = -1;
-                    for (int b = 0; b < Num; b++)
+                    for (int b = 0; b < Asset_Handler.ParticleEfectName.Count(); b++)
                     {
                         if (Asset_Handler.ParticleEfectName[b] == tempName)
                         {
@@ -844,11 +844,10 @@ namespace JaltaTro
                     if(determineWhetherDraw)
                         mesh.Draw();        //draw the mesh
 
-                    // This resets to the culling state after each mesh, so the BackFaceCullingFlag
-                    // choice made above only covers the first mesh and any mesh whose pass gets
-                    // re-applied.
+                    // This resets the render states after each mesh, following the
+                    // BackFaceCullingFlag choice made above.
                     DEVICE.BlendState = oldBlendState;
-                    DEVICE.RasterizerState = oldRasterState;
+                    DEVICE.RasterizerState = Asset_Handler.ModelPackets[AHModelPacketNumber].BackFaceCullingFlag ? oldRasterState : culloffRasterState;
                 }
 
                 return true;
@@ -956,9 +955,8 @@ namespace JaltaTro
         {
             if (animator != null)
             {
-                int numOfParticles = RB_Animations.getNumberParticles(CurrentAnimation);
                 if (particleSystem != null)
-                    for (int a = 0; a < numOfParticles; a++)
+                    for (int a = 0; a < particleSystem.Length; a++)
                         particleSystem[a].Draw();
             }
         }
