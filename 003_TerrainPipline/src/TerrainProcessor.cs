@@ -71,10 +71,10 @@ namespace TerrainPipline
             // Calculate secondary texture coordinates
             for (int i = 0; i < Output.vertices.Length; i++)
             {
-                // The second texture coordinate divides by the maximum rather than by the range. A
-                // grid from 0 to 100 maps to 0..1, but a zero maximum gives infinity or NaN.
-                Output.vertices[i].vTextureCoordinate.Y = Output.vertices[i].Position.X / (maxX);
-                Output.vertices[i].vTextureCoordinate.X = Output.vertices[i].Position.Z / (maxZ);
+                // The second texture coordinate is normalized over the range, so a grid from
+                // 0 to 100 maps to 0..1.
+                Output.vertices[i].vTextureCoordinate.Y = (Output.vertices[i].Position.X - minX) / (maxX - minX);
+                Output.vertices[i].vTextureCoordinate.X = (Output.vertices[i].Position.Z - minZ) / (maxZ - minZ);
             }
 
             // Vertices per world unit along each axis, e.g. 64 vertices over a span of 128 gives
