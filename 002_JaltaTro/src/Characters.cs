@@ -1894,6 +1894,7 @@ namespace JaltaTro
             DrawLine(dev, corners[5], corners[1], Color.Green, basicEffect);
             DrawLine(dev, corners[3], corners[7], Color.Green, basicEffect);
             DrawLine(dev, corners[2], corners[6], Color.Green, basicEffect);
+            basicEffect.Dispose();
         }
 
         /// <summary>

@@ -632,6 +632,7 @@ namespace JaltaTro
             effect.CurrentTechnique.Passes[0].Apply();
 
             dev.DrawUserPrimitives<VertexPositionColor>(PrimitiveType.LineList, vertices, 0, 1);
+            effect.Dispose();
         }
 
     }

@@ -543,6 +543,7 @@ namespace JaltaTro
             DrawLine(corners[5], corners[1], Color.Green, effect);
             DrawLine(corners[3], corners[7], Color.Green, effect);
             DrawLine(corners[2], corners[6], Color.Green, effect);
+            effect.Dispose();
         }
 
         private void DrawLine(Vector3 point1, Vector3 point2, Color color, BasicEffect effect)

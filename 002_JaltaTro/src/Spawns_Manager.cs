@@ -246,6 +246,7 @@ namespace JaltaTro
                 cubeCorners = Sensors[i].BoundBox.GetCorners(); // Draw bounding box for debugging purposes
                 DrawCube(dev, view, projection, cubeCorners, eff);
             }
+            eff.Dispose();
         }
         /// <summary>
         /// Indices follow BoundingBox.GetCorners: 0 to 3 form one face, 4 to 7 the opposite face,

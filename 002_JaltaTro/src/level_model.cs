@@ -1256,6 +1256,7 @@ namespace JaltaTro
             DrawLine(dev, corners[5], corners[1], Color.Green, view, projection, e);
             DrawLine(dev, corners[3], corners[7], Color.Green, view, projection, e);
             DrawLine(dev, corners[2], corners[6], Color.Green, view, projection, e);
+            e.Dispose();
         }
         private static void DrawLine(GraphicsDevice dev, Vector3 point1, Vector3 point2, Color color, Matrix view, Matrix projection, BasicEffect effect)
         {
