@@ -146,6 +146,23 @@ public class MatchTests
     }
 
     [Fact]
+    public void AShellAtTheEnemyCommandCentreLowersItsHealth()
+    {
+        using (Match m = Playing(GAMETYPE.SEARCH_AND_DESTROY, 2, "LRLD"))
+        {
+            Team enemy = m.Enemies[0].EnemyTanks;
+            m.Hold();
+            int centre = enemy.getCommandCentreTile();
+            m.Place(m.Me, 0, centre - 3 * 32);
+            m.Key(Keys.Space);
+            m.Click(centre);
+            Assert.Equal(MoveStatus.PRIMARY_ATTACK, m.Player.getMoveStatus());
+            m.Play(90);
+            Assert.Equal(180, enemy.getCommandCentreCurrentHealth());
+        }
+    }
+
+    [Fact]
     public void TheRadarRevealsAroundItsTargetAndDisablesEnemiesNearIt()
     {
         using (Match m = Playing(GAMETYPE.DEATH_MATCH, 2, "RADAR"))
