@@ -354,7 +354,7 @@ public class MatchTests
             }
     }
 
-    // C30: the enemy's moves in capture the flag head for the nearest tower still standing
+    // The enemy's moves in capture the flag head for the nearest tower still standing
     [Fact]
     public void TheEnemyHeadsForTheNearestStandingTower()
     {
@@ -370,7 +370,7 @@ public class MatchTests
         }
     }
 
-    // C5: two teams beaten in one frame are both removed, and no other
+    // Two teams beaten in one frame are both removed, and no other
     [Fact]
     public void TwoTeamsBeatenTogetherAreTheOnesRemoved()
     {
@@ -385,7 +385,7 @@ public class MatchTests
         }
     }
 
-    // C6: a cue an enemy tank plays is placed at that tank, not at a player's tank with its number
+    // A cue an enemy tank plays is placed at that tank, not at a player's tank with its number
     [Fact]
     public void EveryTankHasItsOwnWorldID()
     {
