@@ -3291,10 +3291,10 @@ namespace JaltaTro
         /// </summary>
         public void AddCycleGraphic(String DirectoryName, int Index)
         {
-            CycleGraphics[] cgcg = new CycleGraphics[NumberCycleGraphics];
+            CycleGraphics[] oldCycleGraphics = new CycleGraphics[NumberCycleGraphics];
             for (int i = 0; i < NumberCycleGraphics; ++i)
             {
-                cgcg[i].Index = cycle_Graphics[i].Index;
+                oldCycleGraphics[i].Index = cycle_Graphics[i].Index;
             }
 
             String[] key = new String[NumberCycleGraphics];
@@ -3308,7 +3308,7 @@ namespace JaltaTro
             this.cycle_Graphics = new CycleGraphics[NumberCycleGraphics];
             for (int i = 0; i < NumberCycleGraphics - 1; ++i)
             {
-                this.cycle_Graphics[i].Index = cgcg[i].Index;
+                this.cycle_Graphics[i].Index = oldCycleGraphics[i].Index;
             }
 
             this.cycleGraphicsDirectoryName = new String[NumberCycleGraphics];
