@@ -1796,7 +1796,7 @@ namespace Armoured_And_Dangerous
 		/// </summary>
 		public void DrawShadow()
 		{
-			EnemyTanks.drawShadow((bool)true);
+			EnemyTanks.drawShadow(true);
 		}
 
 		/// <summary>
@@ -1805,7 +1805,7 @@ namespace Armoured_And_Dangerous
 		/// <param name="camPos"></param>
 		public void DrawParticles(Vector3 camPos)
 		{
-			EnemyTanks.drawParticles(camPos, (bool)true);
+			EnemyTanks.drawParticles(camPos, true);
 		}
 
 		/// <summary>

@@ -212,8 +212,8 @@ namespace Armoured_And_Dangerous
             // both sizes match and the scale is always 1. 2D layouts are authored in default-size
             // pixels. Example: a 1280x720 default on a 1680x1050 screen gives 1.3125 wide and
             // about 1.458 high.
-            widthScale = (float)Graphics_Settings.screenWidth / (float)GraphicsDevice.PresentationParameters.BackBufferWidth;
-            heightScale = (float)Graphics_Settings.screenHeight / (float)GraphicsDevice.PresentationParameters.BackBufferHeight;
+            widthScale = (float)Graphics_Settings.screenWidth / GraphicsDevice.PresentationParameters.BackBufferWidth;
+            heightScale = (float)Graphics_Settings.screenHeight / GraphicsDevice.PresentationParameters.BackBufferHeight;
             // Determine which scale factor to use to preserve aspect ratio, and compute matrix
             // required to apply that scaling to 2D elements.
             minScale = Math.Min(widthScale, heightScale);
@@ -1197,7 +1197,7 @@ namespace Armoured_And_Dangerous
                         else
                         {
                             logoAlpha++;
-                            if (logoAlpha >= (int)255)
+                            if (logoAlpha >= 255)
                                 LogoAnimationDone = true;
 
                             Sound_Handler.update(Vector3.Zero);

@@ -37,7 +37,7 @@ namespace JaltaTro
                     z[j] = -float.Parse(reader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
                     // Steps run from 0 up to but excluding 1: with 4 points they are 0, 0.25, 0.5,
                     // 0.75.
-                    steps[j] = (float)j / (float)numberPoints;
+                    steps[j] = (float)j / numberPoints;
                 }
 
                 // Axes are passed as z, y, x, so Curve3D's first coordinate receives the negated

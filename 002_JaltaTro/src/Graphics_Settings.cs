@@ -107,7 +107,7 @@ namespace JaltaTro
             Byte g = TextParser.getByteFromString(getLineValueFromScript(ref reader));
             Byte b = TextParser.getByteFromString(getLineValueFromScript(ref reader));
             Byte a = TextParser.getByteFromString(getLineValueFromScript(ref reader));
-                ClearColor = new Color((int)r, (int)g, (int)b, (int)a);
+                ClearColor = new Color(r, g, b, a);
             
             Graphics_Settings.ShaderTechnique = TextParser.getStringFromString(getLineValueFromScript(ref reader));
 
@@ -216,10 +216,10 @@ namespace JaltaTro
             // Boolean.Parse.
             writer.WriteLine(FullScreen);
 
-            writer.WriteLine((int)ClearColor.R);
-            writer.WriteLine((int)ClearColor.G);
-            writer.WriteLine((int)ClearColor.B);
-            writer.WriteLine((int)ClearColor.A);
+            writer.WriteLine(ClearColor.R);
+            writer.WriteLine(ClearColor.G);
+            writer.WriteLine(ClearColor.B);
+            writer.WriteLine(ClearColor.A);
             writer.WriteLine(ShaderTechnique);
 
             // Must use the same condition as LoadSettings so the reader expects the light lines

@@ -212,7 +212,7 @@ namespace JaltaTro
             int modelCount = int.Parse(SR.ReadLine(), CultureInfo.InvariantCulture);
             
 
-            NumModels = (int)modelCount;
+            NumModels = modelCount;
             NumModelsVisible = 0;
             NumModelsNotVisible = 0;
 

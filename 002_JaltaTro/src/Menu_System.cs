@@ -2769,8 +2769,8 @@ namespace JaltaTro
                     // highlight is drawn first, so it sits under the button.
                     if (j == currentButton && i == currentButtonGroup)
                     {
-                        width = (int)((float)buttons[i][j].Image.Width * scale);
-                        height = (int)((float)buttons[i][j].Image.Height * scale);
+                        width = (int)(buttons[i][j].Image.Width * scale);
+                        height = (int)(buttons[i][j].Image.Height * scale);
 
                         destination = new Rectangle(posX, posY, width, height);
                         if (this.buttons[i][j].ButtonHightlight != null)
@@ -2883,7 +2883,7 @@ namespace JaltaTro
         {
             SB.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, GlobalTransMatrix);
             Rectangle destination = new Rectangle((int)position.X, (int)position.Y, txture.Width, txture.Height);
-            SB.Draw(txture, destination, null, Microsoft.Xna.Framework.Color.White, rotation, new Vector2((float)(txture.Width / 2), (float)(txture.Height / 2)), SpriteEffects.None, 0f);
+            SB.Draw(txture, destination, null, Microsoft.Xna.Framework.Color.White, rotation, new Vector2(txture.Width / 2, txture.Height / 2), SpriteEffects.None, 0f);
             SB.End();
         }
 
@@ -2891,7 +2891,7 @@ namespace JaltaTro
         {
             SB.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, GlobalTransMatrix);
             Rectangle destination = new Rectangle((int)position.X, (int)position.Y, txture.Width, txture.Height);
-            SB.Draw(txture, destination, null, Microsoft.Xna.Framework.Color.White, 0, new Vector2((float)(txture.Width / 2), (float)(txture.Height / 2)), SpriteEffects.None, 0);
+            SB.Draw(txture, destination, null, Microsoft.Xna.Framework.Color.White, 0, new Vector2(txture.Width / 2, txture.Height / 2), SpriteEffects.None, 0);
             SB.End();
         }
         /// <summary>
@@ -2981,9 +2981,9 @@ namespace JaltaTro
                 writer.WriteLine(txtBoxes[i].position.X);
                 writer.WriteLine(txtBoxes[i].position.Y);
                 writer.WriteLine(txtBoxes[i].scale);
-                writer.WriteLine((int)txtBoxes[i].color.R);
-                writer.WriteLine((int)txtBoxes[i].color.G);
-                writer.WriteLine((int)txtBoxes[i].color.B);
+                writer.WriteLine(txtBoxes[i].color.R);
+                writer.WriteLine(txtBoxes[i].color.G);
+                writer.WriteLine(txtBoxes[i].color.B);
                 writer.WriteLine(txtBoxes[i].ID);
             }
 

@@ -268,7 +268,7 @@ namespace JaltaTro
             
             // Spins about Y at one radian per second; a 16 ms frame adds 0.016 rad. This uses
             // Milliseconds, not the total, so each frame's part over one second is dropped.
-            RootRotationValues.Y += (float)(gameTime.ElapsedGameTime.Milliseconds) * 0.001f;
+            RootRotationValues.Y += gameTime.ElapsedGameTime.Milliseconds * 0.001f;
 
             Matrix RootTransform = (Matrix.CreateRotationX(RootRotationValues.X) * Matrix.CreateRotationY(RootRotationValues.Y) * Matrix.CreateRotationZ(RootRotationValues.Z));
             finalModelMatrix = RootTransform * Matrix.CreateTranslation(Position);

@@ -1585,7 +1585,7 @@ namespace JaltaTro
                             savefile.WriteLine(animations[T].BoneAnimationSpeed[P].ToString(System.Globalization.CultureInfo.InvariantCulture));
                             // The cast writes the flag as a plain number, which ushort.Parse reads
                             // back on load.
-                            savefile.WriteLine((int)animations[T].BoneAnimationFlag[P]);
+                            savefile.WriteLine(animations[T].BoneAnimationFlag[P]);
 
                             // The blank separator line is skipped by a bare ReadLine in the
                             // loader. Removing it here shifts every value that follows.

@@ -261,10 +261,7 @@ namespace JaltaTro
                     // Index 0 on either axis is skipped because the test is > 0, not >= 0.
                     if (x > 0 && x < WIDTH && y > 0 && y < HEIGHT)
                     {
-                        int xValue = (int)x;
-                        int yValue = (int)y;
-
-                        Vector2 position = new Vector2(xValue, yValue);
+                        Vector2 position = new Vector2(x, y);
 
                         float distToCenter = Vector2.Distance(position, center);
 

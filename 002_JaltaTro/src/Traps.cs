@@ -283,7 +283,7 @@ namespace JaltaTro
                                 // Damage is HitPoints divided by distance, so an enemy very near
                                 // the centre takes very large damage, and one at distance 0 gives
                                 // a divide by zero.
-                                EnemyManager.updateEnemyHealth(EnemyType[j], j, (-(float)Asset_Handler.traps[trapID[i]].HitPoints/dist)); 
+                                EnemyManager.updateEnemyHealth(EnemyType[j], j, (-Asset_Handler.traps[trapID[i]].HitPoints/dist)); 
                                 //damage falls off the further the enemy is away from it
 
                             }
@@ -315,7 +315,7 @@ namespace JaltaTro
 
                             if (dist < Asset_Handler.traps[trapID[i]].damageRadius) 
                             {
-                                EnemyManager.updateEnemyHealth(EnemyType[j], j, -((float)Asset_Handler.traps[trapID[i]].HitPoints / dist));
+                                EnemyManager.updateEnemyHealth(EnemyType[j], j, -(Asset_Handler.traps[trapID[i]].HitPoints / dist));
                                 //damage
                             }
                         }

@@ -39,13 +39,13 @@ namespace TerrainPipline
                 vertexData.Position[i].Y = (float)binReader.ReadDouble();
                 vertexData.Position[i].Z = (float)binReader.ReadDouble();
 
-                vertexData.UVs[i].X = (float)binReader.ReadSingle();
-                vertexData.UVs[i].Y = (float)binReader.ReadSingle();
+                vertexData.UVs[i].X = binReader.ReadSingle();
+                vertexData.UVs[i].Y = binReader.ReadSingle();
 
-                vertexData.Color[i].X = (float)binReader.ReadSingle();
-                vertexData.Color[i].Y = (float)binReader.ReadSingle();
-                vertexData.Color[i].Z = (float)binReader.ReadSingle();
-                vertexData.Color[i].W = (float)binReader.ReadSingle();
+                vertexData.Color[i].X = binReader.ReadSingle();
+                vertexData.Color[i].Y = binReader.ReadSingle();
+                vertexData.Color[i].Z = binReader.ReadSingle();
+                vertexData.Color[i].W = binReader.ReadSingle();
 
                 // Weights are scaled to sum to 1, e.g. 2,1,1,0 becomes 0.5,0.25,0.25,0. All-zero
                 // weights give NaN.

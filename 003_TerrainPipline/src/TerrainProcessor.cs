@@ -79,8 +79,8 @@ namespace TerrainPipline
 
             // Vertices per world unit along each axis, e.g. 64 vertices over a span of 128 gives
             // 0.5. A flat span of zero divides by zero.
-            Output.XValue = (float)WIDTH / (maxX - minX);
-            Output.ZValue = (float)WIDTH / (maxZ - minZ);
+            Output.XValue = WIDTH / (maxX - minX);
+            Output.ZValue = WIDTH / (maxZ - minZ);
 
             // Create indices
             Output.terrainIndices = new int[(WIDTH - 1) * (HEIGHT - 1) * 6];
