@@ -398,7 +398,7 @@ namespace Armoured_And_Dangerous
         }
         public float collisionDetection(BoundingBox targetBox)
         {
-            // Tests only the selected tank against the box.
+            // Tests only the selected tank's shells against the box.
             float res = Tanks[selectedPlayer].CollisionDetection(targetBox);
           
             return res;
@@ -407,8 +407,8 @@ namespace Armoured_And_Dangerous
         {
             if (gameType == GAMETYPE.SEARCH_AND_DESTROY)
             {
-                // Also tests the selected tank, not the command centre. It returns 0 outside
-                // SEARCH_AND_DESTROY.
+                // Called on the attacking team: the selected tank's shells are tested against the
+                // box of the command centre it targets. It returns 0 outside SEARCH_AND_DESTROY.
                 float res = Tanks[selectedPlayer].CollisionDetection(targetBox);
                 return res;
             }
@@ -418,8 +418,8 @@ namespace Armoured_And_Dangerous
         {
             if (gameType == GAMETYPE.CAPTURE_THE_FLAG)
             {
-                    // Also tests the selected tank, not a tower. It returns 0 outside
-                    // CAPTURE_THE_FLAG.
+                    // Called on the attacking team: the selected tank's shells are tested against
+                    // the box of the tower it targets. It returns 0 outside CAPTURE_THE_FLAG.
                     float res = Tanks[selectedPlayer].CollisionDetection(targetBox);
                     return res;
             }
