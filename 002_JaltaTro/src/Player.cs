@@ -410,22 +410,11 @@ namespace JaltaTro
             {
                 startBufferingInput = false;
 
-                // Attack statuses take the else branch, which starts the attack animation and
-                // sets playerStatus.
-                if (switch2Status != PlayerAnimStatus.Quick_Attack &&
-                    switch2Status != PlayerAnimStatus.Heavy_Attack &&
-                    switch2Status != PlayerAnimStatus.Move_Attack)
-                {
-                    String myStatus = switch2Status.ToString();
-                    myStatus = myStatus.ToLower();
-                    player.startAnimation(myStatus);
-                    playerStatus = switch2Status;
-                }
-                else
-                {
-                    player.startAnimation(switch2Status.ToString().ToLower());
-                    playerStatus = switch2Status;
-                }
+                // Every status, the attacks too, starts its animation and becomes playerStatus.
+                String myStatus = switch2Status.ToString();
+                myStatus = myStatus.ToLower();
+                player.startAnimation(myStatus);
+                playerStatus = switch2Status;
             }
         }
 
