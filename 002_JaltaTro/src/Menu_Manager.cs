@@ -1172,11 +1172,11 @@ namespace JaltaTro
 
                         if (Menu1 != null)
                         {
-                            setFloatVar2(Menu1.getSetFloatVar1Value());
+                            setFloatVar2(Menu1.getSetFloatVar2Value());
                         }
                         else
                         {
-                            setFloatVar2(Menu.getSetFloatVar1Value());
+                            setFloatVar2(Menu.getSetFloatVar2Value());
                         }
 
                     }
