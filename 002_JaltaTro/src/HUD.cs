@@ -611,9 +611,9 @@ namespace JaltaTro
             {
                 SB.Draw(pScoreBarBG, pScoreBarPos, Color.White);
 
-                // The score bar's width is driven by Player.getHealth(), the same as the health
-                // bar, so it grows and shrinks with health and not with score.
-                int widthNow = (int)(pScoreBar.Width * (Player.getHealth()/100f) );
+                // The score bar's width is driven by Player.getScore(), out of the 100 that Load
+                // gives, as the health bar is by health.
+                int widthNow = (int)(pScoreBar.Width * (Player.getScore()/100f) );
                 Rectangle destRectangle = new Rectangle((int)pScoreBarPos.X,(int)pScoreBarPos.Y,widthNow,pScoreBar.Height);
                 Rectangle sourceRectangle = new Rectangle(0, 0, widthNow, pScoreBar.Height);
                 SB.Draw(pScoreBar, destRectangle, sourceRectangle, Color.White);
