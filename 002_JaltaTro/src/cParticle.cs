@@ -293,7 +293,7 @@ namespace JaltaTro
             // true tells the caller the burst is finished.
             if(Asset_Handler.ParticleSettings[AHIndex].doOnce)
             {
-                if(totalCreated == Asset_Handler.ParticleSettings[AHIndex].NUM_PARTICLES)
+                if(totalCreated >= Asset_Handler.ParticleSettings[AHIndex].NUM_PARTICLES)
                 {
                     return true;
                 }
@@ -363,7 +363,7 @@ namespace JaltaTro
                         //FOR ITERATING THROUGHT COLORS
                         //since will color transition inbetween the two colors, need to make
                         //the max size of the color table n-1
-                        if (CurrentColorTime[i] > ColorChangeRate[i] && CurrentColorIndex[i] < (Asset_Handler.ParticleSettings[AHIndex].Colors.Length-1))
+                        if (Asset_Handler.ParticleSettings[AHIndex].DisplayColorsInOrder && CurrentColorTime[i] > ColorChangeRate[i] && CurrentColorIndex[i] < (Asset_Handler.ParticleSettings[AHIndex].Colors.Length-1))
                         {
                             CurrentColorIndex[i]++;
                             spriteArray[i].Color = Asset_Handler.ParticleSettings[AHIndex].Colors[CurrentColorIndex[i]];
@@ -432,8 +432,7 @@ namespace JaltaTro
             DEVICE.DepthStencilState = DepthStencilState.DepthRead;
 
             
-            // Draws the first numAlive slots. Dead slots in that range are still drawn and live
-            // ones past it are skipped.
+            // Draws the numAlive live slots, wherever they stand in the array.
             if (numAlive > 0)
             {
                 //Set effect parameters
@@ -454,7 +453,7 @@ namespace JaltaTro
                     pass.Apply();
                     DEVICE.DrawUserPrimitives<VertexPointSprite>(
                     PrimitiveType.PointList, 
-                    spriteArray , 
+                    spriteArray.Where((sprite, i) => isAlive[i]).ToArray(), 
                     0, numAlive, vertexPosColDecl); 
                 }
             }
@@ -467,8 +466,9 @@ namespace JaltaTro
         {
             SB.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
-            for (int i = 0; i < numAlive; i++)
+            for (int i = 0; i < NUM_PARTICLES; i++)
             {
+                if (!isAlive[i]) { continue; }
                 Vector2 here = EmitPosition + new Vector2(spriteArray[i].Position.X, spriteArray[i].Position.Y);
                 // Sprites are placed from the particles' X and Y, offset by EmitPosition, and
                 // sized by their point size in pixels.
