@@ -295,13 +295,12 @@ namespace JaltaTro
                 // index processed.
                 world = Matrix.CreateScale(Asset_Handler.projectilePackets[AHArrayIndex].scale) * Matrix.CreateFromQuaternion(rotations[index]) * Matrix.CreateTranslation(Position[index]);
 
-                // Collided shots show the impact effect, and the rest show the trail.
+                // Collided shots advance the impact effect, and the rest advance the trail.
                 if (Collided[index])
                 {
                     if (collParticles != null)
                     {
                         collParticles.Update(elapsedTime, this.world);
-                        collParticles.Draw();
                     }
                 }
                 else
@@ -309,7 +308,6 @@ namespace JaltaTro
                     if (particles != null)
                     {
                         particles.Update(elapsedTime, this.world);
-                        particles.Draw();
                     }
                 }
             }
@@ -493,7 +491,6 @@ namespace JaltaTro
                 {
                     if (collParticles != null)
                     {
-                        collParticles.Update(elapsedTime, this.world);
                         collParticles.Draw();
                     }
                 }
@@ -501,7 +498,6 @@ namespace JaltaTro
                 {
                     if (particles != null)
                     {
-                        particles.Update(elapsedTime, this.world);
                         particles.Draw();
                     }
                 }
